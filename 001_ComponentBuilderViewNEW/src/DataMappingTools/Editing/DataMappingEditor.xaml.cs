@@ -1,0 +1,26 @@
+using ComponentBuilder.ViewNEW.DataMappingTools.Editing;
+using SIMULTAN.UI.Controls.FastTreeView;
+using System.Windows.Controls;
+
+namespace ComponentBuilder.ViewNEW.DataMappingTools.Editing
+{
+    public partial class DataMappingEditor : UserControl
+    {
+        public DataMappingEditorVM VM => (DataMappingEditorVM)DataContext;
+
+        public DataMappingEditor()
+        {
+            InitializeComponent();
+        }
+
+        private void FastTreeView_MultiSelectionChanged(object sender, MultiSelectionChangedEventArgs e)
+        {
+            VM.OnWriteSelectionChanged(e.Reason);
+        }
+
+        private void UnmappingRules_MultiSelectionChanged(object sender, MultiSelectionChangedEventArgs e)
+        {
+            VM.OnReadSelectionChanged(e.Reason);
+        }
+    }
+}

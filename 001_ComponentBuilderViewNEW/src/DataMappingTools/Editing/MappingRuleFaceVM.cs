@@ -1,0 +1,226 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Linq;
+using SIMULTAN;
+using SIMULTAN.DataMapping;
+using SIMULTAN.Utils;
+using ComponentBuilder.ViewNEW.DataMappingTools.Filter;
+using System.ComponentModel;
+using System.Windows.Input;
+using SIMULTAN.UI;
+using ComponentBuilder.ViewNEW.DataMappingTools.PropertyEditing;
+using System.Text.RegularExpressions;
+using static SIMULTAN.DataMapping.SimDataMappingRuleFace;
+
+namespace ComponentBuilder.ViewNEW.DataMappingTools.Editing
+{
+    /// <summary>
+    /// View model for editing face mapping rules
+    /// </summary>
+    public class MappingRuleFaceVM : MappingRuleBaseVM<SimDataMappingRuleFace>
+    {
+        /// <summary>
+        /// Kept as the concrete rule so the view model can reach Properties, Filter and Rules with
+        /// their face-specific types; the base Rule property only exposes ISimDataMappingRuleBase.
+        /// </summary>
+        private SimDataMappingRuleFace rule;
+
+        /// <summary>
+        /// Passed to each filter view model so it can build a new face filter when the user
+        /// switches the filtered property, starting from that property's default value.
+        /// </summary>
+        private static SimDataMappingFilterFace GenerateDefaultFilter(SimDataMappingFaceFilterProperties property, object defaultValue)
+        {
+            return new SimDataMappingFilterFace(property, defaultValue);
+        }
+
+        #region Commands
+        
+        /// <inheritdoc />
+        public override ISimDataMappingRuleBase Rule => this.rule;
+
+        /// <summary>
+        /// Adds a component mapping rule as child to this rule
+        /// </summary>
+        public ICommand AddComponentRuleCommand { get { return this.EditorVM.AddComponentRuleCommand; } }
+
+        /// <summary>
+        /// Adds an instance mapping rule as child to this rule
+        /// </summary>
+        public ICommand AddInstanceRuleCommand { get { return this.EditorVM.AddInstanceRuleCommand; } }
+
+        /// <summary>
+        /// Adds a face mapping rule as child to this rule
+        /// </summary>
+        public ICommand AddFaceRuleCommand { get { return this.EditorVM.AddFaceRuleCommand; } }
+
+        /// <summary>
+        /// Adds a volume mapping rule as child to this rule
+        /// </summary>
+        public ICommand AddVolumeRuleCommand { get { return this.EditorVM.AddVolumeRuleCommand; } }
+
+        #endregion
+
+        /// <summary>
+        /// Creates a new instance
+        /// </summary>
+        /// <param name="rule">The rule to edit</param>
+        /// <param name="editorVM">The parent <see cref="DataMappingEditorVM"/></param>
+        /// <param name="parentVM">The parent <see cref="MappingRuleBaseVM"/></param>
+        /// <param name="serviceProvider">The program's service provider</param>
+        public MappingRuleFaceVM(SimDataMappingRuleFace rule, DataMappingEditorVM editorVM, MappingRuleBaseVM parentVM, IServicesProvider serviceProvider) : base(editorVM, parentVM, serviceProvider)
+        {
+            this.rule = rule;
+            // Every subscription made here is undone in Dispose; adding a new one without a
+            // matching removal keeps this view model alive as long as the rule.
+            rule.PropertyChanged += this.Rule_PropertyChanged;
+
+            //Add child rules
+            foreach (var r in rule.Rules)
+                this.ChildRules.Add(RuleVMFactory.Create(r, this.EditorVM, this, this.ServiceProvider));
+            // Subscribed only after the existing children are wrapped, so the initial fill does
+            // not go through the change handler as well.
+            rule.Rules.CollectionChanged += this.ChildRules_CollectionChanged;
+
+            //Add properties
+            for (int i = 0; i < rule.Properties.Count; i++)
+                this.Properties.Add(new DataMappingPropertiesListItemVM<SimDataMappingRuleFace, SimDataMappingFaceMappingProperties, SimDataMappingFilterFace>(rule, i, MappingRuleFaceVM.AvailableProperties));
+            rule.Properties.CollectionChanged += this.Properties_CollectionChanged;
+
+            //Add filters
+            for (int i = 0; i < rule.Filter.Count; i++)
+            {
+                // Each filter view model is bound by position, so the index i must match the
+                // filter's slot in rule.Filter.
+                this.MappingFilter.Add(new DataMappingFilterVM<SimDataMappingFilterFace, SimDataMappingRuleFace, SimDataMappingFaceMappingProperties, SimDataMappingFaceFilterProperties>(rule,
+                    MappingRuleFaceVM.AvailableFilterProperties,
+                    i,
+                    MappingRuleFaceVM.GenerateDefaultFilter, serviceProvider));
+            }
+            rule.Filter.CollectionChanged += this.Filter_CollectionChanged;
+        }
+
+        /// <inheritdoc />
+        protected override void OnAddPropertyCommand()
+        {
+            // A new entry always starts as Name; the user changes it afterwards in its list item.
+            this.rule.Properties.Add(SimDataMappingFaceMappingProperties.Name);
+        }
+
+        /// <inheritdoc />
+        protected override void OnAddFilterCommand()
+        {
+            // The match-all pattern keeps a newly added filter from excluding any face until the
+            // user edits it.
+            this.rule.Filter.Add(new SimDataMappingFilterFace(SimDataMappingFaceFilterProperties.Name, new Regex(".*")));
+        }
+
+        /// <inheritdoc />
+        public override RulePropertyBaseVM GetPropertyVM()
+        {
+            return new FaceRulePropertyVM(this.rule);
+        }
+
+        /// <inheritdoc />
+        protected override void Dispose(bool disposing)
+        {
+            // Guarded so a second Dispose does not unsubscribe twice or dispose the filter view
+            // models again; the base call still runs either way.
+            if (!IsDisposed)
+            {
+                rule.PropertyChanged -= this.Rule_PropertyChanged;
+                rule.Properties.CollectionChanged -= this.Properties_CollectionChanged;
+                rule.Filter.CollectionChanged -= this.Filter_CollectionChanged;
+                rule.Rules.CollectionChanged -= this.ChildRules_CollectionChanged;
+
+                foreach (var filter in this.MappingFilter)
+                    if (filter is IDisposable disp) disp.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Events
+
+        //Model changes
+        private void Rule_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if(e.PropertyName == nameof(SimDataMappingRuleFace.Name))
+                this.NotifyPropertyChanged(nameof(this.Name));            
+        }
+
+        /// <summary>
+        /// List items are bound by index, not by entry, so this only trims or extends the tail to
+        /// the model's count. Any insert, remove or move in the middle shifts which entry each item
+        /// points to, which is why every item is invalidated afterwards. Example: removing entry 1
+        /// of 3 drops item 2, and items 0 and 1 then re-read entries 0 and 1.
+        /// </summary>
+        private void Properties_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            //Update number of properties
+            while (this.Properties.Count > this.rule.Properties.Count)
+                this.Properties.RemoveAt(this.Properties.Count - 1);
+            while (this.Properties.Count < this.rule.Properties.Count)
+                this.Properties.Add(new DataMappingPropertiesListItemVM<SimDataMappingRuleFace, SimDataMappingFaceMappingProperties, SimDataMappingFilterFace>(rule, 
+                    this.Properties.Count,
+                    MappingRuleFaceVM.AvailableProperties));
+
+            this.Properties.ForEach(x => x.Invalidate());
+
+            // Any change to the exported values changes the preview output.
+            this.EditorVM.RefreshPreview();
+        }
+
+        /// <summary>
+        /// Same index-based resync as for properties. Surplus filter view models are disposed
+        /// before removal so they release their own subscriptions.
+        /// </summary>
+        private void Filter_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            //Update number of filters
+            while (this.rule.Filter.Count < this.MappingFilter.Count)
+            {
+                this.MappingFilter[this.MappingFilter.Count - 1].Dispose();
+                this.MappingFilter.RemoveAt(this.MappingFilter.Count - 1);
+            }
+            while (this.rule.Filter.Count > this.MappingFilter.Count)
+            {
+                this.MappingFilter.Add(new DataMappingFilterVM<SimDataMappingFilterFace, SimDataMappingRuleFace, SimDataMappingFaceMappingProperties, SimDataMappingFaceFilterProperties>(rule,
+                    MappingRuleFaceVM.AvailableFilterProperties,
+                    this.MappingFilter.Count,
+                    MappingRuleFaceVM.GenerateDefaultFilter, ServiceProvider));
+            }
+
+            // Remaining filter view models may now point to a different filter at their index, so
+            // all of them re-read the model.
+            this.MappingFilter.ForEach(x => x.Invalidate());
+
+            this.EditorVM.RefreshPreview();
+        }
+
+        #endregion
+
+        //Static metadata
+        private static List<DataMappingPropertyVM<SimDataMappingFaceMappingProperties>> AvailableProperties = new List<DataMappingPropertyVM<SimDataMappingFaceMappingProperties>>()
+        {
+            new DataMappingPropertyVM<SimDataMappingFaceMappingProperties>(SimDataMappingFaceMappingProperties.Name, Lang.CM_DMTOOLPROP_FACE_NAME),
+            new DataMappingPropertyVM<SimDataMappingFaceMappingProperties>(SimDataMappingFaceMappingProperties.ID, Lang.CM_DMTOOLPROP_FACE_ID),
+            new DataMappingPropertyVM<SimDataMappingFaceMappingProperties>(SimDataMappingFaceMappingProperties.Area, Lang.CM_DMTOOLPROP_FACE_AREA),
+            new DataMappingPropertyVM<SimDataMappingFaceMappingProperties>(SimDataMappingFaceMappingProperties.Normal_Incline, Lang.CM_DMTOOLPROP_FACE_INCLINE),
+            new DataMappingPropertyVM<SimDataMappingFaceMappingProperties>(SimDataMappingFaceMappingProperties.Normal_Orientation, Lang.CM_DMTOOLPROP_FACE_ORIENTATION),
+        };
+
+        /// <summary>
+        /// Each entry pairs a filter property with the default value used when a filter switches to
+        /// it and with the editor that edits that value. The Name default matches everything, and
+        /// FileTag starts with no value.
+        /// </summary>
+        private static List<DataMappingFilterPropertyVM> AvailableFilterProperties = new List<DataMappingFilterPropertyVM>()
+        {
+            new DataMappingFilterPropertyVM<SimDataMappingFaceFilterProperties>(SimDataMappingFaceFilterProperties.Name, Lang.CM_DMTOOLFILTERPROP_NAME, new Regex(".*"), (f,sp) => new FilterValueEditorRegexVM(f, sp)),
+            new DataMappingFilterPropertyVM<SimDataMappingFaceFilterProperties>(SimDataMappingFaceFilterProperties.FaceType, Lang.CM_DMTOOLFILTERPROP_FACETYPE, SimDataMappingFaceType.None, (f,sp) => new FilterValueEditorFaceTypeVM(f, sp)),
+            new DataMappingFilterPropertyVM<SimDataMappingFaceFilterProperties>(SimDataMappingFaceFilterProperties.FileId, Lang.CM_DMTOOLFILTERPROP_FILEID, 0, (f,sp) => new FilterValueEditorIntVM(f, sp)),
+            new DataMappingFilterPropertyVM<SimDataMappingFaceFilterProperties>(SimDataMappingFaceFilterProperties.FileTag, Lang.CM_DMTOOLFILTERPROP_FILETAG, null, (f,sp) => new FilterValueEditorTaxonomyEntryVM(f, sp)),
+        };
+    }
+}

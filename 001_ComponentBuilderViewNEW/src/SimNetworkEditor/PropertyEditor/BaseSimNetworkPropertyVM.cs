@@ -1,0 +1,28 @@
+using System.ComponentModel;
+using SIMULTAN.Data.SimNetworks;
+using SIMULTAN.UI;
+
+namespace ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor
+{
+    /// <summary>
+    /// Common base for network property view models that keeps the editor and the element they
+    /// describe.
+    /// </summary>
+    public class BaseSimNetworkPropertyVM : ViewModelBase
+    {
+        /// <summary>
+        /// Hidden from property grids; only the derived properties are meant to be shown.
+        /// </summary>
+        [Browsable(false)]
+        public ISimNetworkElement NetworkElement { get; }
+
+        [Browsable(false)]
+        public SimNetworkEditorWidgetVM Editor { get; }
+
+        public BaseSimNetworkPropertyVM(SimNetworkEditorWidgetVM editorVM, ISimNetworkElement networkElement)
+        {
+            this.Editor = editorVM;
+            this.NetworkElement = networkElement;
+        }
+    }
+}

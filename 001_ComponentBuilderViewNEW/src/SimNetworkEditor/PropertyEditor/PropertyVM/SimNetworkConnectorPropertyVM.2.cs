@@ -1,0 +1,63 @@
+using ComponentBuilder.ViewNEW.SimNetworkEditor.ViewModels;
+using SIMULTAN.Data.SimNetworks;
+using SIMULTAN.UI.Controls.PropertyEditor;
+using SIMULTAN.UI.Utils;
+using System.ComponentModel;
+using System.Windows.Media;
+
+namespace ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor.PropertyVM
+{
+    /// <summary>
+    /// View Model of the Connector element of the SimNetwork PropertyEditor
+    /// </summary>
+    internal class SimNetworkConnectorPropertyVM:BaseSimNetworkPropertyVM
+    {
+        private SimNetworkConnector Connector;
+        /// <summary>
+        /// Constructs a new view model of the Connector element
+        /// </summary>
+        /// <param name="connector">The connector which is contained by this editor</param>
+        /// <param name="editorVM">The SimNetworkEditor by which this view modell is contained</param>
+        public SimNetworkConnectorPropertyVM( SimNetworkConnector connector, SimNetworkEditorWidgetVM editorVM) : base(editorVM, connector)
+        {
+            this.Connector = connector;
+        }
+
+        /// <summary>
+        /// The Color of the Selected Connector
+        /// </summary>
+        [DisplayName("GEO_PROP_COLOR"), Category("CM_INSTANCEVIEWER_PROP_CATEGORY_GENERAL"), LogicalSortKey("B", "A")]
+        public System.Windows.Media.Color Color
+        {
+            get => this.Connector.Color.ToColor();
+            set
+            {
+                // The connector and both its end ports take the colour. The ports are set
+                // directly, so other connectors attached to those ports keep their colour.
+                Connector.Color = value.ToSimColor();
+                Connector.Source.Color = value.ToSimColor();
+                Connector.Target.Color = value.ToSimColor();
+            }
+        }
+
+        /// <summary>
+        /// The Name of the Selected Connector
+        /// </summary>
+        [DisplayName("CM_INSTANCEVIEWER_PROPS_NAME"), Category("CM_SIMNETWEDITOR_BLOCK_PROPERTY_TITLE"), LogicalSortKey("A", "A")]
+        public string Name
+        {
+            get => this.Connector.Name;
+            set => this.Connector.Name = value;
+        }
+        /// <summary>
+        /// The ID of the Selected Connector
+        /// </summary>
+        [DisplayName("CM_SIMNETWEDITOR_BLOCK_PROPERTY_ID"), Category("CM_SIMNETWEDITOR_BLOCK_PROPERTY_TITLE"), LogicalSortKey("A", "A")]
+        public string ID
+        {
+            // Only the local part of the id is shown. The empty private setter discards writes.
+            get => this.Connector.Id.LocalId.ToString();
+            private set { }
+        }
+    }
+}
