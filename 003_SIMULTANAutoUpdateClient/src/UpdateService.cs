@@ -229,6 +229,26 @@ namespace SIMULTAN.AutoUpdate.Client
             return minimumApplicationVersion;
         }
 
+        /// <summary>
+        /// Returns the version of a plugin and the plugins (with their lowest versions) it depends on
+        /// </summary>
+        public async Task<(Version version, List<(string plugin, Version version)> dependencies)> GetPluginInfo(string branch, string plugin, Version pluginVersion)
+        {
+            var address = $"api/SimultanAutoUpdate/branches/{branch}/plugins/{plugin}/versions/{pluginVersion.ToString(3)}/info";
+
+            HttpResponseMessage response = await client.GetAsync(address);
+            if (response.IsSuccessStatusCode)
+            {
+                return await response.Content.ReadAsAsync<(Version version, List<(string plugin, Version version)> dependencies)>();
+            }
+            else
+            {
+                var statusCode = response.StatusCode;
+                var reason = await response.Content.ReadAsStringAsync();
+                throw new UpdateException(statusCode, reason);
+            }
+        }
+
         static readonly List<string> excludeNames = new List<string>(new string[] { "todelete.txt", "download.zip" });
 
         #region Private methods
