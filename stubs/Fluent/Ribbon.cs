@@ -124,6 +124,10 @@ namespace Fluent
             if (tabHeaders == null)
                 return;
 
+            // The old headers let go of the tab headers first, so that a header that is an element
+            // can be put into the new one.
+            foreach (var oldHeader in tabHeaders.Children.OfType<ContentControl>())
+                oldHeader.Content = null;
             tabHeaders.Children.Clear();
             foreach (var tab in Tabs.Where(IsShown))
             {
