@@ -317,8 +317,7 @@ namespace AvalonDock
             }
             else if (active != activeLayoutContent)
                 OnActiveContentChanged();
-            else
-                SelectTabs();
+            SelectTabs();
         }
 
         private UIElement BuildElement(LayoutElement element)
@@ -412,6 +411,7 @@ namespace AvalonDock
                 {
                     Header = BuildHeader(content),
                     Content = GetContentControl(content),
+                    IsSelected = content.IsSelected,
                     Tag = content,
                 };
                 tab.PreviewMouseDown += (s, e) => Activate(content);
