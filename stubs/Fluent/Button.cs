@@ -53,7 +53,7 @@ namespace Fluent
             DependencyProperty.Register(nameof(LargeIcon), typeof(object), typeof(Button), new PropertyMetadata(null));
 
         /// <summary>
-        /// Large shows the large icon above the header, the other sizes the small icon beside it.
+        /// Large shows the large icon above the header, Small the small icon beside it.
         /// </summary>
         public RibbonControlSize SizeDefinition
         {

@@ -1,4 +1,4 @@
-// Stands in for Fluent.RibbonControlSize (and the size definition strings) of the Fluent.Ribbon package.
+// Stands in for Fluent.RibbonControlSize (the values of SizeDefinition) of the Fluent.Ribbon package.
 namespace Fluent
 {
     /// <summary>
@@ -10,10 +10,6 @@ namespace Fluent
         /// A large icon above the header.
         /// </summary>
         Large,
-        /// <summary>
-        /// A small icon beside the header.
-        /// </summary>
-        Middle,
         /// <summary>
         /// A small icon beside the header.
         /// </summary>

@@ -10,10 +10,5 @@ namespace AvalonDock.Controls
         /// The item of the document when the window holds only one.
         /// </summary>
         public LayoutItem SingleContentLayoutItem { get; private set; }
-
-        internal LayoutDocumentFloatingWindowControl(LayoutItem singleContentLayoutItem)
-        {
-            this.SingleContentLayoutItem = singleContentLayoutItem;
-        }
     }
 }

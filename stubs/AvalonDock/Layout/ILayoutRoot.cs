@@ -10,20 +10,5 @@ namespace AvalonDock.Layout
         /// The docking manager showing this layout.
         /// </summary>
         DockingManager Manager { get; }
-
-        /// <summary>
-        /// The topmost panel of the layout.
-        /// </summary>
-        LayoutPanel RootPanel { get; }
-
-        /// <summary>
-        /// The content that is active at present.
-        /// </summary>
-        LayoutContent ActiveContent { get; set; }
-
-        /// <summary>
-        /// The document that was active last.
-        /// </summary>
-        LayoutContent LastFocusedDocument { get; }
     }
 }

@@ -25,14 +25,6 @@ namespace XAMLMarkupExtensions.Base
         /// </summary>
         public Type TargetPropertyType { get; private set; }
 
-        /// <summary>
-        /// True when the target object is a <see cref="System.Windows.DependencyObject"/>.
-        /// </summary>
-        public bool IsDependencyObject
-        {
-            get { return TargetObject is System.Windows.DependencyObject; }
-        }
-
         #endregion
 
         /// <summary>
