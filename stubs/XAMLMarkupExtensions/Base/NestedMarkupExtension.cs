@@ -36,9 +36,9 @@ namespace XAMLMarkupExtensions.Base
         #region MarkupExtension
 
         /// <summary>
-        /// Remembers the target property and returns the formatted value. Inside a template or a
-        /// style setter, where there is no target object yet, the extension itself is returned, so
-        /// that WPF provides the value again for each object the template is applied to.
+        /// Remembers the target property and returns the formatted value. Inside a template, where
+        /// the target is not an object yet, the extension itself is returned, so that WPF provides
+        /// the value again for each object the template is applied to.
         /// </summary>
         /// <param name="serviceProvider">The service provider of the XAML reader</param>
         /// <returns>The value for the target property</returns>
