@@ -70,7 +70,7 @@ namespace HelixToolkit.SharpDX.Core.Shaders
         /// </summary>
         /// <param name="shaderByteCodeName">The name of the vertex shader byte code the layout is checked against</param>
         /// <param name="inputElements">The vertex input elements</param>
-        /// <param name="name">Name of the layout</param>
+        /// <param name="name">Name of the layout; the stand-in does not keep it</param>
         public InputLayoutDescription(string shaderByteCodeName, InputElement[] inputElements, string name = null)
         {
             this.ShaderByteCodeName = shaderByteCodeName;
