@@ -1,0 +1,43 @@
+using System;
+using System.Linq;
+
+namespace SIMULTAN.Data.Components
+{
+    /// <summary>
+    /// The parameters of a <see cref="SimComponent"/>. The names of the parameters are unique in a component.
+    /// Adding a parameter of another component moves it
+    /// </summary>
+    public class SimComponentParameterCollection : SimComponentOwnedCollection<SimBaseParameter>
+    {
+        /// <summary>
+        /// Initializes a new instance of the SimComponentParameterCollection class
+        /// </summary>
+        /// <param name="owner">The component owning the collection</param>
+        public SimComponentParameterCollection(SimComponent owner) : base(owner) { }
+
+        /// <inheritdoc />
+        protected override void CheckAdd(SimBaseParameter item)
+        {
+            if (item.Component == Owner)
+                throw new ArgumentException("The parameter already belongs to the component");
+            if (this.Any(x => x.NameTaxonomyEntry.Equals(item.NameTaxonomyEntry)))
+                throw new ArgumentException(string.Format("A parameter named \"{0}\" already exists in the component", item.NameTaxonomyEntry.GetDisplayName()));
+
+            // A parameter of another component is moved
+            if (item.Component != null)
+                item.Component.Parameters.Remove(item);
+        }
+
+        /// <inheritdoc />
+        protected override void OnItemAdded(SimBaseParameter item)
+        {
+            Owner.OnParameterAdded(item);
+        }
+
+        /// <inheritdoc />
+        protected override void OnItemRemoved(SimBaseParameter item)
+        {
+            Owner.OnParameterRemoved(item);
+        }
+    }
+}

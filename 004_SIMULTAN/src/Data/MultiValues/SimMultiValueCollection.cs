@@ -1,0 +1,121 @@
+using SIMULTAN.Data.Components;
+using SIMULTAN.Projects;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace SIMULTAN.Data.MultiValues
+{
+    /// <summary>
+    /// Holds the value fields (<see cref="SimMultiValue"/>) of a project. Adding a field sets its
+    /// <see cref="SimObjectNew{TFactory}.Factory"/> and hands out its id, removing a field frees both again
+    /// </summary>
+    public class SimMultiValueCollection : SimManagedCollection<SimMultiValue>
+    {
+        #region .CTOR
+
+        /// <summary>
+        /// Initializes a new instance of the SimMultiValueCollection class
+        /// </summary>
+        /// <param name="owner">The project data this collection belongs to</param>
+        public SimMultiValueCollection(ProjectData owner) : base(owner) { }
+
+        #endregion
+
+        #region Collection Implementation
+
+        /// <inheritdoc />
+        protected override void InsertItem(int index, SimMultiValue item)
+        {
+            SetValues(item);
+            base.InsertItem(index, item);
+        }
+
+        /// <inheritdoc />
+        protected override void RemoveItem(int index)
+        {
+            UnsetValues(this[index]);
+            base.RemoveItem(index);
+        }
+
+        /// <inheritdoc />
+        protected override void ClearItems()
+        {
+            foreach (var item in this)
+                UnsetValues(item);
+            base.ClearItems();
+        }
+
+        /// <inheritdoc />
+        protected override void SetItem(int index, SimMultiValue item)
+        {
+            UnsetValues(this[index]);
+            SetValues(item);
+            base.SetItem(index, item);
+        }
+
+        private void SetValues(SimMultiValue item)
+        {
+            if (item == null)
+                throw new ArgumentNullException(nameof(item));
+            if (item.Factory != null)
+                throw new ArgumentException("The value field is already part of a collection");
+
+            if (this.ProjectData != null)
+            {
+                // A field that already carries an id (loaded from a file, or removed and added again) keeps it
+                if (item.Id == SimId.Empty)
+                    this.ProjectData.IdGenerator.NextId(item, this.ProjectData.Owner);
+                else
+                    this.ProjectData.IdGenerator.Reserve(item, new SimId(this.ProjectData.Owner, item.Id.LocalId));
+            }
+
+            item.Factory = this;
+        }
+
+        private void UnsetValues(SimMultiValue item)
+        {
+            if (this.ProjectData != null)
+                this.ProjectData.IdGenerator.Remove(item);
+            item.Factory = null;
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Removes all value fields of <paramref name="pool"/> that are part of this collection and to which no
+        /// parameter of the components (and their subcomponents) points
+        /// </summary>
+        /// <param name="components">The components whose parameters are searched for value pointers</param>
+        /// <param name="pool">The value fields which may be removed</param>
+        public void RemoveUnused(SimComponentCollection components, IEnumerable<SimMultiValue> pool)
+        {
+            if (components == null)
+                throw new ArgumentNullException(nameof(components));
+            if (pool == null)
+                throw new ArgumentNullException(nameof(pool));
+
+            var unused = new HashSet<SimMultiValue>(pool.Where(x => x != null && x.Factory == this));
+            foreach (var component in components)
+                RemoveUsedFields(component, unused);
+
+            foreach (var field in unused)
+                this.Remove(field);
+        }
+
+        private static void RemoveUsedFields(SimComponent component, HashSet<SimMultiValue> unused)
+        {
+            if (component == null)
+                return;
+
+            foreach (var parameter in component.Parameters)
+            {
+                if (parameter.ValueSource is SimMultiValueParameterSource source)
+                    unused.Remove(source.ValueField);
+            }
+
+            foreach (var child in component.Components)
+                RemoveUsedFields(child.Component, unused);
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using SIMULTAN.Data.Geometry;
+using SIMULTAN.Data.SimNetworks;
+using SIMULTAN.Exchange.SimNetworkConnectors;
+using SIMULTAN.Serializer.SimGeo;
+using SIMULTAN.Utils;
+using System.Collections.Generic;
+using System.IO;
+
+namespace SIMULTAN.Exchange
+{
+    public partial class ComponentGeometryExchange
+    {
+        /// <summary>
+        /// The connectors between geometry models and the networks they represent
+        /// </summary>
+        public Dictionary<GeometryModel, SimNetworkGeometryModelConnector> SimNetworkModelConnectors { get; } =
+            new Dictionary<GeometryModel, SimNetworkGeometryModelConnector>();
+
+        /// <summary>
+        /// Creates a geometry file representing a network: the file is added to the project's resources, the model is registered
+        /// in the project (the caller removes that registration when it no longer needs the model) and the network remembers the file
+        /// </summary>
+        /// <param name="network">The network</param>
+        /// <param name="targetFile">The geometry file to create</param>
+        /// <param name="dispatcherTimerFactory">The timer factory for the model data</param>
+        /// <returns>The model, or null when the file could not be written</returns>
+        /// <exception cref="ModelInconsistentException">Thrown when the created geometry is inconsistent</exception>
+        public GeometryModel ConvertSimNetwork(SimNetwork network, FileInfo targetFile, IDispatcherTimerFactory dispatcherTimerFactory)
+        {
+            File.WriteAllText(targetFile.FullName, "");
+            var resource = ProjectData.AssetManager.AddResourceEntry(targetFile);
+            var data = new GeometryModelData(dispatcherTimerFactory);
+            data.Layers.Add(new Layer(data, network.Name));
+            var model = new GeometryModel(network.Name, resource, OperationPermission.None, data);
+            var connector = new SimNetworkGeometryModelConnector(model, network);
+
+            if (!SimGeoIO.Save(model, resource, SimGeoIO.WriteMode.Plaintext))
+                return null;
+
+            network.IndexOfGeometricRepFile = resource.Key;
+            ProjectData.GeometryModels.AddGeometryModel(model);
+            SimNetworkModelConnectors[model] = connector;
+            return model;
+        }
+    }
+}
