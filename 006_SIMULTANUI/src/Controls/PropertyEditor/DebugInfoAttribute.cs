@@ -1,0 +1,13 @@
+using System;
+
+namespace SIMULTAN.UI.Controls.PropertyEditor
+{
+    /// <summary>
+    /// Marks a property that only helps debugging (for example an id). The property editor shows it only
+    /// when a debugger is attached
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property, AllowMultiple = false)]
+    public class DebugInfoAttribute : Attribute
+    {
+    }
+}
