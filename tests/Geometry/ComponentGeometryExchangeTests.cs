@@ -1,6 +1,8 @@
+using System;
 using SIMULTAN.Data.Assets;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.Geometry;
+using SIMULTAN.Data.Taxonomy;
 using SIMULTAN.Data.Users;
 using SIMULTAN.Projects;
 using System.Collections.Generic;
@@ -45,6 +47,32 @@ namespace SIMULTAN.Tests.Geometry
             model.Exchange.Disassociate(component, face);
             Assert.Empty(component.Instances);
             Assert.Empty(model.Exchange.GetPlacements(face));
+        }
+
+        [Fact]
+        public void ThicknessOfAnAttachedComponentGivesNettoAndBruttoValues()
+        {
+            var projectData = new ProjectData(null, null);
+            projectData.Taxonomies.RestoreDefaultTaxonomies();
+            var (model, _, volume) = GeometryTestModels.Box(4, 3, 4);
+            model.File = new ContainedResourceFileEntry(3, "box.simgeo", SimUserRole.Administrator);
+            projectData.GeometryModels.AddGeometryModel(model);
+            var wall = new SimComponent();
+            projectData.Components.Add(wall);
+            var din = new SimDoubleParameter(ReservedParameterKeys.GetReservedParameter(projectData.Taxonomies, ReservedParameterKeys.RP_MATERIAL_COMPOSITE_D_IN), "m", 0.5);
+            wall.Parameters.Add(din);
+            wall.Parameters.Add(new SimDoubleParameter(ReservedParameterKeys.GetReservedParameter(projectData.Taxonomies, ReservedParameterKeys.RP_MATERIAL_COMPOSITE_D_OUT), "m", 0.5));
+
+            model.Exchange.Associate(wall, volume.Faces.Select(x => x.Face).ToList());
+
+            var (reference, clear, brutto) = VolumeAlgorithms.Height(volume);
+            Assert.Equal((3.0, 2.0, 4.0), (reference, Math.Round(clear, 6), Math.Round(brutto, 6)));
+            var (area, bruttoArea, nettoArea) = VolumeAlgorithms.AreaBruttoNetto(volume);
+            Assert.Equal((16.0, 25.0, 9.0), (Math.Round(area, 6), Math.Round(bruttoArea, 6), Math.Round(nettoArea, 6)));
+
+            //Both sides of a face count from its normal, so a thicker inner layer makes the room lower
+            din.Value = 1.0;
+            Assert.True(VolumeAlgorithms.Height(volume).clear < 2.0);
         }
     }
 }

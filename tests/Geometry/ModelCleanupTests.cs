@@ -1,3 +1,4 @@
+using System;
 using SIMULTAN.Data.Geometry;
 using SIMULTAN.Data.SimMath;
 using System.Linq;
@@ -52,6 +53,28 @@ namespace SIMULTAN.Tests.Geometry
             Assert.Equal(2, replacements.GetReplacements().Single(x => x.original == a).replacements.Count);
             Assert.Equal(new[] { new SimPoint3D(0, 0, 0), new SimPoint3D(1, 0, 1), new SimPoint3D(2, 0, 2) },
                 line.GetVertices().Select(x => x.Position));
+        }
+
+        [Fact]
+        public void FaceIsSplitAlongAnEdgeAcrossIt()
+        {
+            var (model, layer, volume) = GeometryTestModels.Box(2, 2, 2);
+            var floor = volume.Faces.Single(x => x.Face.Center.Y == 0).Face;
+            var corners = floor.Boundary.GetVertices();
+            new Edge(layer, "cut", new[] { corners[0], corners[2] });
+            AABBGrid vertexGrid = null, faceGrid = null;
+            var replacements = new ModelCleanupAlgorithms.ReplacementTracker<Face>();
+
+            var result = ModelCleanupAlgorithms.SplitFaces(model.Geometry, 0.001, ref vertexGrid, ref faceGrid, "errors", "{0} {1}", replacements, null);
+
+            Assert.True(result.success);
+            Assert.Null(result.warningGeometry);
+            var parts = replacements.GetReplacements().Single(x => x.original == floor).replacements;
+            Assert.Equal(new[] { 2.0, 2.0 }, parts.Select(FaceAlgorithms.Area).Select(a => Math.Round(a, 6)));
+            Assert.DoesNotContain(floor, model.Geometry.Faces);
+            Assert.Equal(7, volume.Faces.Count);
+            Assert.True(volume.IsConsistentOriented);
+            Assert.Equal(8, VolumeAlgorithms.Volume(volume), 6);
         }
     }
 }

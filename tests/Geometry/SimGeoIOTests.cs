@@ -2,6 +2,7 @@ using SIMULTAN.Data.Assets;
 using SIMULTAN.Data.Geometry;
 using SIMULTAN.Data.SimMath;
 using SIMULTAN.Data.Users;
+using SIMULTAN.Projects;
 using SIMULTAN.Serializer.SimGeo;
 using System;
 using System.Collections.Generic;
@@ -77,6 +78,33 @@ namespace SIMULTAN.Tests.Geometry
             Assert.Throws<FormatException>(() => SimGeoIO.Load(file, null, errors));
             System.IO.File.WriteAllText(file.CurrentFullPath, "something else");
             Assert.Throws<FormatException>(() => SimGeoIO.Load(file, null, errors));
+        }
+
+        [Fact]
+        public void LinkedModelsAreLoadedAndUnknownLinksReported()
+        {
+            var projectData = new ProjectData(null, null);
+            projectData.AssetManager.WorkingDirectory = root.FullName;
+            ResourceFileEntry Resource(string name)
+            {
+                System.IO.File.WriteAllText(Path.Combine(root.FullName, name), "");
+                return projectData.AssetManager.AddResourceEntry(new FileInfo(Path.Combine(root.FullName, name)));
+            }
+            var (main, _, _) = GeometryTestModels.Box(1, 1, 1);
+            var (linked, _, _) = GeometryTestModels.Box(2, 2, 2);
+            main.File = Resource("main.simgeo");
+            linked.File = Resource("linked.simgeo");
+            main.LinkedModels.Add(linked);
+            Assert.True(SimGeoIO.Save(main, main.File, SimGeoIO.WriteMode.UpdateAll));
+            System.IO.File.AppendAllText(main.File.CurrentFullPath, "LINK 999\n");
+            var errors = new List<SimGeoIOError>();
+
+            var loaded = SimGeoIO.Load(main.File, projectData, errors);
+
+            Assert.Equal(8, VolumeAlgorithms.Volume(loaded.LinkedModels.Single().Geometry.Volumes[0]), 6);
+            Assert.True(projectData.GeometryModels.TryGetGeometryModel(linked.File, out var registered, false));
+            Assert.Same(loaded.LinkedModels[0], registered);
+            Assert.Equal((SimGeoIOErrorReason.FailedToConvertReference, 999), (errors.Single().Reason, (int)errors[0].Data[0]));
         }
     }
 }

@@ -13,7 +13,7 @@ namespace SIMULTAN.Tests.Networks
         [Fact]
         public void NodesAndEdgesFollowDeletes()
         {
-            var factory = new SimNetworkFactory(new ProjectData(null, null));
+            var factory = new ProjectData(null, null).NetworkManager;
             var network = factory.CreateEmptyNetwork("flow", SimUserRole.Architecture);
             var source = network.AddNode("source", new SimPoint(0, 0));
             var sink = network.AddNode("sink", new SimPoint(1, 0));

@@ -29,10 +29,10 @@ namespace SIMULTAN.Tests.Networks
         {
             var source = new ProjectData(null, null);
             source.Taxonomies.RestoreDefaultTaxonomies();
-            var flowNetworks = new SimNetworkFactory(source);
+            var flowNetworks = source.NetworkManager;
             var flow = flowNetworks.CreateEmptyNetwork("flow", SimUserRole.Architecture);
             flow.AddEdge("pipe", flow.AddNode("a", new SimPoint(0, 0)), flow.AddFlowNetwork("sub", new SimPoint(1, 0)));
-            var simNetworks = new SimNetworkCollection(source);
+            var simNetworks = source.SimNetworks;
             var network = new SimNetwork("net");
             simNetworks.Add(network);
             var block = new SimNetworkBlock("pump", new SimPoint(10, 20));
@@ -51,19 +51,17 @@ namespace SIMULTAN.Tests.Networks
 
             var target = new ProjectData(null, null);
             target.Taxonomies.RestoreDefaultTaxonomies();
+            NetworkSerializer.Read(networkFile, target.NetworkManager, target.SimNetworks);
             ComponentSerializer.Read(componentFile, target.Components, true);
-            var readFlowNetworks = new SimNetworkFactory(target);
-            var readSimNetworks = new SimNetworkCollection(target);
-            NetworkSerializer.Read(networkFile, readFlowNetworks, readSimNetworks);
 
-            var readEdge = readFlowNetworks.NetworkRecord.Single().ContainedEdges.Values.Single();
+            var readEdge = target.NetworkManager.NetworkRecord.Single().ContainedEdges.Values.Single();
             Assert.Equal(("a", "sub"), (readEdge.Start.Name, readEdge.End.Name));
-            var readNetwork = readSimNetworks.Single();
+            var readNetwork = target.SimNetworks.Single();
             var readBlock = (SimNetworkBlock)readNetwork.ContainedElements[0];
             Assert.Equal(new SimPoint(10, 20), readBlock.Position);
-            Assert.Equal("pump", readBlock.ComponentInstance.Component.Name);
-            Assert.Same(readBlock, ((SimInstancePlacementSimNetwork)readBlock.ComponentInstance.Placements.Single()).NetworkElement);
-            Assert.Equal("out", readBlock.Ports[0].ComponentInstance.Component.Name);
+            var readComponent = target.Components.Single();
+            Assert.Same(readBlock, ((SimInstancePlacementSimNetwork)readComponent.Instances.Single().Placements.Single()).NetworkElement);
+            Assert.Same(readBlock.Ports[0], ((SimInstancePlacementSimNetwork)readComponent.Components.Single().Component.Instances.Single().Placements.Single()).NetworkElement);
             var readConnector = readNetwork.ContainedConnectors.Single();
             Assert.Same(readNetwork.ContainedElements[1].Ports[0], readConnector.Target);
             Assert.Equal(new SimPoint(50, 30), readConnector.Points.Single());

@@ -14,7 +14,7 @@ namespace SIMULTAN.Tests.Networks
             var data = new ProjectData(null, null);
             data.Taxonomies.RestoreDefaultTaxonomies();
             var network = new SimNetwork("net");
-            new SimNetworkCollection(data).Add(network);
+            data.SimNetworks.Add(network);
 
             var first = new SimNetworkBlock("first", new SimPoint(0, 0));
             first.Ports.Add(new SimNetworkPort(PortType.Output, "out"));
@@ -97,6 +97,27 @@ namespace SIMULTAN.Tests.Networks
 
             Assert.Empty(component.Instances);
             Assert.All(portComponents, x => Assert.Empty(x.Instances));
+        }
+
+        [Fact]
+        public void BlocksWithOneComponentShareTheirPorts()
+        {
+            var (data, _, first, second) = CreateNetwork();
+            var component = new SimComponent { Name = "pump" };
+            data.Components.Add(component);
+            first.AssignComponent(component, true);
+            second.AssignComponent(component, false);
+
+            Assert.Equal(new[] { "in", "out" }, second.Ports.Select(x => x.Name));
+            Assert.Equal(new[] { "out", "in" }, first.Ports.Select(x => x.Name));
+
+            first.Ports.Add(new SimNetworkPort(PortType.Input, "control"));
+            Assert.Equal("control", second.Ports.Last().Name);
+            Assert.Same(second.Ports.Last().ComponentInstance.Component, first.Ports.Last().ComponentInstance.Component);
+
+            second.Ports.Remove(second.Ports.Single(x => x.Name == "out"));
+            Assert.Equal(new[] { "in", "control" }, first.Ports.Select(x => x.Name));
+            Assert.Equal(new[] { "in", "control" }, component.Components.Select(x => x.Component.Name));
         }
 
         [Fact]

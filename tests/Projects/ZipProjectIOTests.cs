@@ -1,6 +1,7 @@
 using SIMULTAN.Data.Assets;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.MultiValues;
+using SIMULTAN.Data.SimNetworks;
 using SIMULTAN.Data.Taxonomy;
 using SIMULTAN.Data.Users;
 using SIMULTAN.Projects;
@@ -72,6 +73,8 @@ namespace SIMULTAN.Tests.Projects
             component.Slots.Add(new SimTaxonomyEntryReference(SimDefaultSlotKeys.GetDefaultSlot(data.Taxonomies, "undefined")));
             data.Components.Add(component);
             data.UserComponentLists.Add(new SimUserComponentList("list", new[] { component }));
+            data.NetworkManager.CreateEmptyNetwork("flow", SimUserRole.ADMINISTRATOR);
+            data.SimNetworks.Add(new SimNetwork("network"));
             var taxonomy = new SimTaxonomy("tax");
             data.Taxonomies.Add(taxonomy);
             taxonomy.Entries.Add(new SimTaxonomyEntry("entry"));
@@ -107,6 +110,8 @@ namespace SIMULTAN.Tests.Projects
             Assert.Equal("component", reopenedComponent.Name);
             Assert.Same(reopenedComponent, data.UserComponentLists.Single().RootComponents.Single());
             Assert.Same(SimDefaultSlotKeys.GetDefaultSlot(data.Taxonomies, "undefined"), reopenedComponent.Slots.Single().Target);
+            Assert.Equal("flow", data.NetworkManager.NetworkRecord.Single().Name);
+            Assert.Equal("network", data.SimNetworks.Single().Name);
             Assert.Equal("entry", data.Taxonomies.Single(x => x.Key == "tax").Entries.Single().Key);
             Assert.Equal(4.5, ((SimMultiValueBigTable)data.ValueManager.Single())[0, 0]);
             Assert.Equal(new[] { "admin", "guest" }, data.UsersManager.Users.Select(x => x.Name));

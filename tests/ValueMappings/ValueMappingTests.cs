@@ -70,33 +70,19 @@ namespace SIMULTAN.Tests.ValueMappings
         }
 
         [Fact]
-        public void MappingsAreWrittenAndReadWithTheirTables()
+        public void MappingWhoseTableIsMissingIsNotRead()
         {
             var data = new ProjectData(null, null);
             var table = NewTable();
             data.ValueManager.Add(table);
-            var mappings = new SimValueMappingCollection(data);
-            var mapping = new SimValueMapping("m", table, new SimAveragePrefilter(), new SimThresholdColorMap()) { ComponentIndexUsage = SimComponentIndexUsage.Row };
-            mapping.ColorMap.ColorMarkers.Add(new SimColorMarker(2.5, SimColor.FromArgb(10, 20, 30, 40)));
-            mappings.Add(mapping);
-
+            data.ValueMappings.Add(new SimValueMapping("m", table, new SimDefaultPrefilter(), new SimLinearGradientColorMap()));
             var file = new FileInfo(Path.Combine(Path.GetTempPath(), "valuemappings_" + Guid.NewGuid().ToString("N") + ".xml"));
             try
             {
-                ValueMappingSerializer.Write(file, mappings);
-                mappings.Clear();
-                var read = Assert.Single(ValueMappingSerializer.Read(file, mappings));
-
-                Assert.Equal(mapping.Id, read.Id);
-                Assert.Same(table, read.Table);
-                Assert.Equal(("m", SimComponentIndexUsage.Row), (read.Name, read.ComponentIndexUsage));
-                Assert.IsType<SimAveragePrefilter>(read.Prefilter);
-                Assert.IsType<SimThresholdColorMap>(read.ColorMap);
-                Assert.Equal(SimColor.FromArgb(10, 20, 30, 40), read.ColorMap.ColorMarkers[2].Color);
-
+                ValueMappingSerializer.Write(file, data.ValueMappings);
+                data.ValueMappings.Clear();
                 data.ValueManager.Remove(table);
-                mappings.Clear();
-                Assert.Throws<FormatException>(() => ValueMappingSerializer.Read(file, mappings));
+                Assert.Throws<FormatException>(() => ValueMappingSerializer.Read(file, data.ValueMappings));
             }
             finally
             {

@@ -48,14 +48,10 @@ namespace SIMULTAN.DataMapping
         /// The tool the rule belongs to (through its parent rules), null when it is not part of a tool
         /// </summary>
         SimDataMappingTool Tool { get; }
-        /// <summary>
-        /// The rule this rule is a child of, null for the root rules of a tool
-        /// </summary>
-        ISimDataMappingRuleBase Parent { get; }
 
         /// <summary>
-        /// Executes the rule on a root object. The rule starts at <see cref="SimTraversalState.CurrentPosition"/> plus
-        /// <see cref="OffsetParent"/> and stores the cells it wrote in <see cref="SimTraversalState.Range"/>
+        /// Executes the rule on a root object. The rule starts at the current position of the traversal state plus
+        /// <see cref="OffsetParent"/> and stores the cells it wrote in the state
         /// </summary>
         /// <param name="rootObject">The object to start from (a component, instance, face or volume)</param>
         /// <param name="state">The traversal state</param>
@@ -86,7 +82,7 @@ namespace SIMULTAN.DataMapping
     internal interface ISimDataMappingRuleOwner
     {
         /// <summary>
-        /// The parent rule
+        /// The rule this rule is a child of, null for the root rules of a tool
         /// </summary>
         ISimDataMappingRuleBase Parent { get; set; }
         /// <summary>

@@ -47,14 +47,13 @@ namespace SIMULTAN.DataMapping
         }
 
         /// <summary>
-        /// Adds two indices component-wise
+        /// Returns this index moved by an offset
         /// </summary>
-        /// <param name="lhs">The first index</param>
-        /// <param name="rhs">The second index</param>
-        /// <returns>The sum</returns>
-        public static RowColumnIndex operator +(RowColumnIndex lhs, RowColumnIndex rhs)
+        /// <param name="offset">The offset</param>
+        /// <returns>The moved index</returns>
+        internal RowColumnIndex Add(RowColumnIndex offset)
         {
-            return new RowColumnIndex(lhs.Row + rhs.Row, lhs.Column + rhs.Column);
+            return new RowColumnIndex(this.Row + offset.Row, this.Column + offset.Column);
         }
 
         /// <inheritdoc />

@@ -61,7 +61,7 @@ namespace SIMULTAN.DataMapping
         /// Returns the value of the filter as it is stored in a copy (taxonomy entry references are copied)
         /// </summary>
         /// <returns>The copied value</returns>
-        protected object CloneValue()
+        private protected object CloneValue()
         {
             if (this.value is SimTaxonomyEntryReference reference)
                 return new SimTaxonomyEntryReference(reference);
@@ -75,7 +75,7 @@ namespace SIMULTAN.DataMapping
         /// </summary>
         /// <param name="text">The text</param>
         /// <returns>True when the text matches</returns>
-        protected bool MatchName(string text)
+        private protected bool MatchName(string text)
         {
             return text != null && this.Value is Regex regex && regex.IsMatch(text);
         }
@@ -85,7 +85,7 @@ namespace SIMULTAN.DataMapping
         /// </summary>
         /// <param name="file">The file</param>
         /// <returns>True when the file has the tag</returns>
-        protected bool MatchFileTag(ResourceFileEntry file)
+        private protected bool MatchFileTag(ResourceFileEntry file)
         {
             if (!(this.Value is SimTaxonomyEntryReference tag) || tag.Target == null)
                 return true;

@@ -103,16 +103,14 @@ namespace SIMULTAN.DataMapping
         public ObservableCollection<TFilter> Filter { get; } = new ObservableCollection<TFilter>();
 
         /// <inheritdoc />
-        public SimDataMappingTool Tool => this.Parent != null ? this.Parent.Tool : this.rootTool;
+        public SimDataMappingTool Tool => this.parent != null ? this.parent.Tool : this.rootTool;
         private SimDataMappingTool rootTool;
-
-        /// <inheritdoc />
-        public ISimDataMappingRuleBase Parent { get; private set; }
+        private ISimDataMappingRuleBase parent;
 
         ISimDataMappingRuleBase ISimDataMappingRuleOwner.Parent
         {
-            get { return this.Parent; }
-            set { this.Parent = value; }
+            get { return this.parent; }
+            set { this.parent = value; }
         }
         SimDataMappingTool ISimDataMappingRuleOwner.RootTool
         {
@@ -134,7 +132,7 @@ namespace SIMULTAN.DataMapping
         /// <summary>
         /// The child rules that are executed for each matched object
         /// </summary>
-        protected abstract IEnumerable<ISimDataMappingRuleBase> ChildRules { get; }
+        private protected abstract IEnumerable<ISimDataMappingRuleBase> ChildRules { get; }
 
         #endregion
 
@@ -168,7 +166,7 @@ namespace SIMULTAN.DataMapping
         /// <inheritdoc />
         public void Execute(object rootObject, SimTraversalState state, SimMappedData data)
         {
-            state.Range = Execute(new object[] { rootObject }, state.CurrentPosition + this.OffsetParent, state, data);
+            state.Range = Execute(new object[] { rootObject }, state.CurrentPosition.Add(this.OffsetParent), state, data);
         }
 
         /// <summary>
@@ -194,7 +192,7 @@ namespace SIMULTAN.DataMapping
 
                     var range = ExecuteMatch(match, position, state, data);
                     total = RowColumnRange.Merge(total, range);
-                    position = range.GetReferencePoint(this.ReferencePointConsecutive) + this.OffsetConsecutive;
+                    position = range.GetReferencePoint(this.ReferencePointConsecutive).Add(this.OffsetConsecutive);
                     matches++;
                 }
             }
@@ -248,7 +246,7 @@ namespace SIMULTAN.DataMapping
         /// <param name="rootObject">The object to start from</param>
         /// <param name="state">The traversal state (holds the geometry models)</param>
         /// <returns>The matched objects</returns>
-        protected abstract IEnumerable<object> GetMatches(object rootObject, SimTraversalState state);
+        private protected abstract IEnumerable<object> GetMatches(object rootObject, SimTraversalState state);
 
         /// <summary>
         /// Returns the value of a property of a matched object. An object[,] is written as a block of cells
@@ -256,7 +254,7 @@ namespace SIMULTAN.DataMapping
         /// <param name="match">The matched object</param>
         /// <param name="property">The property</param>
         /// <returns>The value</returns>
-        protected abstract object GetPropertyValue(object match, TPropertyEnum property);
+        private protected abstract object GetPropertyValue(object match, TPropertyEnum property);
 
         #endregion
 
@@ -265,7 +263,7 @@ namespace SIMULTAN.DataMapping
         /// </summary>
         /// <param name="target">The rule to copy to</param>
         /// <param name="cloneFilter">Copies a filter</param>
-        protected void CopyTo(SimDataMappingRuleBase<TPropertyEnum, TFilter> target, Func<TFilter, TFilter> cloneFilter)
+        private protected void CopyTo(SimDataMappingRuleBase<TPropertyEnum, TFilter> target, Func<TFilter, TFilter> cloneFilter)
         {
             target.Name = this.Name;
             target.SheetName = this.SheetName;
@@ -288,7 +286,7 @@ namespace SIMULTAN.DataMapping
         /// </summary>
         /// <param name="value">The value</param>
         /// <returns>The cell value</returns>
-        protected static object ToCellValue(object value)
+        private protected static object ToCellValue(object value)
         {
             switch (value)
             {

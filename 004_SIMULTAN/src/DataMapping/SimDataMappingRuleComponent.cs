@@ -31,7 +31,7 @@ namespace SIMULTAN.DataMapping
         public SimDataMappingRuleChildCollection<ISimDataMappingComponentRuleChild> Rules { get; }
 
         /// <inheritdoc />
-        protected override IEnumerable<ISimDataMappingRuleBase> ChildRules => this.Rules;
+        private protected override IEnumerable<ISimDataMappingRuleBase> ChildRules => this.Rules;
 
         #endregion
 
@@ -66,7 +66,7 @@ namespace SIMULTAN.DataMapping
         #region Execution
 
         /// <inheritdoc />
-        protected override IEnumerable<object> GetMatches(object rootObject, SimTraversalState state)
+        private protected override IEnumerable<object> GetMatches(object rootObject, SimTraversalState state)
         {
             IEnumerable<SimComponent> starts;
             switch (rootObject)
@@ -130,7 +130,7 @@ namespace SIMULTAN.DataMapping
         }
 
         /// <inheritdoc />
-        protected override object GetPropertyValue(object match, SimDataMappingComponentMappingProperties property)
+        private protected override object GetPropertyValue(object match, SimDataMappingComponentMappingProperties property)
         {
             var component = (SimComponent)match;
             switch (property)

@@ -21,7 +21,7 @@ namespace SIMULTAN.DataMapping
         public SimDataMappingRuleChildCollection<ISimDataMappingFaceRuleChild> Rules { get; }
 
         /// <inheritdoc />
-        protected override IEnumerable<ISimDataMappingRuleBase> ChildRules => this.Rules;
+        private protected override IEnumerable<ISimDataMappingRuleBase> ChildRules => this.Rules;
 
         #endregion
 
@@ -56,7 +56,7 @@ namespace SIMULTAN.DataMapping
         #region Execution
 
         /// <inheritdoc />
-        protected override IEnumerable<object> GetMatches(object rootObject, SimTraversalState state)
+        private protected override IEnumerable<object> GetMatches(object rootObject, SimTraversalState state)
         {
             IEnumerable<Face> faces;
             switch (rootObject)
@@ -81,7 +81,7 @@ namespace SIMULTAN.DataMapping
         }
 
         /// <inheritdoc />
-        protected override object GetPropertyValue(object match, SimDataMappingFaceMappingProperties property)
+        private protected override object GetPropertyValue(object match, SimDataMappingFaceMappingProperties property)
         {
             var face = (Face)match;
             switch (property)

@@ -27,7 +27,7 @@ namespace SIMULTAN.DataMapping
         private SimDataMappingParameterRange parameterRange = SimDataMappingParameterRange.SingleValue;
 
         /// <inheritdoc />
-        protected override IEnumerable<ISimDataMappingRuleBase> ChildRules => Enumerable.Empty<ISimDataMappingRuleBase>();
+        private protected override IEnumerable<ISimDataMappingRuleBase> ChildRules => Enumerable.Empty<ISimDataMappingRuleBase>();
 
         #endregion
 
@@ -57,7 +57,7 @@ namespace SIMULTAN.DataMapping
         #region Execution
 
         /// <inheritdoc />
-        protected override IEnumerable<object> GetMatches(object rootObject, SimTraversalState state)
+        private protected override IEnumerable<object> GetMatches(object rootObject, SimTraversalState state)
         {
             switch (rootObject)
             {
@@ -75,7 +75,7 @@ namespace SIMULTAN.DataMapping
         }
 
         /// <inheritdoc />
-        protected override object GetPropertyValue(object match, SimDataMappingParameterMappingProperties property)
+        private protected override object GetPropertyValue(object match, SimDataMappingParameterMappingProperties property)
         {
             var (parameter, instance) = ((SimBaseParameter, SimComponentInstance))match;
             var value = instance != null ? instance.InstanceParameterValuesPersistent[parameter] : parameter.Value;

@@ -21,7 +21,7 @@ namespace SIMULTAN.DataMapping
         public SimDataMappingRuleChildCollection<ISimDataMappingVolumeRuleChild> Rules { get; }
 
         /// <inheritdoc />
-        protected override IEnumerable<ISimDataMappingRuleBase> ChildRules => this.Rules;
+        private protected override IEnumerable<ISimDataMappingRuleBase> ChildRules => this.Rules;
 
         #endregion
 
@@ -56,7 +56,7 @@ namespace SIMULTAN.DataMapping
         #region Execution
 
         /// <inheritdoc />
-        protected override IEnumerable<object> GetMatches(object rootObject, SimTraversalState state)
+        private protected override IEnumerable<object> GetMatches(object rootObject, SimTraversalState state)
         {
             IEnumerable<Volume> volumes;
             switch (rootObject)
@@ -78,7 +78,7 @@ namespace SIMULTAN.DataMapping
         }
 
         /// <inheritdoc />
-        protected override object GetPropertyValue(object match, SimDataMappingVolumeMappingProperties property)
+        private protected override object GetPropertyValue(object match, SimDataMappingVolumeMappingProperties property)
         {
             var volume = (Volume)match;
             switch (property)

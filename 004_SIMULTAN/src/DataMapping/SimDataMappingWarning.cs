@@ -29,7 +29,7 @@ namespace SIMULTAN.DataMapping
         /// <param name="rule">The rule that caused the warning</param>
         /// <param name="sheetName">The sheet</param>
         /// <param name="index">The cell</param>
-        public SimDataMappingWarning(SimDataMappingWarningType type, ISimDataMappingRuleBase rule, string sheetName, RowColumnIndex index)
+        internal SimDataMappingWarning(SimDataMappingWarningType type, ISimDataMappingRuleBase rule, string sheetName, RowColumnIndex index)
         {
             this.Type = type;
             this.Rule = rule;

@@ -32,7 +32,7 @@ namespace SIMULTAN.DataMapping
         /// <param name="index">The cell</param>
         /// <param name="value">The value</param>
         /// <param name="rule">The rule writing the value</param>
-        public void AddData(string sheetName, RowColumnIndex index, object value, ISimDataMappingRuleBase rule)
+        internal void AddData(string sheetName, RowColumnIndex index, object value, ISimDataMappingRuleBase rule)
         {
             if (!this.Data.TryGetValue(sheetName, out var sheet))
             {

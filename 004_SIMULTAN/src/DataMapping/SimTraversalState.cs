@@ -19,12 +19,12 @@ namespace SIMULTAN.DataMapping
         /// <summary>
         /// The cell at which the next executed rule starts (before its parent offset is added)
         /// </summary>
-        public RowColumnIndex CurrentPosition { get; set; } = new RowColumnIndex(0, 0);
+        internal RowColumnIndex CurrentPosition { get; set; } = new RowColumnIndex(0, 0);
 
         /// <summary>
         /// The cells written by the last executed rule (empty when it wrote nothing)
         /// </summary>
-        public RowColumnRange Range { get; internal set; }
+        internal RowColumnRange Range { get; set; }
 
         /// <summary>
         /// The geometry models that are held for this execution, one use each

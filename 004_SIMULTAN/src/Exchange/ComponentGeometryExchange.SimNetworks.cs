@@ -1,10 +1,13 @@
+using SIMULTAN.Data.FlowNetworks;
 using SIMULTAN.Data.Geometry;
+using SIMULTAN.Data.SimMath;
 using SIMULTAN.Data.SimNetworks;
 using SIMULTAN.Exchange.SimNetworkConnectors;
 using SIMULTAN.Serializer.SimGeo;
 using SIMULTAN.Utils;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace SIMULTAN.Exchange
 {
@@ -40,6 +43,43 @@ namespace SIMULTAN.Exchange
             network.IndexOfGeometricRepFile = resource.Key;
             ProjectData.GeometryModels.AddGeometryModel(model);
             SimNetworkModelConnectors[model] = connector;
+            return model;
+        }
+
+        /// <summary>
+        /// Creates a geometry file representing a flow network: each node (and each nested network) is a vertex in the XZ plane,
+        /// each edge an edge between the vertices of its nodes. The file is added to the project's resources, the model is
+        /// registered in the project (the caller removes that registration when it no longer needs the model) and the network
+        /// remembers the file
+        /// </summary>
+        /// <param name="network">The network</param>
+        /// <param name="targetFile">The geometry file to create</param>
+        /// <param name="dispatcherTimerFactory">The timer factory for the model data</param>
+        /// <returns>The model, or null when the file could not be written</returns>
+        /// <exception cref="ModelInconsistentException">Thrown when the created geometry is inconsistent</exception>
+        public GeometryModel ConvertNetwork(SimFlowNetwork network, FileInfo targetFile, IDispatcherTimerFactory dispatcherTimerFactory)
+        {
+            File.WriteAllText(targetFile.FullName, "");
+            var resource = ProjectData.AssetManager.AddResourceEntry(targetFile);
+            var data = new GeometryModelData(dispatcherTimerFactory);
+            var layer = new Layer(data, network.Name);
+            data.Layers.Add(layer);
+            var model = new GeometryModel(network.Name, resource, OperationPermission.None, data);
+
+            data.StartBatchOperation();
+            var vertices = new Dictionary<SimFlowNetworkNode, Vertex>();
+            foreach (var node in network.ContainedNodes.Values.Cast<SimFlowNetworkNode>().Concat(network.ContainedFlowNetworks.Values))
+                vertices[node] = new Vertex(layer, node.Name, new SimPoint3D(node.Position.X, 0, node.Position.Y));
+            foreach (var edge in network.ContainedEdges.Values)
+                if (vertices.TryGetValue(edge.Start, out var start) && vertices.TryGetValue(edge.End, out var end) && start != end)
+                    new Edge(layer, edge.Name, new Vertex[] { start, end });
+            data.EndBatchOperation();
+
+            if (!SimGeoIO.Save(model, resource, SimGeoIO.WriteMode.Plaintext))
+                return null;
+
+            network.IndexOfGeometricRepFile = resource.Key;
+            ProjectData.GeometryModels.AddGeometryModel(model);
             return model;
         }
     }

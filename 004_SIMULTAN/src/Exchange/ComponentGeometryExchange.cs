@@ -60,6 +60,8 @@ namespace SIMULTAN.Exchange
             this.ProjectData = projectData ?? throw new ArgumentNullException(nameof(projectData));
             projectData.GeometryModels.GeometryModelAdded += GeometryModels_GeometryModelAdded;
             projectData.GeometryModels.GeometryModelRemoved += GeometryModels_GeometryModelRemoved;
+            if (projectData.Components != null)
+                projectData.Components.ParameterPropertyChanged += Components_OffsetParameterChanged;
         }
 
         #region Queries
@@ -158,6 +160,7 @@ namespace SIMULTAN.Exchange
                 component.Instances.Add(instance);
                 result.Add((instance, false));
             }
+            UpdateFaceOffsets(list.OfType<Face>());
             AssociationChanged?.Invoke(this, list);
             return result;
         }
@@ -187,6 +190,8 @@ namespace SIMULTAN.Exchange
                 if (instance.Placements.Count == 0)
                     component.Instances.Remove(instance);
             }
+            if (geometry is Face face)
+                UpdateFaceOffsets(new Face[] { face });
             AssociationChanged?.Invoke(this, new BaseGeometry[] { geometry });
         }
 
@@ -206,6 +211,7 @@ namespace SIMULTAN.Exchange
                 if (!instance.Placements.OfType<SimInstancePlacementGeometry>().Any(p => Refers(p, geometry)))
                     instance.Placements.Add(new SimInstancePlacementGeometry(file.Key, geometry.Id, InstanceTypeFor(instance.Component, geometry)));
             }
+            UpdateFaceOffsets(list.OfType<Face>());
             AssociationChanged?.Invoke(this, list);
         }
 
@@ -218,6 +224,8 @@ namespace SIMULTAN.Exchange
         {
             foreach (var placement in instance.Placements.OfType<SimInstancePlacementGeometry>().Where(p => Refers(p, geometry)).ToList())
                 instance.Placements.Remove(placement);
+            if (geometry is Face face)
+                UpdateFaceOffsets(new Face[] { face });
             AssociationChanged?.Invoke(this, new BaseGeometry[] { geometry });
         }
 
@@ -265,6 +273,7 @@ namespace SIMULTAN.Exchange
             model.Replaced += Model_Replaced;
             model.Geometry.TopologyChanged += Geometry_TopologyChanged;
             Synchronize();
+            UpdateFaceOffsets(model.Geometry.Faces);
         }
 
         private void GeometryModels_GeometryModelRemoved(object sender, GeometryModel model)
@@ -282,6 +291,8 @@ namespace SIMULTAN.Exchange
             if (e.NewGeometry != null)
                 e.NewGeometry.TopologyChanged += Geometry_TopologyChanged;
             Synchronize();
+            if (e.NewGeometry != null)
+                UpdateFaceOffsets(e.NewGeometry.Faces);
             if (e.NewGeometry != null)
                 AssociationChanged?.Invoke(this, e.NewGeometry.Geometries.ToList());
         }

@@ -409,6 +409,32 @@ namespace SIMULTAN.Projects
             return resource;
         }
 
+        /// <summary>
+        /// Creates an empty site plan file (.spdxf) in a folder of the project, and its resource
+        /// </summary>
+        /// <param name="target">The folder (the unpack folder or the folder of a folder resource)</param>
+        /// <param name="name">The name of the file without extension</param>
+        /// <param name="nameCollisionFormat">Format for a unique name when the name is in use ({0}: name, {1}: counter)</param>
+        /// <returns>The resource of the new file</returns>
+        public ResourceFileEntry AddEmptySitePlannerResource(DirectoryInfo target, string name, string nameCollisionFormat)
+        {
+            // An empty file reads as an empty site plan
+            return AddEmptyResource(target, name + ".spdxf", nameCollisionFormat);
+        }
+
+        /// <summary>
+        /// Creates an empty map file (.gmdxf) in a folder of the project, and its resource
+        /// </summary>
+        /// <param name="target">The folder (the unpack folder or the folder of a folder resource)</param>
+        /// <param name="name">The name of the file without extension</param>
+        /// <param name="nameCollisionFormat">Format for a unique name when the name is in use ({0}: name, {1}: counter)</param>
+        /// <returns>The resource of the new file</returns>
+        public ResourceFileEntry AddEmptyGeoMapResource(DirectoryInfo target, string name, string nameCollisionFormat)
+        {
+            // An empty file reads as an empty map
+            return AddEmptyResource(target, name + ".gmdxf", nameCollisionFormat);
+        }
+
         private ResourceFileEntry AddEmptyResource(DirectoryInfo target, string fileName, string nameCollisionFormat)
         {
             // The empty file is put together outside the project, then copied in under a unique name

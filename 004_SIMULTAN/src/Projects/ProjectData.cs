@@ -1,10 +1,15 @@
 using SIMULTAN.Data;
 using SIMULTAN.Data.Assets;
 using SIMULTAN.Data.Components;
+using SIMULTAN.Data.FlowNetworks;
 using SIMULTAN.Data.Geometry;
 using SIMULTAN.Data.MultiValues;
+using SIMULTAN.Data.SimNetworks;
+using SIMULTAN.Data.SitePlanner;
 using SIMULTAN.Data.Taxonomy;
 using SIMULTAN.Data.Users;
+using SIMULTAN.Data.ValueMappings;
+using SIMULTAN.DataMapping;
 using SIMULTAN.Exchange;
 using SIMULTAN.Utils;
 using System.ComponentModel;
@@ -65,6 +70,31 @@ namespace SIMULTAN.Projects
         public SimGeometryRelationCollection GeometryRelations { get; private set; }
 
         /// <summary>
+        /// The flow networks
+        /// </summary>
+        public SimNetworkFactory NetworkManager { get; private set; }
+
+        /// <summary>
+        /// The SimNetworks (networks of blocks, ports and connectors)
+        /// </summary>
+        public SimNetworkCollection SimNetworks { get; private set; }
+
+        /// <summary>
+        /// The value mappings (how values of value fields are shown as colors)
+        /// </summary>
+        public SimValueMappingCollection ValueMappings { get; private set; }
+
+        /// <summary>
+        /// The site plans and maps read from the resource files of the project
+        /// </summary>
+        public SitePlannerManager SitePlannerManager { get; private set; }
+
+        /// <summary>
+        /// The tools which map component data to Excel sheets
+        /// </summary>
+        public SimDataMappingToolCollection DataMappingTools { get; private set; }
+
+        /// <summary>
         /// The library of parameters (exported and imported as parameter files, not stored in the project)
         /// </summary>
         public ParameterFactory ParameterLibraryManager { get; private set; }
@@ -109,6 +139,11 @@ namespace SIMULTAN.Projects
             this.GeometryModels = new SimGeometryModelCollection(this);
             this.ComponentGeometryExchange = new ComponentGeometryExchange(this);
             this.GeometryRelations = new SimGeometryRelationCollection(this);
+            this.NetworkManager = new SimNetworkFactory(this);
+            this.SimNetworks = new SimNetworkCollection(this);
+            this.ValueMappings = new SimValueMappingCollection(this);
+            this.SitePlannerManager = new SitePlannerManager(this);
+            this.DataMappingTools = new SimDataMappingToolCollection(this);
             this.ParameterLibraryManager = new ParameterFactory();
             this.ValueManager = new SimMultiValueCollection(this);
             this.Taxonomies = new SimTaxonomyCollection(this);
@@ -121,9 +156,15 @@ namespace SIMULTAN.Projects
         /// <summary>
         /// Removes the data of the project (everything but the users) from the managers. Called when a project is closed
         /// </summary>
-        public void ClearData()
+        internal void ClearData()
         {
+            this.SitePlannerManager.ClearRecords();
+            this.ValueMappings.Clear();
+            this.DataMappingTools.Clear();
             this.GeometryRelations.Clear();
+            // Removing the networks removes the instances placed in them, so they go before the components
+            this.SimNetworks.Clear();
+            this.NetworkManager.NetworkRecord.Clear();
             this.UserComponentLists.Clear();
             this.Components.Clear();
             this.ValueManager.Clear();

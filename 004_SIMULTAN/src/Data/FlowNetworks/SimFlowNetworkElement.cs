@@ -96,6 +96,20 @@ namespace SIMULTAN.Data.FlowNetworks
         }
 
         /// <summary>
+        /// Called by <see cref="SimInstancePlacementNetwork"/> when it is added to or removed from an instance:
+        /// links the element with the instance placed on it
+        /// </summary>
+        /// <param name="oldInstance">The instance the placement belonged to</param>
+        /// <param name="newInstance">The instance the placement belongs to now (null when removed)</param>
+        internal void OnInstancePlacementChanged(SimComponentInstance oldInstance, SimComponentInstance newInstance)
+        {
+            if (newInstance != null)
+                Content = newInstance;
+            else if (Content == oldInstance)
+                Content = null;
+        }
+
+        /// <summary>
         /// Removes the instance placed on this element from its component (the element is deleted)
         /// </summary>
         internal virtual void RemoveContent()

@@ -175,10 +175,44 @@ namespace SIMULTAN.Data.Geometry
             Update(new Face[] { face });
         }
 
+        private SIMULTAN.Utils.IDispatcherTimer timer;
+        private HashSet<Face> pendingFaces = new HashSet<Face>();
+
+        /// <summary>
+        /// Called when faces have changed. The offset surfaces are recalculated after <see cref="GeometrySettings.OffsetSurfaceRecalcDelay"/>
+        /// (immediately when the model has no timer factory or the delay is 0)
+        /// </summary>
+        /// <param name="faces">The changed faces</param>
         internal void OnGeometryChanged(IEnumerable<Face> faces)
         {
-            if (HandleGeometryInvalidated)
+            if (!HandleGeometryInvalidated)
+                return;
+
+            int delay = GeometrySettings.Instance.OffsetSurfaceRecalcDelay;
+            if (Model.DispatcherTimerFactory == null || delay <= 0)
+            {
                 Update(faces.ToList());
+                return;
+            }
+
+            foreach (var face in faces)
+                pendingFaces.Add(face);
+            if (timer == null)
+            {
+                timer = Model.DispatcherTimerFactory.Create();
+                timer.AddTickEventHandler(Timer_Tick);
+            }
+            timer.Stop();
+            timer.Interval = System.TimeSpan.FromMilliseconds(delay);
+            timer.Start();
+        }
+
+        private void Timer_Tick(object sender, System.EventArgs e)
+        {
+            timer.Stop();
+            var faces = pendingFaces.ToList();
+            pendingFaces.Clear();
+            Update(faces);
         }
 
         /// <summary>

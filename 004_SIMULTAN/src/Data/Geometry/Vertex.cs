@@ -23,10 +23,14 @@ namespace SIMULTAN.Data.Geometry
                 {
                     position = value;
                     NotifyPropertyChanged(nameof(Position));
-                    if (ModelGeometry != null && ModelGeometry.HandleConsistency)
-                        MakeConsistent(true, true);
-                    else
-                        ModelGeometry?.OnGeometryChanged(this);
+                    //The change (and the change of all geometry containing the vertex) is reported once, when the batch ends
+                    var model = ModelGeometry;
+                    if (model != null)
+                    {
+                        model.StartBatchOperation();
+                        model.OnGeometryChanged(this);
+                        model.EndBatchOperation();
+                    }
                 }
             }
         }

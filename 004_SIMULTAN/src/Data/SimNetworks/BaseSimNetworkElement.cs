@@ -1,4 +1,5 @@
 using SIMULTAN.Data.Components;
+using SIMULTAN.Data.Geometry;
 using SIMULTAN.Data.SimMath;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -96,6 +97,24 @@ namespace SIMULTAN.Data.SimNetworks
             }
         }
         private SimColor color = SimColor.FromRgb(128, 128, 128);
+
+        /// <summary>
+        /// The geometry that represents this element after the network was converted to a geometry model
+        /// (<see cref="GeometricReference.Empty"/> when there is none)
+        /// </summary>
+        public GeometricReference RepresentationReference
+        {
+            get { return representationReference; }
+            set
+            {
+                if (representationReference != value)
+                {
+                    representationReference = value;
+                    NotifyPropertyChanged(nameof(RepresentationReference));
+                }
+            }
+        }
+        private GeometricReference representationReference = GeometricReference.Empty;
 
         /// <summary>
         /// The network that holds the element, null when the element is not part of a network (or is a network on top level)
@@ -196,18 +215,24 @@ namespace SIMULTAN.Data.SimNetworks
         {
             port.ParentNetworkElement = this;
             port.Factory = this.Factory;
-            OnPortAdded(port, this is IElementWithComponent withComponent ? withComponent.ComponentInstance : null);
+            OnPortAttached(port);
         }
 
         /// <summary>
         /// Called after a port was added to <see cref="Ports"/>
         /// </summary>
         /// <param name="port">The new port</param>
-        /// <param name="elementInstance">The instance placed on this element (null when there is none)</param>
-        private protected virtual void OnPortAdded(SimNetworkPort port, SimComponentInstance elementInstance) { }
+        private protected virtual void OnPortAttached(SimNetworkPort port) { }
+
+        /// <summary>
+        /// Called before a port is removed from <see cref="Ports"/> (while it still has its connectors and instance)
+        /// </summary>
+        /// <param name="port">The port</param>
+        private protected virtual void OnPortDetaching(SimNetworkPort port) { }
 
         private void OnPortRemoving(SimNetworkPort port)
         {
+            OnPortDetaching(port);
             port.RemoveConnections();
             port.RemoveInstance();
             port.Factory = null;
@@ -248,6 +273,14 @@ namespace SIMULTAN.Data.SimNetworks
                     project.IdGenerator.Reserve(obj, new SimId(project.Owner, obj.Id.LocalId));
             }
         }
+
+        /// <summary>
+        /// Called by <see cref="SimInstancePlacementSimNetwork"/> when it is added to or removed from an instance:
+        /// links the element with the instance placed on it
+        /// </summary>
+        /// <param name="oldInstance">The instance the placement belonged to</param>
+        /// <param name="newInstance">The instance the placement belongs to now (null when removed)</param>
+        internal virtual void OnInstancePlacementChanged(SimComponentInstance oldInstance, SimComponentInstance newInstance) { }
 
         /// <summary>
         /// Removes the component instances placed on this element and everything below it (called when the element is deleted)

@@ -114,10 +114,10 @@ namespace SIMULTAN.Data.SimNetworks
             {
                 foreach (var child in PortChildren(component).Where(x => !usedChildren.Contains(x)).ToList())
                 {
+                    // The new port takes the free child of its type and name (see OnPortAttached)
                     var port = new SimNetworkPort(child.InstanceType.HasFlag(SimInstanceType.InPort) ? PortType.Input : PortType.Output, child.Name);
                     port.Color = this.Color;
-                    usedChildren.Add(child);
-                    Ports.Add(port); //takes a free child of the same type, which is this one
+                    Ports.Add(port);
                 }
             }
 
@@ -125,14 +125,19 @@ namespace SIMULTAN.Data.SimNetworks
             ParentNetwork?.OnAssociationChanged(new BaseSimNetworkElement[] { this }.Concat(Ports));
         }
 
-        /// <summary>
-        /// Links an instance that already holds a placement on this block (loading)
-        /// </summary>
-        /// <param name="instance">The instance</param>
-        internal void RestoreComponentInstance(SimComponentInstance instance)
+        /// <inheritdoc />
+        internal override void OnInstancePlacementChanged(SimComponentInstance oldInstance, SimComponentInstance newInstance)
         {
-            componentInstance = instance;
-            NotifyPropertyChanged(nameof(ComponentInstance));
+            if (newInstance != null && componentInstance != newInstance)
+            {
+                componentInstance = newInstance;
+                NotifyPropertyChanged(nameof(ComponentInstance));
+            }
+            else if (newInstance == null && componentInstance == oldInstance)
+            {
+                componentInstance = null;
+                NotifyPropertyChanged(nameof(ComponentInstance));
+            }
         }
 
         /// <summary>
@@ -169,14 +174,43 @@ namespace SIMULTAN.Data.SimNetworks
             IsStatic = true;
         }
 
-        /// <inheritdoc />
-        private protected override void OnPortAdded(SimNetworkPort port, SimComponentInstance elementInstance)
+        /// <summary>
+        /// A port added to a block with a component gets an instance of a free port child component. When a new child had
+        /// to be created, the other blocks with this component get a port for it too (they share the port structure).
+        /// </summary>
+        /// <param name="port">The new port</param>
+        private protected override void OnPortAttached(SimNetworkPort port)
         {
-            if (elementInstance != null)
+            if (componentInstance != null)
             {
                 var used = new HashSet<SimComponent>(Ports.Where(x => x != port && x.ComponentInstance != null).Select(x => x.ComponentInstance.Component));
                 AssignPortComponent(port, used);
             }
+        }
+
+        /// <summary>
+        /// A port removed from a block with a component deletes its port child component, and the ports of the other blocks
+        /// with this component that hold an instance of that child (they share the port structure).
+        /// </summary>
+        /// <param name="port">The port</param>
+        private protected override void OnPortDetaching(SimNetworkPort port)
+        {
+            var portComponent = port.ComponentInstance?.Component;
+            if (componentInstance == null || portComponent == null)
+                return;
+
+            var otherPorts = portComponent.Instances.SelectMany(x => x.Placements).OfType<SimInstancePlacementSimNetwork>()
+                .Select(x => x.NetworkElement).OfType<SimNetworkPort>().Where(x => x != port).ToList();
+            port.RemoveInstance();
+            foreach (var other in otherPorts)
+            {
+                other.RemoveInstance();
+                other.ParentNetworkElement?.Ports.Remove(other);
+            }
+
+            var entry = componentInstance.Component.Components.FirstOrDefault(x => x.Component == portComponent);
+            if (entry != null)
+                componentInstance.Component.Components.Remove(entry);
         }
 
         /// <inheritdoc />
@@ -194,7 +228,8 @@ namespace SIMULTAN.Data.SimNetworks
         }
 
         /// <summary>
-        /// Places an instance of a free port child component of the block's component on the port (creates the child when none is free)
+        /// Places an instance of a free port child component of the block's component on the port. When none is free, a child is
+        /// created, and the other blocks with this component get a port for it.
         /// </summary>
         private void AssignPortComponent(SimNetworkPort port, HashSet<SimComponent> usedChildren)
         {
@@ -209,6 +244,11 @@ namespace SIMULTAN.Data.SimNetworks
                 var slotBase = SimDefaultSlotKeys.GetDefaultSlot(component.Factory.ProjectData.Taxonomies, SimDefaultSlotKeys.Undefined);
                 child.Slots.Add(new SimTaxonomyEntryReference(slotBase));
                 component.Components.Add(new SimChildComponentEntry(component.Components.FindAvailableSlot(slotBase), child));
+
+                var otherBlocks = component.Instances.SelectMany(x => x.Placements).OfType<SimInstancePlacementSimNetwork>()
+                    .Select(x => x.NetworkElement).OfType<SimNetworkBlock>().Where(x => x != this).ToList();
+                foreach (var other in otherBlocks)
+                    other.Ports.Add(new SimNetworkPort(port.PortType, port.Name) { Color = other.Color });
             }
             usedChildren.Add(child);
 

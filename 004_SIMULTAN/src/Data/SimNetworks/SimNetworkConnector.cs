@@ -1,3 +1,4 @@
+using SIMULTAN.Data.Geometry;
 using SIMULTAN.Data.SimMath;
 using System;
 using System.Collections.ObjectModel;
@@ -55,6 +56,24 @@ namespace SIMULTAN.Data.SimNetworks
             }
         }
         private SimColor color = SimColor.FromRgb(128, 128, 128);
+
+        /// <summary>
+        /// The geometry that represents this element after the network was converted to a geometry model
+        /// (<see cref="GeometricReference.Empty"/> when there is none)
+        /// </summary>
+        public GeometricReference RepresentationReference
+        {
+            get { return representationReference; }
+            set
+            {
+                if (representationReference != value)
+                {
+                    representationReference = value;
+                    NotifyPropertyChanged(nameof(RepresentationReference));
+                }
+            }
+        }
+        private GeometricReference representationReference = GeometricReference.Empty;
 
         /// <summary>
         /// The network the connector is part of

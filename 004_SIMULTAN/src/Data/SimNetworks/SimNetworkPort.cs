@@ -166,6 +166,15 @@ namespace SIMULTAN.Data.SimNetworks
         #region Components
 
         /// <inheritdoc />
+        internal override void OnInstancePlacementChanged(SimComponentInstance oldInstance, SimComponentInstance newInstance)
+        {
+            if (newInstance != null)
+                ComponentInstance = newInstance;
+            else if (ComponentInstance == oldInstance)
+                ComponentInstance = null;
+        }
+
+        /// <inheritdoc />
         internal override void RemoveInstance()
         {
             if (ComponentInstance != null)

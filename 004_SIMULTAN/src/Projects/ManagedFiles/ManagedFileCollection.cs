@@ -41,6 +41,22 @@ namespace SIMULTAN.Projects.ManagedFiles
         /// Name of the file with the user-defined component lists
         /// </summary>
         internal const string UserComponentListsFileName = "UserComponentLists.simuclist";
+        /// <summary>
+        /// Name of the file with the networks
+        /// </summary>
+        internal const string NetworksFileName = "Networks.simnet";
+        /// <summary>
+        /// Name of the file with the geometry relations
+        /// </summary>
+        internal const string GeometryRelationsFileName = "GeometryRelations.simgeorel";
+        /// <summary>
+        /// Name of the file with the value mappings
+        /// </summary>
+        internal const string ValueMappingsFileName = "ValueMappings.simvalmap";
+        /// <summary>
+        /// Name of the file with the data mapping tools
+        /// </summary>
+        internal const string DataMappingsFileName = "DataMappings.simexcel";
 
         #endregion
 
@@ -105,8 +121,12 @@ namespace SIMULTAN.Projects.ManagedFiles
                 new ManagedTaxonomyFile(this, new FileInfo(Path.Combine(folder, TaxonomiesFileName))),
                 new ManagedMultiValueFile(this, new FileInfo(Path.Combine(folder, ValueFieldsFileName))),
                 new ManagedAssetFile(this, new FileInfo(Path.Combine(folder, AssetsFileName))),
+                new ManagedNetworkFile(this, new FileInfo(Path.Combine(folder, NetworksFileName))),
                 new ManagedComponentFile(this, new FileInfo(Path.Combine(folder, ComponentsFileName))),
                 new ManagedUserComponentListFile(this, new FileInfo(Path.Combine(folder, UserComponentListsFileName))),
+                new ManagedGeometryRelationsFile(this, new FileInfo(Path.Combine(folder, GeometryRelationsFileName))),
+                new ManagedValueMappingFile(this, new FileInfo(Path.Combine(folder, ValueMappingsFileName))),
+                new ManagedDataMappingFile(this, new FileInfo(Path.Combine(folder, DataMappingsFileName))),
             };
         }
 

@@ -4,7 +4,7 @@ using System.IO;
 namespace SIMULTAN.Projects.ManagedFiles
 {
     /// <summary>
-    /// The file with the taxonomies of a project
+    /// The file with the taxonomies of a project. After reading, the default taxonomies are restored
     /// </summary>
     internal class ManagedTaxonomyFile : ManagedDataFile
     {
@@ -27,6 +27,9 @@ namespace SIMULTAN.Projects.ManagedFiles
             this.File.Refresh();
             if (this.File.Exists)
                 TaxonomySerializer.Read(this.File, this.Owner.Project.AllProjectDataManagers.Taxonomies, true);
+
+            // The data read next (e.g., the slots of components) may refer to the default taxonomies
+            this.Owner.Project.AllProjectDataManagers.Taxonomies.RestoreDefaultTaxonomies();
         }
     }
 }

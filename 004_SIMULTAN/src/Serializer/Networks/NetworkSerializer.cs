@@ -1,6 +1,6 @@
 using SIMULTAN.Data;
-using SIMULTAN.Data.Components;
 using SIMULTAN.Data.FlowNetworks;
+using SIMULTAN.Data.Geometry;
 using SIMULTAN.Data.SimMath;
 using SIMULTAN.Data.SimNetworks;
 using SIMULTAN.Data.Users;
@@ -16,9 +16,8 @@ namespace SIMULTAN.Serializer.Networks
 {
     /// <summary>
     /// Writes and reads the network file of a project: the flow networks (<see cref="ProjectData.NetworkManager"/>) and
-    /// the simulation networks (<see cref="ProjectData.SimNetworks"/>) as XML. Ids are kept. Components assigned to
-    /// network elements are stored by the id of their instance: the file is read after the components, and the
-    /// placements on the network elements are added to these instances.
+    /// the simulation networks (<see cref="ProjectData.SimNetworks"/>) as XML. Ids are kept. The file is read before the
+    /// components: the component file stores the network placements of the instances by the ids of the network elements.
     /// </summary>
     public static class NetworkSerializer
     {
@@ -41,7 +40,6 @@ namespace SIMULTAN.Serializer.Networks
         private const string WidthAttribute = "Width";
         private const string HeightAttribute = "Height";
         private const string ColorAttribute = "Color";
-        private const string InstanceAttribute = "Instance";
         private const string ManagerAttribute = "Manager";
         private const string GeometryFileAttribute = "GeometryFile";
         private const string StartAttribute = "Start";
@@ -50,6 +48,9 @@ namespace SIMULTAN.Serializer.Networks
         private const string StaticAttribute = "Static";
         private const string SourceAttribute = "Source";
         private const string TargetAttribute = "Target";
+        private const string RepresentationElement = "Representation";
+        private const string FileAttribute = "File";
+        private const string GeometryAttribute = "Geometry";
 
         #endregion
 
@@ -93,14 +94,11 @@ namespace SIMULTAN.Serializer.Networks
 
         private static XElement WriteFlowElement(string name, SimFlowNetworkElement element, params XAttribute[] attributes)
         {
-            var result = new XElement(name,
+            return new XElement(name,
                 new XAttribute(IdAttribute, element.Id.LocalId),
                 new XAttribute(NameAttribute, element.Name ?? ""),
                 new XAttribute(DescriptionAttribute, element.Description ?? ""),
                 attributes);
-            if (element.Content != null)
-                result.Add(new XAttribute(InstanceAttribute, element.Content.Id.LocalId));
-            return result;
         }
 
         private static XElement WriteSimNetwork(SimNetwork network)
@@ -116,8 +114,6 @@ namespace SIMULTAN.Serializer.Networks
                 {
                     var blockElement = WriteSimElement(BlockElement, block);
                     blockElement.Add(new XAttribute(StaticAttribute, block.IsStatic));
-                    if (block.ComponentInstance != null)
-                        blockElement.Add(new XAttribute(InstanceAttribute, block.ComponentInstance.Id.LocalId));
                     element.Add(blockElement);
                 }
             }
@@ -130,6 +126,7 @@ namespace SIMULTAN.Serializer.Networks
                     new XAttribute(ColorAttribute, connector.Color.ToString()),
                     new XAttribute(SourceAttribute, connector.Source.Id.LocalId),
                     new XAttribute(TargetAttribute, connector.Target.Id.LocalId),
+                    WriteRepresentation(connector.RepresentationReference),
                     connector.Points.Select(x => new XElement(PointElement, x.ToString()))));
             }
             return element;
@@ -144,22 +141,30 @@ namespace SIMULTAN.Serializer.Networks
                 new XAttribute(PositionAttribute, element.Position.ToString()),
                 new XAttribute(WidthAttribute, element.Width.ToString(CultureInfo.InvariantCulture)),
                 new XAttribute(HeightAttribute, element.Height.ToString(CultureInfo.InvariantCulture)),
-                new XAttribute(ColorAttribute, element.Color.ToString()));
+                new XAttribute(ColorAttribute, element.Color.ToString()),
+                WriteRepresentation(element.RepresentationReference));
 
             foreach (var port in element.Ports)
             {
-                var portElement = new XElement(PortElement,
+                result.Add(new XElement(PortElement,
                     new XAttribute(IdAttribute, port.Id.LocalId),
                     new XAttribute(NameAttribute, port.Name ?? ""),
                     new XAttribute(DescriptionAttribute, port.Description ?? ""),
                     new XAttribute(PositionAttribute, port.Position.ToString()),
                     new XAttribute(ColorAttribute, port.Color.ToString()),
-                    new XAttribute(PortTypeAttribute, port.PortType == PortType.Input ? "Input" : "Output"));
-                if (port.ComponentInstance != null)
-                    portElement.Add(new XAttribute(InstanceAttribute, port.ComponentInstance.Id.LocalId));
-                result.Add(portElement);
+                    new XAttribute(PortTypeAttribute, port.PortType == PortType.Input ? "Input" : "Output"),
+                    WriteRepresentation(port.RepresentationReference)));
             }
             return result;
+        }
+
+        private static XElement WriteRepresentation(GeometricReference reference)
+        {
+            if (reference == GeometricReference.Empty)
+                return null;
+            return new XElement(RepresentationElement,
+                new XAttribute(FileAttribute, reference.FileId),
+                new XAttribute(GeometryAttribute, reference.GeometryId));
         }
 
         #endregion
@@ -167,7 +172,7 @@ namespace SIMULTAN.Serializer.Networks
         #region Read
 
         /// <summary>
-        /// Reads the networks of a project from a file, keeping their ids. Call after the components were read.
+        /// Reads the networks of a project from a file, keeping their ids. Call before the components are read.
         /// </summary>
         /// <param name="file">The file</param>
         /// <param name="flowNetworks">Receives the flow networks</param>
@@ -182,7 +187,6 @@ namespace SIMULTAN.Serializer.Networks
                 throw new ArgumentNullException(nameof(simNetworks));
 
             var root = XDocument.Load(file.FullName).Root;
-            var project = flowNetworks.ProjectData;
 
             foreach (var element in root.Elements(FlowNetworkElement))
             {
@@ -190,23 +194,16 @@ namespace SIMULTAN.Serializer.Networks
                     (SimUserRole)Enum.Parse(typeof(SimUserRole), (string)element.Attribute(ManagerAttribute)));
                 network.Id = new SimId((long)element.Attribute(IdAttribute));
                 flowNetworks.NetworkRecord.Add(network);
-                ReadFlowNetwork(element, network, project);
+                ReadFlowNetwork(element, network);
             }
 
             foreach (var element in root.Elements(SimNetworkElement))
-            {
-                var ports = new Dictionary<long, SimNetworkPort>();
-                var instances = new List<(IElementWithComponent, long)>();
-                var network = ReadSimNetwork(element, ports, instances);
-                simNetworks.Add(network);
-                foreach (var (networkElement, instanceId) in instances)
-                    RestoreInstance(networkElement, instanceId, simNetworks.ProjectData);
-            }
+                simNetworks.Add(ReadSimNetwork(element, new Dictionary<long, SimNetworkPort>()));
         }
 
-        private static void ReadFlowNetwork(XElement element, SimFlowNetwork network, ProjectData project)
+        private static void ReadFlowNetwork(XElement element, SimFlowNetwork network)
         {
-            ReadFlowElement(element, network, project);
+            ReadFlowElement(element, network);
             network.IndexOfGeometricRepFile = (int)element.Attribute(GeometryFileAttribute);
 
             foreach (var nodeElement in element.Elements(FlowNodeElement))
@@ -214,7 +211,7 @@ namespace SIMULTAN.Serializer.Networks
                 var node = new SimFlowNetworkNode((string)nodeElement.Attribute(NameAttribute), SimPoint.Parse((string)nodeElement.Attribute(PositionAttribute)));
                 node.Id = new SimId((long)nodeElement.Attribute(IdAttribute));
                 network.AddElement(node);
-                ReadFlowElement(nodeElement, node, project);
+                ReadFlowElement(nodeElement, node);
             }
             foreach (var childElement in element.Elements(FlowNetworkElement))
             {
@@ -222,7 +219,7 @@ namespace SIMULTAN.Serializer.Networks
                     network.Manager);
                 child.Id = new SimId((long)childElement.Attribute(IdAttribute));
                 network.AddElement(child);
-                ReadFlowNetwork(childElement, child, project);
+                ReadFlowNetwork(childElement, child);
             }
             foreach (var edgeElement in element.Elements(FlowEdgeElement))
             {
@@ -231,7 +228,7 @@ namespace SIMULTAN.Serializer.Networks
                 var edge = new SimFlowNetworkEdge((string)edgeElement.Attribute(NameAttribute), start, end);
                 edge.Id = new SimId((long)edgeElement.Attribute(IdAttribute));
                 network.AddElement(edge);
-                ReadFlowElement(edgeElement, edge, project);
+                ReadFlowElement(edgeElement, edge);
             }
         }
 
@@ -244,38 +241,26 @@ namespace SIMULTAN.Serializer.Networks
             throw new InvalidDataException(string.Format("The network {0} holds no node with id {1}", network.Name, localId));
         }
 
-        private static void ReadFlowElement(XElement element, SimFlowNetworkElement target, ProjectData project)
+        private static void ReadFlowElement(XElement element, SimFlowNetworkElement target)
         {
             target.Description = (string)element.Attribute(DescriptionAttribute);
-
-            var instanceId = (long?)element.Attribute(InstanceAttribute);
-            var instance = instanceId.HasValue ? FindInstance(project, instanceId.Value) : null;
-            if (instance != null)
-            {
-                var type = target is SimFlowNetworkEdge ? SimInstanceType.SimulationNetworkEdge : SimInstanceType.SimulationNetworkNode;
-                instance.Placements.Add(new SimInstancePlacementNetwork(target, type));
-                target.Content = instance;
-            }
         }
 
-        private static SimNetwork ReadSimNetwork(XElement element, Dictionary<long, SimNetworkPort> ports, List<(IElementWithComponent, long)> instances)
+        private static SimNetwork ReadSimNetwork(XElement element, Dictionary<long, SimNetworkPort> ports)
         {
             var network = new SimNetwork((string)element.Attribute(NameAttribute));
-            ReadSimElement(element, network, ports, instances);
+            ReadSimElement(element, network, ports);
             network.IndexOfGeometricRepFile = (int)element.Attribute(GeometryFileAttribute);
 
             foreach (var child in element.Elements())
             {
                 if (child.Name == SimNetworkElement)
-                    network.ContainedElements.Add(ReadSimNetwork(child, ports, instances));
+                    network.ContainedElements.Add(ReadSimNetwork(child, ports));
                 else if (child.Name == BlockElement)
                 {
                     var block = new SimNetworkBlock((string)child.Attribute(NameAttribute), new SimPoint(0, 0));
-                    ReadSimElement(child, block, ports, instances);
+                    ReadSimElement(child, block, ports);
                     block.IsStatic = (bool)child.Attribute(StaticAttribute);
-                    var instanceId = (long?)child.Attribute(InstanceAttribute);
-                    if (instanceId.HasValue)
-                        instances.Add((block, instanceId.Value));
                     network.ContainedElements.Add(block);
                 }
             }
@@ -289,6 +274,7 @@ namespace SIMULTAN.Serializer.Networks
                     Color = ParseColor((string)connectorElement.Attribute(ColorAttribute)),
                 };
                 connector.Id = new SimId((long)connectorElement.Attribute(IdAttribute));
+                connector.RepresentationReference = ReadRepresentation(connectorElement);
                 foreach (var point in connectorElement.Elements(PointElement))
                     connector.Points.Add(SimPoint.Parse(point.Value));
                 network.ContainedConnectors.Add(connector);
@@ -296,8 +282,7 @@ namespace SIMULTAN.Serializer.Networks
             return network;
         }
 
-        private static void ReadSimElement(XElement element, BaseSimNetworkElement target, Dictionary<long, SimNetworkPort> ports,
-            List<(IElementWithComponent, long)> instances)
+        private static void ReadSimElement(XElement element, BaseSimNetworkElement target, Dictionary<long, SimNetworkPort> ports)
         {
             target.Id = new SimId((long)element.Attribute(IdAttribute));
             target.Description = (string)element.Attribute(DescriptionAttribute);
@@ -305,6 +290,7 @@ namespace SIMULTAN.Serializer.Networks
             target.Width = double.Parse((string)element.Attribute(WidthAttribute), CultureInfo.InvariantCulture);
             target.Height = double.Parse((string)element.Attribute(HeightAttribute), CultureInfo.InvariantCulture);
             target.Color = ParseColor((string)element.Attribute(ColorAttribute));
+            target.RepresentationReference = ReadRepresentation(element);
 
             foreach (var portElement in element.Elements(PortElement))
             {
@@ -315,37 +301,18 @@ namespace SIMULTAN.Serializer.Networks
                     Color = ParseColor((string)portElement.Attribute(ColorAttribute)),
                 };
                 port.Id = new SimId((long)portElement.Attribute(IdAttribute));
+                port.RepresentationReference = ReadRepresentation(portElement);
                 target.Ports.Add(port);
                 ports.Add(port.Id.LocalId, port);
-
-                var instanceId = (long?)portElement.Attribute(InstanceAttribute);
-                if (instanceId.HasValue)
-                    instances.Add((port, instanceId.Value));
             }
         }
 
-        private static void RestoreInstance(IElementWithComponent element, long instanceId, ProjectData project)
+        private static GeometricReference ReadRepresentation(XElement element)
         {
-            var instance = FindInstance(project, instanceId);
-            if (instance == null)
-                return;
-
-            if (element is SimNetworkBlock block)
-            {
-                instance.Placements.Add(new SimInstancePlacementSimNetwork(block, SimInstanceType.SimulationNetworkBlock));
-                block.RestoreComponentInstance(instance);
-            }
-            else if (element is SimNetworkPort port)
-            {
-                instance.Placements.Add(new SimInstancePlacementSimNetwork(port,
-                    port.PortType == PortType.Input ? SimInstanceType.InPort : SimInstanceType.OutPort));
-                port.ComponentInstance = instance;
-            }
-        }
-
-        private static SimComponentInstance FindInstance(ProjectData project, long localId)
-        {
-            return project?.IdGenerator.GetById<SimComponentInstance>(new SimId(project.Owner, localId));
+            var representation = element.Element(RepresentationElement);
+            if (representation == null)
+                return GeometricReference.Empty;
+            return new GeometricReference((int)representation.Attribute(FileAttribute), (ulong)representation.Attribute(GeometryAttribute));
         }
 
         private static SimColor ParseColor(string text)

@@ -183,7 +183,6 @@ namespace SIMULTAN.Serializer.Projects
             {
                 foreach (var file in project.ManagedFiles.DataFiles)
                     file.Open();
-                projectData.Taxonomies.RestoreDefaultTaxonomies();
                 LoadChildProjects(project, ReadMetaData(MetaDataFile(project.ProjectUnpackFolder)).childProjects);
             }
             catch (Exception e) when (e is InvalidDataException || e is System.Xml.XmlException || e is FormatException)
@@ -321,6 +320,9 @@ namespace SIMULTAN.Serializer.Projects
 
         private static void WriteProjectFiles(HierarchicalProject project)
         {
+            // Site plans and maps are resource files: they are written before the folder is packed
+            project.AllProjectDataManagers.SitePlannerManager.Save();
+
             WriteMetaData(MetaDataFile(project.ProjectUnpackFolder), project);
             project.ManagedFiles.UsersFile.Save();
             foreach (var file in project.ManagedFiles.DataFiles)

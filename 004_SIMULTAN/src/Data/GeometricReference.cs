@@ -1,6 +1,6 @@
 using System;
 
-namespace SIMULTAN.Data.Geometry
+namespace SIMULTAN.Data
 {
     /// <summary>
     /// Identifies a geometry by the resource key of its geometry file and its id
