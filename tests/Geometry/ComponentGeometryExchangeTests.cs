@@ -2,6 +2,7 @@ using System;
 using SIMULTAN.Data.Assets;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.Geometry;
+using SIMULTAN.Data.SimMath;
 using SIMULTAN.Data.Taxonomy;
 using SIMULTAN.Data.Users;
 using SIMULTAN.Projects;
@@ -73,6 +74,28 @@ namespace SIMULTAN.Tests.Geometry
             //Both sides of a face count from its normal, so a thicker inner layer makes the room lower
             din.Value = 1.0;
             Assert.True(VolumeAlgorithms.Height(volume).clear < 2.0);
+        }
+
+        [Fact]
+        public void GeometrySourceParameterFollowsTheFaceArea()
+        {
+            var projectData = new ProjectData(null, null);
+            var (model, _, volume) = GeometryTestModels.Box(2, 2, 2);
+            model.File = new ContainedResourceFileEntry(5, "box.simgeo", SimUserRole.Administrator);
+            projectData.GeometryModels.AddGeometryModel(model);
+            var component = new SimComponent();
+            projectData.Components.Add(component);
+            Assert.True(component.CanAddGeometrySourceParameter(SimGeometrySourceProperty.Area));
+            var area = component.AddGeometrySourceParameter(SimGeometrySourceProperty.Area);
+            Assert.False(component.CanAddGeometrySourceParameter(SimGeometrySourceProperty.Area));
+            var top = volume.Faces.Select(x => x.Face).Single(f => f.Center.Y == 2);
+
+            var (instance, _) = model.Exchange.Associate(component, top);
+            Assert.Equal(4.0, (double)instance.InstanceParameterValuesPersistent[area], 6);
+
+            foreach (var v in top.Boundary.GetVertices().Where(v => v.Position.X == 2))
+                v.Position = new SimPoint3D(3, v.Position.Y, v.Position.Z);
+            Assert.Equal(6.0, (double)instance.InstanceParameterValuesPersistent[area], 6);
         }
     }
 }

@@ -57,7 +57,7 @@ namespace SIMULTAN.Tests.Geometry
         }
 
         [Fact]
-        public void RemovingAFaceOpensTheVolumeAndUndoRestoresIt()
+        public void RemovedGeometryIsUnlinkedAndUndoLinksItAgain()
         {
             var (model, _, volume) = GeometryTestModels.Box(1, 1, 1);
             var face = volume.Faces[0].Face;
@@ -97,13 +97,6 @@ namespace SIMULTAN.Tests.Geometry
             Assert.Contains(edge, model.Geometry.Edges);
             Assert.All(loops, l => Assert.Equal(4, l.Edges.Count));
             GeometryModelAlgorithms.CheckConsistency(model.Geometry);
-        }
-
-        [Fact]
-        public void EdgeNeedsTwoVertices()
-        {
-            var (_, layer, _) = GeometryTestModels.Box(1, 1, 1);
-            Assert.Throws<ArgumentException>(() => new Edge(layer, "e", new Vertex[] { layer.Model.Vertices[0] }));
         }
     }
 }

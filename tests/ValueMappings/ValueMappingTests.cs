@@ -6,6 +6,7 @@ using SIMULTAN.Serializer.ValueMappings;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace SIMULTAN.Tests.ValueMappings
@@ -16,7 +17,7 @@ namespace SIMULTAN.Tests.ValueMappings
         private static readonly SimColor red = SimColor.FromRgb(255, 0, 0);
 
         /// <summary>
-        /// Rows are the timeline, columns the objects: column 0 holds -5, 5, 20 and 1, 2, 3, column 1 holds 7, 8, 9 and text
+        /// Rows are the timeline, columns the objects: column 0 holds -5, 5, 20, column 1 holds 7, 8 and a text
         /// </summary>
         private static SimMultiValueBigTable NewTable()
         {
@@ -70,19 +71,23 @@ namespace SIMULTAN.Tests.ValueMappings
         }
 
         [Fact]
-        public void MappingWhoseTableIsMissingIsNotRead()
+        public void MappingWhoseTableWasDeletedIsDropped()
         {
             var data = new ProjectData(null, null);
             var table = NewTable();
+            var kept = NewTable();
             data.ValueManager.Add(table);
+            data.ValueManager.Add(kept);
             data.ValueMappings.Add(new SimValueMapping("m", table, new SimDefaultPrefilter(), new SimLinearGradientColorMap()));
+            data.ValueMappings.Add(new SimValueMapping("k", kept, new SimDefaultPrefilter(), new SimLinearGradientColorMap()));
             var file = new FileInfo(Path.Combine(Path.GetTempPath(), "valuemappings_" + Guid.NewGuid().ToString("N") + ".xml"));
             try
             {
                 ValueMappingSerializer.Write(file, data.ValueMappings);
                 data.ValueMappings.Clear();
                 data.ValueManager.Remove(table);
-                Assert.Throws<FormatException>(() => ValueMappingSerializer.Read(file, data.ValueMappings));
+                ValueMappingSerializer.Read(file, data.ValueMappings);
+                Assert.Same(kept, data.ValueMappings.Single().Table);
             }
             finally
             {

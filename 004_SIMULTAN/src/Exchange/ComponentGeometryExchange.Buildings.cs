@@ -1,8 +1,10 @@
+using SIMULTAN.Data.Assets;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.SitePlanner;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
 
 namespace SIMULTAN.Exchange
@@ -29,30 +31,31 @@ namespace SIMULTAN.Exchange
         public event BuildingAssociationChangedEventHandler BuildingAssociationChanged;
 
         /// <summary>
-        /// Invoked when a parameter of a component attached to a building has changed. Reported for the buildings which have been
-        /// used with this exchange (attached, detached or queried)
+        /// Invoked when a parameter of a component attached to a building (of an open site planner project) has changed
         /// </summary>
         public event BuildingComponentParameterChangedEventHandler BuildingComponentParamaterChanged;
 
-        private HashSet<SitePlannerBuilding> knownBuildings = new HashSet<SitePlannerBuilding>();
-        private bool listensToParameters = false;
-
-        private bool Refers(SimInstancePlacementGeometry placement, SitePlannerBuilding building)
+        private static bool Refers(SimInstancePlacementGeometry placement, SitePlannerBuilding building)
         {
-            RegisterBuilding(building);
             var file = building.Project?.SitePlannerFile;
             return file != null && placement.FileId == file.Key && placement.GeometryId == building.ID
                 && placement.InstanceType == SimInstanceType.SiteplannerBuilding;
         }
 
-        private void RegisterBuilding(SitePlannerBuilding building)
+        /// <summary>
+        /// Returns the building a placement refers to
+        /// </summary>
+        /// <param name="placement">The placement</param>
+        /// <returns>The building, or null when the site planner project is not open or has no such building</returns>
+        private SitePlannerBuilding GetBuilding(SimInstancePlacementGeometry placement)
         {
-            knownBuildings.Add(building);
-            if (!listensToParameters && ProjectData.Components != null)
-            {
-                ProjectData.Components.ParameterPropertyChanged += Components_ParameterPropertyChanged;
-                listensToParameters = true;
-            }
+            if (placement.InstanceType != SimInstanceType.SiteplannerBuilding || ProjectData.SitePlannerManager == null)
+                return null;
+            var resource = ProjectData.AssetManager.GetResource(placement.FileId) as ResourceFileEntry;
+            if (resource == null)
+                return null;
+            var project = ProjectData.SitePlannerManager.GetSitePlannerProjectByFile(new FileInfo(resource.CurrentFullPath));
+            return project?.Buildings.FirstOrDefault(x => x.ID == placement.GeometryId);
         }
 
         /// <summary>
@@ -107,14 +110,15 @@ namespace SIMULTAN.Exchange
             BuildingAssociationChanged?.Invoke(this, new SitePlannerBuilding[] { building });
         }
 
-        private void Components_ParameterPropertyChanged(object sender, PropertyChangedEventArgs e)
+        private void Components_BuildingParameterChanged(object sender, PropertyChangedEventArgs e)
         {
             var component = (sender as SimBaseParameter)?.Component;
             if (component == null || BuildingComponentParamaterChanged == null)
                 return;
-            foreach (var building in knownBuildings.ToList())
-                if (component.Instances.SelectMany(i => i.Placements).OfType<SimInstancePlacementGeometry>().Any(p => Refers(p, building)))
-                    BuildingComponentParamaterChanged(this, building);
+            var buildings = component.Instances.SelectMany(i => i.Placements).OfType<SimInstancePlacementGeometry>()
+                .Select(GetBuilding).Where(b => b != null).Distinct().ToList();
+            foreach (var building in buildings)
+                BuildingComponentParamaterChanged(this, building);
         }
     }
 }

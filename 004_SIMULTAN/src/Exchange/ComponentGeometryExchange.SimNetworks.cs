@@ -20,6 +20,29 @@ namespace SIMULTAN.Exchange
             new Dictionary<GeometryModel, SimNetworkGeometryModelConnector>();
 
         /// <summary>
+        /// Connects a model which represents a network (<see cref="SimNetwork.IndexOfGeometricRepFile"/>) with the network
+        /// </summary>
+        /// <param name="model">The model</param>
+        private void ConnectNetwork(GeometryModel model)
+        {
+            if (model.File == null || ProjectData.SimNetworks == null || SimNetworkModelConnectors.ContainsKey(model))
+                return;
+            var network = AllSimNetworks(ProjectData.SimNetworks).FirstOrDefault(n => n.IndexOfGeometricRepFile == model.File.Key);
+            if (network != null)
+                SimNetworkModelConnectors[model] = new SimNetworkGeometryModelConnector(model, network);
+        }
+
+        private static IEnumerable<SimNetwork> AllSimNetworks(IEnumerable<SimNetwork> networks)
+        {
+            foreach (var network in networks)
+            {
+                yield return network;
+                foreach (var child in AllSimNetworks(network.ContainedElements.OfType<SimNetwork>()))
+                    yield return child;
+            }
+        }
+
+        /// <summary>
         /// Creates a geometry file representing a network: the file is added to the project's resources, the model is registered
         /// in the project (the caller removes that registration when it no longer needs the model) and the network remembers the file
         /// </summary>
@@ -36,13 +59,14 @@ namespace SIMULTAN.Exchange
             data.Layers.Add(new Layer(data, network.Name));
             var model = new GeometryModel(network.Name, resource, OperationPermission.None, data);
             var connector = new SimNetworkGeometryModelConnector(model, network);
+            network.RepresentationReference = new Data.GeometricReference(resource.Key, ulong.MaxValue);
 
             if (!SimGeoIO.Save(model, resource, SimGeoIO.WriteMode.Plaintext))
                 return null;
 
             network.IndexOfGeometricRepFile = resource.Key;
-            ProjectData.GeometryModels.AddGeometryModel(model);
             SimNetworkModelConnectors[model] = connector;
+            ProjectData.GeometryModels.AddGeometryModel(model);
             return model;
         }
 
@@ -69,10 +93,17 @@ namespace SIMULTAN.Exchange
             data.StartBatchOperation();
             var vertices = new Dictionary<SimFlowNetworkNode, Vertex>();
             foreach (var node in network.ContainedNodes.Values.Cast<SimFlowNetworkNode>().Concat(network.ContainedFlowNetworks.Values))
-                vertices[node] = new Vertex(layer, node.Name, new SimPoint3D(node.Position.X, 0, node.Position.Y));
+            {
+                var vertex = new Vertex(layer, node.Name, new SimPoint3D(node.Position.X, 0, node.Position.Y));
+                vertices[node] = vertex;
+                node.RepresentationReference = new Data.GeometricReference(resource.Key, vertex.Id);
+            }
             foreach (var edge in network.ContainedEdges.Values)
                 if (vertices.TryGetValue(edge.Start, out var start) && vertices.TryGetValue(edge.End, out var end) && start != end)
-                    new Edge(layer, edge.Name, new Vertex[] { start, end });
+                {
+                    var geometry = new Edge(layer, edge.Name, new Vertex[] { start, end });
+                    edge.RepresentationReference = new Data.GeometricReference(resource.Key, geometry.Id);
+                }
             data.EndBatchOperation();
 
             if (!SimGeoIO.Save(model, resource, SimGeoIO.WriteMode.Plaintext))

@@ -39,7 +39,14 @@ namespace SIMULTAN.Exchange
                 {
                     enableGeometryEvents = value;
                     if (value)
+                    {
                         Synchronize();
+                        foreach (var model in ProjectData.GeometryModels.Models.ToList())
+                        {
+                            UpdateFaceOffsets(model.Geometry.Faces);
+                            UpdateGeometryParameters(model.Geometry.Geometries);
+                        }
+                    }
                 }
             }
         }
@@ -61,7 +68,10 @@ namespace SIMULTAN.Exchange
             projectData.GeometryModels.GeometryModelAdded += GeometryModels_GeometryModelAdded;
             projectData.GeometryModels.GeometryModelRemoved += GeometryModels_GeometryModelRemoved;
             if (projectData.Components != null)
+            {
                 projectData.Components.ParameterPropertyChanged += Components_OffsetParameterChanged;
+                projectData.Components.ParameterPropertyChanged += Components_BuildingParameterChanged;
+            }
         }
 
         #region Queries
@@ -161,6 +171,7 @@ namespace SIMULTAN.Exchange
                 result.Add((instance, false));
             }
             UpdateFaceOffsets(list.OfType<Face>());
+            UpdateGeometryParameters(list);
             AssociationChanged?.Invoke(this, list);
             return result;
         }
@@ -212,6 +223,7 @@ namespace SIMULTAN.Exchange
                     instance.Placements.Add(new SimInstancePlacementGeometry(file.Key, geometry.Id, InstanceTypeFor(instance.Component, geometry)));
             }
             UpdateFaceOffsets(list.OfType<Face>());
+            UpdateGeometryParameters(list);
             AssociationChanged?.Invoke(this, list);
         }
 
@@ -272,14 +284,18 @@ namespace SIMULTAN.Exchange
             model.Exchange = this;
             model.Replaced += Model_Replaced;
             model.Geometry.TopologyChanged += Geometry_TopologyChanged;
+            model.Geometry.GeometryChanged += Geometry_GeometryChanged;
             Synchronize();
             UpdateFaceOffsets(model.Geometry.Faces);
+            UpdateGeometryParameters(model.Geometry.Geometries);
+            ConnectNetwork(model);
         }
 
         private void GeometryModels_GeometryModelRemoved(object sender, GeometryModel model)
         {
             model.Replaced -= Model_Replaced;
             model.Geometry.TopologyChanged -= Geometry_TopologyChanged;
+            model.Geometry.GeometryChanged -= Geometry_GeometryChanged;
             model.Exchange = null;
             SimNetworkModelConnectors.Remove(model);
         }
@@ -287,12 +303,21 @@ namespace SIMULTAN.Exchange
         private void Model_Replaced(object sender, GeometryModelReplacedEventArgs e)
         {
             if (e.OldGeometry != null)
+            {
                 e.OldGeometry.TopologyChanged -= Geometry_TopologyChanged;
+                e.OldGeometry.GeometryChanged -= Geometry_GeometryChanged;
+            }
             if (e.NewGeometry != null)
+            {
                 e.NewGeometry.TopologyChanged += Geometry_TopologyChanged;
+                e.NewGeometry.GeometryChanged += Geometry_GeometryChanged;
+            }
             Synchronize();
             if (e.NewGeometry != null)
+            {
                 UpdateFaceOffsets(e.NewGeometry.Faces);
+                UpdateGeometryParameters(e.NewGeometry.Geometries);
+            }
             if (e.NewGeometry != null)
                 AssociationChanged?.Invoke(this, e.NewGeometry.Geometries.ToList());
         }

@@ -1,4 +1,5 @@
 using SIMULTAN.Data.Components;
+using SIMULTAN.Data.Geometry;
 
 namespace SIMULTAN.Data.FlowNetworks
 {
@@ -60,6 +61,24 @@ namespace SIMULTAN.Data.FlowNetworks
             }
         }
         private SimFlowNetwork network;
+
+        /// <summary>
+        /// The geometry that represents this element after the network was converted to a geometry model
+        /// (<see cref="GeometricReference.Empty"/> when there is none)
+        /// </summary>
+        public GeometricReference RepresentationReference
+        {
+            get { return representationReference; }
+            set
+            {
+                if (representationReference != value)
+                {
+                    representationReference = value;
+                    NotifyPropertyChanged(nameof(RepresentationReference));
+                }
+            }
+        }
+        private GeometricReference representationReference = GeometricReference.Empty;
 
         #endregion
 

@@ -2,7 +2,6 @@ using SIMULTAN.Data.Geometry;
 using SIMULTAN.Data.SimMath;
 using SIMULTAN.Data.SimNetworks;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 
 namespace SIMULTAN.Exchange.SimNetworkConnectors
@@ -10,8 +9,8 @@ namespace SIMULTAN.Exchange.SimNetworkConnectors
     /// <summary>
     /// Represents a <see cref="SimNetwork"/> in a geometry model: each block and each port is a vertex (blocks carry a cube proxy),
     /// each connector is an edge between the vertices of its ports. The network's 2D positions are placed in the XZ plane.
-    /// Geometry is matched with the network elements through its name ("block:&lt;id&gt;", "port:&lt;id&gt;", "connector:&lt;id&gt;"),
-    /// so that a saved model is connected again when it is loaded.
+    /// The network elements remember their geometry in <see cref="BaseSimNetworkElement.RepresentationReference"/>, so that a saved
+    /// model is connected again when it is loaded.
     /// Ports of static blocks keep their offset to the block when the block's vertex is moved.
     /// </summary>
     public class SimNetworkGeometryModelConnector
@@ -43,9 +42,17 @@ namespace SIMULTAN.Exchange.SimNetworkConnectors
             Synchronize();
         }
 
-        private static string Key(string kind, Data.SimObjectNew element)
+        private T Represented<T>(Data.GeometricReference reference) where T : BaseGeometry
         {
-            return kind + ":" + element.Id.LocalId.ToString(CultureInfo.InvariantCulture);
+            if (reference.FileId != GeometryModel.File.Key)
+                return null;
+            var geometry = GeometryModel.Geometry.GeometryFromId(reference.GeometryId) as T;
+            return geometry != null && geometry.IsInModel ? geometry : null;
+        }
+
+        private Data.GeometricReference Reference(BaseGeometry geometry)
+        {
+            return new Data.GeometricReference(GeometryModel.File.Key, geometry.Id);
         }
 
         private static SimPoint3D ToSpace(SimPoint point)
@@ -65,25 +72,27 @@ namespace SIMULTAN.Exchange.SimNetworkConnectors
                 layer = new Layer(data, Network.Name);
                 data.Layers.Add(layer);
             }
-            var vertexByName = data.Vertices.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => x.First());
-            var edgeByName = data.Edges.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => x.First());
 
             data.StartBatchOperation();
             foreach (var block in Network.ContainedElements.OfType<SimNetworkBlock>())
             {
-                var key = Key("block", block);
-                if (!vertexByName.TryGetValue(key, out var vertex))
+                var vertex = Represented<Vertex>(block.RepresentationReference);
+                if (vertex == null)
                 {
-                    vertex = new Vertex(layer, key, ToSpace(block.Position));
+                    vertex = new Vertex(layer, block.Name, ToSpace(block.Position));
                     ProxyShapeGenerator.GenerateCube(layer, block.Name, vertex, new SimPoint3D(1, 1, 1));
+                    block.RepresentationReference = Reference(vertex);
                 }
                 blocks[block] = vertex;
 
                 foreach (var port in block.Ports)
                 {
-                    var portKey = Key("port", port);
-                    if (!vertexByName.TryGetValue(portKey, out var portVertex))
-                        portVertex = new Vertex(layer, portKey, ToSpace(block.Position) + new SimVector3D(port.Position.X, 0, port.Position.Y));
+                    var portVertex = Represented<Vertex>(port.RepresentationReference);
+                    if (portVertex == null)
+                    {
+                        portVertex = new Vertex(layer, port.Name, ToSpace(block.Position) + new SimVector3D(port.Position.X, 0, port.Position.Y));
+                        port.RepresentationReference = Reference(portVertex);
+                    }
                     ports[port] = portVertex;
                     portOffsets[port] = portVertex.Position - vertex.Position;
                 }
@@ -92,9 +101,12 @@ namespace SIMULTAN.Exchange.SimNetworkConnectors
             {
                 if (!ports.TryGetValue(connector.Source, out var source) || !ports.TryGetValue(connector.Target, out var target))
                     continue;
-                var key = Key("connector", connector);
-                if (!edgeByName.TryGetValue(key, out var edge))
-                    edge = new Edge(layer, key, new Vertex[] { source, target });
+                var edge = Represented<Edge>(connector.RepresentationReference);
+                if (edge == null)
+                {
+                    edge = new Edge(layer, connector.Name, new Vertex[] { source, target });
+                    connector.RepresentationReference = Reference(edge);
+                }
                 connectors[connector] = edge;
             }
             data.EndBatchOperation();

@@ -98,7 +98,8 @@ namespace SIMULTAN.Serializer.Networks
                 new XAttribute(IdAttribute, element.Id.LocalId),
                 new XAttribute(NameAttribute, element.Name ?? ""),
                 new XAttribute(DescriptionAttribute, element.Description ?? ""),
-                attributes);
+                attributes,
+                WriteRepresentation(element.RepresentationReference));
         }
 
         private static XElement WriteSimNetwork(SimNetwork network)
@@ -244,6 +245,7 @@ namespace SIMULTAN.Serializer.Networks
         private static void ReadFlowElement(XElement element, SimFlowNetworkElement target)
         {
             target.Description = (string)element.Attribute(DescriptionAttribute);
+            target.RepresentationReference = ReadRepresentation(element);
         }
 
         private static SimNetwork ReadSimNetwork(XElement element, Dictionary<long, SimNetworkPort> ports)

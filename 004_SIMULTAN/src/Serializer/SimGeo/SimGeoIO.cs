@@ -20,6 +20,9 @@ namespace SIMULTAN.Serializer.SimGeo
     /// SIMGEO 1
     /// MODEL cleanupTolerance offsetAlgorithm name
     /// LINK resourceKey
+    /// VALUEMAPPING valueMappingId
+    /// ACTIVEVALUEMAPPING valueMappingId|-
+    /// VALUEMAPPINGENABLED 0|1
     /// LAYER id parentId|- visible color fromParent name
     /// V id layerId visible color fromParent x y z name
     /// E id layerId visible color fromParent v0 v1 name
@@ -106,6 +109,10 @@ namespace SIMULTAN.Serializer.SimGeo
                 writer.WriteLine(Join("MODEL", model.CleanupTolerance, data.OffsetModel.Generator.Algorithm, Escape(model.Name)));
                 foreach (var linked in model.LinkedModels)
                     writer.WriteLine(Join("LINK", linked.File.Key));
+                foreach (var mapping in model.ValueMappings)
+                    writer.WriteLine(Join("VALUEMAPPING", mapping.Id.LocalId));
+                writer.WriteLine(Join("ACTIVEVALUEMAPPING", model.ActiveValueMapping == null ? "-" : (object)model.ActiveValueMapping.Id.LocalId));
+                writer.WriteLine(Join("VALUEMAPPINGENABLED", model.IsValueMappingEnabled));
 
                 void WriteLayers(IEnumerable<Layer> layers)
                 {
@@ -173,9 +180,25 @@ namespace SIMULTAN.Serializer.SimGeo
             OffsetAlgorithm offsetAlgorithm = OffsetAlgorithm.Full)
         {
             List<int> links;
+            List<(long id, bool active)> valueMappings;
             GeometryModel model;
             using (var stream = new FileStream(file.CurrentFullPath, FileMode.Open, FileAccess.Read))
-                model = Read(stream, file, projectData?.DispatcherTimerFactory, errors, offsetAlgorithm, out links);
+                model = Read(stream, file, projectData?.DispatcherTimerFactory, errors, offsetAlgorithm, out links, out valueMappings);
+
+            //Value mappings are stored by id and taken from the project
+            if (projectData?.ValueMappings != null)
+            {
+                foreach (var (id, active) in valueMappings)
+                {
+                    var mapping = projectData.ValueMappings.FirstOrDefault(x => x.Id.LocalId == id);
+                    if (mapping == null)
+                        continue;
+                    if (!model.ValueMappings.Contains(mapping))
+                        model.ValueMappings.Add(mapping);
+                    if (active)
+                        model.ActiveValueMapping = mapping;
+                }
+            }
 
             foreach (var key in links)
             {
@@ -216,11 +239,14 @@ namespace SIMULTAN.Serializer.SimGeo
         /// <param name="errors">Receives the errors found while reading</param>
         /// <param name="offsetAlgorithm">The algorithm for the offset surfaces</param>
         /// <param name="links">Receives the resource keys of the linked models</param>
+        /// <param name="valueMappings">Receives the ids of the value mappings of the model (and which one is active)</param>
         /// <returns>The model</returns>
         internal static GeometryModel Read(Stream stream, ResourceFileEntry file, Utils.IDispatcherTimerFactory dispatcherTimerFactory,
-            List<SimGeoIOError> errors, OffsetAlgorithm offsetAlgorithm, out List<int> links)
+            List<SimGeoIOError> errors, OffsetAlgorithm offsetAlgorithm, out List<int> links, out List<(long id, bool active)> valueMappings)
         {
             links = new List<int>();
+            valueMappings = new List<(long id, bool active)>();
+            bool valueMappingEnabled = false;
             var data = new GeometryModelData(dispatcherTimerFactory);
             string name = file?.Name;
             double tolerance = 0.001;
@@ -257,6 +283,19 @@ namespace SIMULTAN.Serializer.SimGeo
                             break;
                         case "LINK":
                             links.Add(record.Int());
+                            break;
+                        case "VALUEMAPPING":
+                            valueMappings.Add((record.Long(), false));
+                            break;
+                        case "ACTIVEVALUEMAPPING":
+                            {
+                                var text = record.Text();
+                                if (text != "-")
+                                    valueMappings.Add((record.ParseLong(text), true));
+                            }
+                            break;
+                        case "VALUEMAPPINGENABLED":
+                            valueMappingEnabled = record.Bool();
                             break;
                         case "LAYER":
                             {
@@ -304,7 +343,7 @@ namespace SIMULTAN.Serializer.SimGeo
             data.OffsetModel.Generator.Algorithm = (offsetAlgorithm == OffsetAlgorithm.FromSetting || offsetAlgorithm == OffsetAlgorithm.UseOldestVersion)
                 ? storedAlgorithm : offsetAlgorithm;
 
-            return new GeometryModel(name, file, OperationPermission.None, data) { CleanupTolerance = tolerance };
+            return new GeometryModel(name, file, OperationPermission.None, data) { CleanupTolerance = tolerance, IsValueMappingEnabled = valueMappingEnabled };
         }
 
         private static void ReadGeometry(Record record, GeometryModelData data, Dictionary<ulong, Layer> layers,
@@ -484,6 +523,13 @@ namespace SIMULTAN.Serializer.SimGeo
             public ulong ParseULong(string text)
             {
                 if (!ulong.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out var value))
+                    throw new FormatException(string.Format("Invalid id in line {0}", LineNumber));
+                return value;
+            }
+            public long Long() { return ParseLong(Text()); }
+            public long ParseLong(string text)
+            {
+                if (!long.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out var value))
                     throw new FormatException(string.Format("Invalid id in line {0}", LineNumber));
                 return value;
             }

@@ -84,12 +84,13 @@ namespace SIMULTAN.Serializer.ValueMappings
 
         /// <summary>
         /// Reads the value mappings of a file and adds them, with the ids stored in the file, to a collection.
-        /// Their tables are looked up in the value fields of the collection's project data
+        /// Their tables are looked up in the value fields of the collection's project data; a mapping whose table no longer
+        /// exists is dropped
         /// </summary>
         /// <param name="file">The file</param>
         /// <param name="target">The collection the mappings are added to</param>
         /// <returns>The read mappings</returns>
-        /// <exception cref="FormatException">Thrown when the file is no value mapping file or a table is missing</exception>
+        /// <exception cref="FormatException">Thrown when the file is no value mapping file</exception>
         public static List<SimValueMapping> Read(FileInfo file, SimValueMappingCollection target)
         {
             if (file == null)
@@ -109,8 +110,9 @@ namespace SIMULTAN.Serializer.ValueMappings
             {
                 var tableId = new SimId(projectData.Owner, (long)element.Attribute(TableAttribute));
                 var table = projectData.IdGenerator.GetById<SimMultiValueBigTable>(tableId);
+                // A mapping whose table has been deleted from the project is dropped
                 if (table == null)
-                    throw new FormatException(string.Format("The table {0} of a value mapping does not exist", tableId.LocalId));
+                    continue;
 
                 if (!prefilters.TryGetValue((string)element.Attribute(PrefilterAttribute), out var prefilter) ||
                     !colorMaps.TryGetValue((string)element.Attribute(ColorMapAttribute), out var colorMap))
