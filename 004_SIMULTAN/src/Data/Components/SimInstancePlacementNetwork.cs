@@ -23,5 +23,11 @@ namespace SIMULTAN.Data.Components
         {
             this.NetworkElement = networkElement ?? throw new ArgumentNullException(nameof(networkElement));
         }
+
+        /// <inheritdoc />
+        protected override void OnInstanceChanged(SimComponentInstance oldInstance, SimComponentInstance newInstance)
+        {
+            NetworkElement.OnInstancePlacementChanged(oldInstance, newInstance);
+        }
     }
 }
