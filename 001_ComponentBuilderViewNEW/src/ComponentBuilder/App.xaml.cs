@@ -1,6 +1,6 @@
 using ComponentBuilder.Settings;
 using GeometryViewer.Service;
-using GeometryViewer.ZModel;
+using GeometryViewer.Service;
 using SIMULTAN;
 using SIMULTAN.Data.Users;
 using SIMULTAN.Exceptions;

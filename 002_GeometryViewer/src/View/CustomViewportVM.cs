@@ -29,6 +29,8 @@ using System.Windows.Input;
 using System.Windows.Media.Media3D;
 using System.Windows.Threading;
 using Plane = SharpDX.Plane;
+using Camera = HelixToolkit.Wpf.SharpDX.Camera;
+using PerspectiveCamera = HelixToolkit.Wpf.SharpDX.PerspectiveCamera;
 
 namespace GeometryViewer.View
 {

@@ -11,6 +11,7 @@ using SharpDX;
 using SIMULTAN.Exceptions;
 using System.Runtime.CompilerServices;
 using static SIMULTAN.Lang;
+using Point = System.Windows.Point;
 
 namespace GeometryViewer.View
 {

@@ -15,6 +15,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media.Media3D;
 using Vector3 = SharpDX.Vector3;
+using Point = System.Windows.Point;
 
 namespace GeometryViewer.View.Viewport
 {

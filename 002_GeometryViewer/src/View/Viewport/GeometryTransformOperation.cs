@@ -9,6 +9,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media.Media3D;
 using System.Windows.Threading;
+using Point = System.Windows.Point;
 
 namespace GeometryViewer.View.Viewport
 {

@@ -18,6 +18,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using D3d11 = SharpDX.Direct3D11;
 using Transform = System.Windows.Media.Transform;
+using Point = System.Windows.Point;
 
 namespace GeometryViewer.View.Viewport
 {

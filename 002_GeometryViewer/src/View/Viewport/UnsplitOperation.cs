@@ -13,6 +13,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media.Media3D;
+using Point = System.Windows.Point;
 
 namespace GeometryViewer.View.Viewport
 {

@@ -2,6 +2,7 @@ using SharpDX;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Media3D;
+using Point = System.Windows.Point;
 
 namespace GeometryViewer.View.Viewport
 {

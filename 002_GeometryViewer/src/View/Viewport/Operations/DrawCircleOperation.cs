@@ -19,6 +19,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Media3D;
+using Point = System.Windows.Point;
 
 namespace GeometryViewer.View.Viewport.Operations
 {
