@@ -138,7 +138,7 @@ namespace SIMULTAN.UI.Controls.FastTreeView
         {
             base.OnContextMenuOpening(e);
 
-            var parentDTTextbox = XamlUtils.FindParent<SIMULTAN.UI.Controls.FastTreeView.DTTextBoxBase>(e.OriginalSource as DependencyObject);
+            var parentDTTextbox = XamlUtils.FindParent<DTTextBoxBase>(e.OriginalSource as DependencyObject);
             if (parentDTTextbox == null || !parentDTTextbox.IsContextMenuOpen)
             {
                 if (Owner.ContextMenuSelector != null)
