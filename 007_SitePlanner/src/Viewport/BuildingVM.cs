@@ -46,7 +46,7 @@ namespace SitePlanner.Viewport
             {
                 // An empty box is not merged, because merging would pull the bounds towards the
                 // origin.
-                if (this.BoundingBoxWGS.Size.IsZero)
+                if ((this.BoundingBoxWGS.Maximum - this.BoundingBoxWGS.Minimum).IsZero)
                 {
                     this.BoundingBoxWGS = box;
                 }

@@ -17,8 +17,8 @@ namespace SitePlanner.Viewport
                 y is HelixToolkit.Wpf.SharpDX.MeshGeometryModel3D elem2)
             {
                 // The squared diagonal length avoids a square root and keeps the same ordering.
-                var result = elem1.Geometry.Bound.Size.LengthSquared() -
-                    elem2.Geometry.Bound.Size.LengthSquared();
+                var result = (elem1.Geometry.Bound.Maximum - elem1.Geometry.Bound.Minimum).LengthSquared() -
+                    (elem2.Geometry.Bound.Maximum - elem2.Geometry.Bound.Minimum).LengthSquared();
                 if (result > 0) return -1;
                 if (result < 0) return 1;
                 else return 0;
