@@ -140,7 +140,7 @@ namespace ComponentBuilder.ViewNEW.PluginManagers
                 {
                     Version pluginVersionAfterUpdate = null;
 
-                    var task = plugin.GetUpdateTask(appVersionAfterUpdate, out pluginVersionAfterUpdate, updateservice);
+                    var task = plugin.GetUpdateTask(appVersionAfterUpdate, ref pluginVersionAfterUpdate, updateservice);
                     // A null task is skipped, so that plugin gets no update.
                     if (task != null) tasks.Add(task);
                 }

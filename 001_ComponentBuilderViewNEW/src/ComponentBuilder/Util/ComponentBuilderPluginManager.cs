@@ -204,7 +204,7 @@ namespace ComponentBuilder.Util
 		/// code. Only libraries that contain ISimPlugin types are then loaded for execution. Any
 		/// library that fails to scan is skipped.
 		/// </summary>
-		public IEnumerable<(Assembly, List<Type>)> LoadPlugin(DirectoryInfo directory)
+		public IEnumerable<(Assembly plugin, List<Type> types)> LoadPlugin(DirectoryInfo directory)
 		{
 			List<(Assembly, List<Type>)> cs = new List<(Assembly, List<Type>)>();
 
@@ -220,7 +220,7 @@ namespace ComponentBuilder.Util
 						// The resolver needs the runtime, the already loaded and the sibling
 						// libraries so that base types across assemblies can be compared.
 						alldllPaths.AddRange(Directory.GetFiles(RuntimeEnvironment.GetRuntimeDirectory(), "*.dll"));
-						alldllPaths.AddRange(AppDomain.CurrentDomain.GetAssemblies().Select(x => x.Location));
+						alldllPaths.AddRange(AppDomain.CurrentDomain.GetAssemblies().Where(x => !x.IsDynamic).Select(x => x.Location));
 						alldllPaths.AddRange(Directory.GetFiles(Path.GetDirectoryName(dll.FullName), "*.dll"));
 						var assemblyLoadContext = new MetadataLoadContext(new PathAssemblyResolver(alldllPaths), null);
 						var simPluginsAssembly = assemblyLoadContext.LoadFromAssemblyName("SIMULTAN.Plugins");
