@@ -1,5 +1,4 @@
 using ComponentBuilder.Settings;
-using ComponentBuilder.ViewNEW.Behaviors;
 using ComponentBuilder.ViewNEW.MainWindowContent;
 using Fluent;
 using SIMULTAN;

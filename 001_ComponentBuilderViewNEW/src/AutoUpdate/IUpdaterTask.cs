@@ -4,7 +4,7 @@ namespace ComponentBuilder.ViewNEW.AutoUpdate
 {
     /// <summary>
     /// A step in the update process, reporting progress through a tuple of fraction, message and a
-    /// done flag.
+    /// force-refresh flag.
     /// </summary>
     public interface IUpdaterTask
     {
@@ -14,9 +14,8 @@ namespace ComponentBuilder.ViewNEW.AutoUpdate
         /// </summary>
         bool ContinueOnError { get; }
         /// <summary>
-        /// Returns true on success; progress reports may be sent repeatedly before the final one
-        /// marks done.
+        /// Returns true on success; progress reports may be sent repeatedly.
         /// </summary>
-        bool Run(IProgress<(double progress, string message, bool done)> progress);
+        bool Run(IProgress<(double progress, string message, bool forceRefresh)> progress);
     }
 }
