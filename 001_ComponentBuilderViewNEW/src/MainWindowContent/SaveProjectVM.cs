@@ -181,7 +181,7 @@ namespace ComponentBuilder.ViewNEW.MainWindowContent
 
             // A fresh 32-byte key is generated for each new project; it is given to the dialog's
             // users manager, the new project data and, after loading, the main users manager.
-            byte[] encryptionKey = RandomNumberGenerator.GetBytes(32);
+            byte[] encryptionKey = new byte[32]; using (var rng = RandomNumberGenerator.Create()) rng.GetBytes(encryptionKey);
 
             SimUsersManager usersManager = new SimUsersManager();
             usersManager.EncryptionKey = encryptionKey;
