@@ -9,7 +9,6 @@ using SIMULTAN.Projects;
 using SIMULTAN.UI.Localize;
 using SIMULTAN.UI.Services;
 using SIMULTAN.UI.Services.GenericWPFService;
-using SIMULTAN.UI.Services.SimVis;
 using SIMULTAN.UI.Utils;
 using SIMULTAN.Utils;
 using SitePlanner.Services;
