@@ -8,7 +8,6 @@ using static SIMULTAN.Lang;
 using static HelixToolkit.SharpDX.Core.LineBuilder;
 using static HelixToolkit.SharpDX.Core.VectorExtensions;
 using SIMULTAN.UI;
-using static SIMULTAN.Utils.MathUtil;
 using static SIMULTAN.UI.Utils.SimMathUtils;
 using SIMULTAN.Data.SimMath;
 

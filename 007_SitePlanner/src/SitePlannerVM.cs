@@ -1,4 +1,5 @@
 using GeometryViewer.Graphics;
+using SIMULTAN;
 using SIMULTAN.Data.Assets;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.SitePlanner;

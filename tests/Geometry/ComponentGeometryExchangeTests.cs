@@ -85,9 +85,9 @@ namespace SIMULTAN.Tests.Geometry
             projectData.GeometryModels.AddGeometryModel(model);
             var component = new SimComponent();
             projectData.Components.Add(component);
-            Assert.True(component.CanAddGeometrySourceParameter(SimGeometrySourceProperty.Area));
-            var area = component.AddGeometrySourceParameter(SimGeometrySourceProperty.Area);
-            Assert.False(component.CanAddGeometrySourceParameter(SimGeometrySourceProperty.Area));
+            Assert.True(component.CanAddGeometrySourceParameter(SimGeometrySourceProperty.FaceArea));
+            var area = component.AddGeometrySourceParameter(SimGeometrySourceProperty.FaceArea);
+            Assert.False(component.CanAddGeometrySourceParameter(SimGeometrySourceProperty.FaceArea));
             var top = volume.Faces.Select(x => x.Face).Single(f => f.Center.Y == 2);
 
             var (instance, _) = model.Exchange.Associate(component, top);

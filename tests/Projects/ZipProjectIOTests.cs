@@ -59,7 +59,7 @@ namespace SIMULTAN.Tests.Projects
         [Fact]
         public void NewSaveCloseOpenKeepsTheData()
         {
-            var admin = NewUser("admin", "secret", SimUserRole.ADMINISTRATOR);
+            var admin = NewUser("admin", "secret", SimUserRole.Administrator);
             var file = NewProject(admin);
             Assert.True(file.Exists);
 
@@ -73,7 +73,7 @@ namespace SIMULTAN.Tests.Projects
             component.Slots.Add(new SimTaxonomyEntryReference(SimDefaultSlotKeys.GetDefaultSlot(data.Taxonomies, "undefined")));
             data.Components.Add(component);
             data.UserComponentLists.Add(new SimUserComponentList("list", new[] { component }));
-            data.NetworkManager.CreateEmptyNetwork("flow", SimUserRole.ADMINISTRATOR);
+            data.NetworkManager.CreateEmptyNetwork("flow", SimUserRole.Administrator);
             data.SimNetworks.Add(new SimNetwork("network"));
             var taxonomy = new SimTaxonomy("tax");
             data.Taxonomies.Add(taxonomy);
@@ -127,7 +127,7 @@ namespace SIMULTAN.Tests.Projects
         [Fact]
         public void WrongPasswordIsRefused()
         {
-            var admin = NewUser("admin", "secret", SimUserRole.ADMINISTRATOR);
+            var admin = NewUser("admin", "secret", SimUserRole.Administrator);
             var file = NewProject(admin);
             var data = new ExtendedProjectData(null, null);
             var project = ZipProjectIO.Load(file, data);

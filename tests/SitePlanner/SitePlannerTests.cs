@@ -42,7 +42,7 @@ namespace SIMULTAN.Tests.SitePlanner
         {
             var password = Encoding.UTF8.GetBytes("secret");
             var admin = new SimUser(Guid.NewGuid(), "admin", SimUsersManager.HashPassword(password),
-                SimUsersManager.EncryptEncryptionKey(encryptionKey, password), SimUserRole.ADMINISTRATOR);
+                SimUsersManager.EncryptEncryptionKey(encryptionKey, password), SimUserRole.Administrator);
             var file = new FileInfo(Path.Combine(folder.FullName, "Project.simultan"));
             var data = new ExtendedProjectData(null, null);
             data.UsersManager.EncryptionKey = encryptionKey;

@@ -15,7 +15,7 @@ namespace SIMULTAN.Tests.Taxonomy
             new Random(1).NextBytes(projectKey);
             byte[] password = Encoding.UTF8.GetBytes("secret");
             var user = new SimUser(Guid.NewGuid(), "admin", SimUsersManager.HashPassword(password),
-                SimUsersManager.EncryptEncryptionKey(projectKey, password), SimUserRole.ADMINISTRATOR);
+                SimUsersManager.EncryptEncryptionKey(projectKey, password), SimUserRole.Administrator);
             manager.Users.Add(user);
 
             Assert.True(manager.Authenticate(user, password, false));

@@ -1,5 +1,4 @@
 using SIMULTAN.Exceptions;
-using SIMULTAN.Settings;
 using SIMULTAN.UI.Progress;
 using System;
 using System.IO;

@@ -278,7 +278,7 @@ namespace ComponentBuilder.ViewNEW.AutoUpdate
                 // The trailing separator makes the prefix test below reject sibling paths such as
                 // "C:\AppX" when the target is "C:\App".
                 string basePath = Path.GetFullPath(target.FullName);
-                if (!Path.EndsInDirectorySeparator(basePath))
+                if (!basePath.EndsWith(Path.DirectorySeparatorChar.ToString()) && !basePath.EndsWith(Path.AltDirectorySeparatorChar.ToString()))
                     basePath += Path.DirectorySeparatorChar;
                 foreach (var file in archive.Entries)
                 {

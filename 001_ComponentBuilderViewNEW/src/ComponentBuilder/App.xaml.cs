@@ -12,6 +12,7 @@ using SIMULTAN.UI.Services.GenericWPFService;
 using SIMULTAN.UI.Services.SimVis;
 using SIMULTAN.UI.Utils;
 using SIMULTAN.Utils;
+using SIMULTAN.Utils.ElevationProvider;
 using SitePlanner.Services;
 using System;
 using System.Collections.Generic;

@@ -212,7 +212,7 @@ namespace ComponentBuilder.ViewNEW.Components
                         // Non-enum parameters in the selection are ignored, so a mixed selection
                         // needs just one enum parameter.
                         if (p is ComponentListEnumParameterVM enumVM)
-                            enumVM.Parameter.ParentTaxonomyEntryRef = new SimTaxonomyEntryReference(parentEntry);
+                            ((SimEnumParameter)enumVM.Parameter).ParentTaxonomyEntryRef = new SimTaxonomyEntryReference(parentEntry);
                     }
                 }
             }
@@ -414,7 +414,7 @@ namespace ComponentBuilder.ViewNEW.Components
                     // One new parameter is created per component, with unit "m", value 0 and sum
                     // aggregation, from the project's reserved taxonomy entry.
                     var param = new SimDoubleParameter(ReservedParameterKeys.GetReservedParameter(cmp.Component.Factory.ProjectData.Taxonomies, taxonomyKey), "m", 0.0, SimParameterOperations.AggregateSum);
-                    param.Propagation = SimInfoFlow.Both;
+                    param.Propagation = SimInfoFlow.BiDirectional;
                     param.InstancePropagationMode = SimParameterInstancePropagation.Undefined;
                     param.IsAutomaticallyGenerated = true;
                     param.Description = description;

@@ -11,7 +11,6 @@ using ComponentBuilder.Settings;
 using ComponentBuilder.ViewNEW.Components.Filter;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.Geometry;
-using SIMULTAN.GeometryMapping;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Controls;
 using SIMULTAN.UI.Controls.Behaviours;

@@ -23,8 +23,8 @@ namespace ComponentBuilder.ViewNEW.InstanceViewer
             { SimInstanceType.Vertex, SIMULTAN.Lang.CM_INST_GROUP_VERTEX },
             { SimInstanceType.Volume, SIMULTAN.Lang.CM_INST_GROUP_VOLUME },
             { SimInstanceType.SimulationNetworkBlock, SIMULTAN.Lang.CM_INST_GROUP_SIMNETWORKBLOCK },
-            { SimInstanceType.Port_In, SIMULTAN.Lang.CM_INST_GROUP_INPORT },
-            { SimInstanceType.Port_Out, SIMULTAN.Lang.CM_INST_GROUP_OUTPORT },
+            { SimInstanceType.InPort, SIMULTAN.Lang.CM_INST_GROUP_INPORT },
+            { SimInstanceType.OutPort, SIMULTAN.Lang.CM_INST_GROUP_OUTPORT },
             { SimInstanceType.SimulationNetworkNode, SIMULTAN.Lang.CM_INST_GROUP_NETWORKNODE },
             { SimInstanceType.SimulationNetworkEdge, SIMULTAN.Lang.CM_INST_GROUP_NETWORKEDGE },
         };

@@ -1,5 +1,4 @@
 using SIMULTAN;
-using SIMULTAN.ApplicationSettings;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Exceptions;
 using SIMULTAN.Projects;

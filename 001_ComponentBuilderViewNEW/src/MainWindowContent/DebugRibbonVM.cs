@@ -11,7 +11,6 @@ using ComponentBuilder.ViewNEW.MainWindowContent.Debugging;
 using System;
 using System.Collections.Generic;
 using SIMULTAN.Data.Components;
-using SIMULTAN.Serializer.PlantData;
 using SIMULTAN.Data.Geometry;
 using SIMULTAN.Data.SimMath;
 using SIMULTAN.UI;

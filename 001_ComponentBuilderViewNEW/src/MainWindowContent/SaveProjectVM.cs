@@ -181,14 +181,16 @@ namespace ComponentBuilder.ViewNEW.MainWindowContent
 
             // A fresh 32-byte key is generated for each new project; it is given to the dialog's
             // users manager, the new project data and, after loading, the main users manager.
-            byte[] encryptionKey = RandomNumberGenerator.GetBytes(32);
+            byte[] encryptionKey = new byte[32];
+            using (var random = RandomNumberGenerator.Create())
+                random.GetBytes(encryptionKey);
 
             SimUsersManager usersManager = new SimUsersManager();
             usersManager.EncryptionKey = encryptionKey;
 
             NewUserDialogVM newUserVM = new NewUserDialogVM(usersManager)
             {
-                Role = SimUserRole.ADMINISTRATOR,
+                Role = SimUserRole.Administrator,
                 AllowRoleSelection = false,
             };
 
@@ -202,7 +204,7 @@ namespace ComponentBuilder.ViewNEW.MainWindowContent
             {
                 // The first user is always created as administrator, since the dialog does not
                 // allow choosing a role.
-                SimUser user = new SimUser(Guid.NewGuid(), newUserVM.Username, newUserVM.PasswordHash, newUserVM.EncryptedEncryptionKey, SimUserRole.ADMINISTRATOR);
+                SimUser user = new SimUser(Guid.NewGuid(), newUserVM.Username, newUserVM.PasswordHash, newUserVM.EncryptedEncryptionKey, SimUserRole.Administrator);
 
                 var temp = System.IO.Path.GetTempPath();
 

@@ -1,6 +1,5 @@
 using ComponentBuilder.ViewNEW.NetworkEditor.Childs;
 using ComponentBuilder.ViewNEW.NetworkEditor.Util;
-using SIMULTAN.Serialization.SIMBIM;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Controls.Windows;
 using SIMULTAN.UI.Export;

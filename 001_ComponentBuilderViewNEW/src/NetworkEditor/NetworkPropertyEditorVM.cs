@@ -2,7 +2,6 @@ using ComponentBuilder.ViewNEW.Components.InstanceViewer;
 using ComponentBuilder.ViewNEW.NetworkEditor.Childs;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.FlowNetworks;
-using SIMULTAN.Extensions;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Controls;
 using SIMULTAN.UI.Controls.PropertyEditor;

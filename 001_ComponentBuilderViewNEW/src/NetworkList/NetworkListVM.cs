@@ -1,7 +1,6 @@
 namespace ComponentBuilder.ViewNEW.NetworkList
 {
     using SIMULTAN;
-    using SIMULTAN.Data.ReferenceValues;
     using SIMULTAN.Data.SimMath;
     using SIMULTAN.Data.SimNetworks;
     using SIMULTAN.Exceptions;

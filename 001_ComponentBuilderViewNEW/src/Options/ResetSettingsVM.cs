@@ -1,6 +1,5 @@
 using ComponentBuilder.Settings;
 using Newtonsoft.Json;
-using SIMULTAN.Serializer.SimDiagram;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Services;
 using SIMULTAN.Utils;

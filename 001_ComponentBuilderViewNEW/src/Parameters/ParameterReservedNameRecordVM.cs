@@ -3,7 +3,6 @@ using SIMULTAN.UI.ExtensionMethods;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Media;
-using SIMULTAN.Utils.Colors;
 
 namespace ComponentBuilder.ViewNEW.Parameters
 {

@@ -425,12 +425,12 @@ namespace ComponentBuilder.ViewNEW.Parameters
 
             // The else-if chain reports only the first matching state, in the order NaN,
             // OutOfRange, HidesReference, InvalidSource.
-            if (this.Parameter.State.HasFlag(SimParameterState.NAN))
+            if (this.Parameter.State.HasFlag(SimParameterState.ValueCouldNotBeSet_NaN))
             {
                 isWarning = true;
                 this.Errors.Add(new ParameterListErrorVM(ListItemErrorState.Warning, Lang.CM_STATE_PARAM_NAN, this.ParameterListVM));
             }
-            else if (this.Parameter.State.HasFlag(SimParameterState.OutOfRange))
+            else if (this.Parameter.State.HasFlag(SimParameterState.ValueCouldNotBeSet_OutOfRange))
             {
                 isError = true;
                 this.Errors.Add(new ParameterListErrorVM(ListItemErrorState.Error, string.Format(Lang.CM_STATE_PARAM_OUTOFRANGE, this.Parameter.Value, this.Parameter.ValueMin, this.Parameter.ValueMax), this.ParameterListVM));

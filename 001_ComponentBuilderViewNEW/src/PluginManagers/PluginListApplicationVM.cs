@@ -7,7 +7,6 @@ using SIMULTAN.Plugins;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Controls.Windows;
 using SIMULTAN.Utils;
-using SIMULTAN.Utils.LocalizedResources;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

@@ -1,5 +1,4 @@
 using SIMULTAN.Data.Assets;
-using SIMULTAN.Data.Projects;
 using static SIMULTAN.Lang;
 using SIMULTAN.Projects;
 using SIMULTAN.Serializer.Projects;

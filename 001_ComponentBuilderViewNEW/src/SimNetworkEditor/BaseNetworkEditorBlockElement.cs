@@ -231,7 +231,7 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor
             // CanExecute is checked again here because the command may be invoked directly,
             // without the UI querying it first.
             if (this.OnAddInputPortCommand_CanExecute())
-                AddPort(PortType.INPUT);
+                AddPort(PortType.Input);
         }
 
         private bool CanWriteComponent()
@@ -265,7 +265,7 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor
         private void OnAddOutputPortCommand()
         {
             if (this.OnAddOutputPortCommand_CanExecute())
-                AddPort(PortType.OUTPUT);
+                AddPort(PortType.Output);
         }
 
         private void AddPort(PortType type)

@@ -385,7 +385,7 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor
                 filters.Add(new ComponentNotAssociatedFilter(this.Block.ComponentInstance.Component));
             }
             // Only show comps with fitting instance type
-            filters.Add(new InstanceTypeFilter(SimInstanceType.NETWORKBLOCK));
+            filters.Add(new InstanceTypeFilter(SimInstanceType.SimulationNetworkBlock));
 
             // When the selection service is missing or the user cancels, the result is null and
             // nothing is changed.
@@ -410,7 +410,7 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor
                 }
 
                 // Add the placement to the component instance
-                var placement = new SimInstancePlacementSimNetwork((BlockElement as SimNetworkBlock), SimInstanceType.NETWORKBLOCK);
+                var placement = new SimInstancePlacementSimNetwork((BlockElement as SimNetworkBlock), SimInstanceType.SimulationNetworkBlock);
                 // Adding the placement is what links the instance to the block; the block's
                 // ComponentInstance change then refreshes commands and filters.
                 componentInstance.Placements.Add(placement);
@@ -428,7 +428,7 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor
                 filters.Add(new ComponentNotAssociatedFilter(this.Block.ComponentInstance.Component));
             }
             // Only show comps with fitting instance type
-            filters.Add(new InstanceTypeFilter(SimInstanceType.NETWORKBLOCK));
+            filters.Add(new InstanceTypeFilter(SimInstanceType.SimulationNetworkBlock));
 
             var component = EditorVM.ServicesProvider.GetService<IComponentSelectionService>()?.SelectComponent(filters,
                 selectedComponent);
@@ -503,7 +503,7 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor
                 var components = data.GetData(typeof(List<SimComponent>)) as List<SimComponent>;
                 // Only the first dragged component is checked and used; an empty list gives null
                 // here and throws.
-                if (components.FirstOrDefault().InstanceType == SimInstanceType.NETWORKBLOCK)
+                if (components.FirstOrDefault().InstanceType == SimInstanceType.SimulationNetworkBlock)
                     return (true, DragDropEffects.Link, "");
             }
 
@@ -517,7 +517,7 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor
             {
                 var components = data.GetData(typeof(List<SimComponent>)) as List<SimComponent>;
 
-                if (components.FirstOrDefault().InstanceType == SimInstanceType.NETWORKBLOCK)
+                if (components.FirstOrDefault().InstanceType == SimInstanceType.SimulationNetworkBlock)
                     AddComponentToBlock(components.FirstOrDefault());
             }
         }

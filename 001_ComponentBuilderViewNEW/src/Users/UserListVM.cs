@@ -1,5 +1,4 @@
 using SIMULTAN;
-using SIMULTAN.Controls.CalculatorWindow;
 using SIMULTAN.Data.Users;
 using SIMULTAN.Projects;
 using SIMULTAN.UI;
@@ -55,7 +54,7 @@ namespace ComponentBuilder.ViewNEW.Users
         /// <summary>
         /// True, if users can be edited (i.e. there is a project and the current user is an Administrator)
         /// </summary>
-        public bool CanEditUsers { get => HasProject && usersManager.CurrentUser != null && usersManager.CurrentUser.Role == SimUserRole.ADMINISTRATOR; }
+        public bool CanEditUsers { get => HasProject && usersManager.CurrentUser != null && usersManager.CurrentUser.Role == SimUserRole.Administrator; }
         #region Filtering
 
         /// <summary>

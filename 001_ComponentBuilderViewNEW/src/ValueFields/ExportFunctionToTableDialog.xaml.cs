@@ -1,7 +1,6 @@
 using Microsoft.Win32;
 using SIMULTAN;
 using SIMULTAN.Data.MultiValues;
-using SIMULTAN.Displayable;
 using SIMULTAN.Exceptions;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Controls.DragDrop;

@@ -44,7 +44,7 @@ namespace SIMULTAN.Exchange
         {
             switch (property)
             {
-                case SimGeometrySourceProperty.Length:
+                case SimGeometrySourceProperty.EdgeLength:
                     if (geometry is Edge edge)
                         return EdgeAlgorithms.Length(edge);
                     if (geometry is Face face)
@@ -52,7 +52,7 @@ namespace SIMULTAN.Exchange
                     if (geometry is Volume lengthVolume)
                         return VolumeAlgorithms.FloorPerimeter(lengthVolume);
                     break;
-                case SimGeometrySourceProperty.Area:
+                case SimGeometrySourceProperty.FaceArea:
                     if (geometry is Face areaFace)
                         return FaceAlgorithms.Area(areaFace);
                     if (geometry is Volume areaVolume)

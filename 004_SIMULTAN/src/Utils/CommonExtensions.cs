@@ -1,5 +1,6 @@
 using SIMULTAN.Data.SimMath;
 using System;
+using System.Collections.Generic;
 
 namespace SIMULTAN.Utils
 {
@@ -19,6 +20,49 @@ namespace SIMULTAN.Utils
         public static bool InRange<T>(this T value, T min, T max) where T : IComparable<T>
         {
             return value.CompareTo(min) >= 0 && value.CompareTo(max) <= 0;
+        }
+
+        /// <summary>
+        /// Limits a value to the range from min to max
+        /// </summary>
+        /// <typeparam name="T">Type of the value</typeparam>
+        /// <param name="value">The value</param>
+        /// <param name="min">The lower bound</param>
+        /// <param name="max">The upper bound</param>
+        /// <returns>min when the value is smaller than min, max when it is larger than max, otherwise the value</returns>
+        public static T Clamp<T>(this T value, T min, T max) where T : IComparable<T>
+        {
+            if (value.CompareTo(min) < 0)
+                return min;
+            if (value.CompareTo(max) > 0)
+                return max;
+            return value;
+        }
+
+        /// <summary>
+        /// Returns the mean of the points selected from the items (the mean of each coordinate)
+        /// </summary>
+        /// <typeparam name="T">Type of the items</typeparam>
+        /// <param name="source">The items</param>
+        /// <param name="selector">Returns the point of an item</param>
+        /// <returns>The mean point</returns>
+        /// <exception cref="InvalidOperationException">When there are no items</exception>
+        public static SimPoint3D Average<T>(this IEnumerable<T> source, Func<T, SimPoint3D> selector)
+        {
+            double x = 0, y = 0, z = 0;
+            int count = 0;
+            foreach (var item in source)
+            {
+                var point = selector(item);
+                x += point.X;
+                y += point.Y;
+                z += point.Z;
+                count++;
+            }
+
+            if (count == 0)
+                throw new InvalidOperationException("The sequence contains no elements");
+            return new SimPoint3D(x / count, y / count, z / count);
         }
 
         /// <summary>

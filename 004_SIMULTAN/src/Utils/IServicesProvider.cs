@@ -1,5 +1,3 @@
-using System;
-
 namespace SIMULTAN.Utils
 {
     /// <summary>
@@ -8,27 +6,10 @@ namespace SIMULTAN.Utils
     public interface IServicesProvider
     {
         /// <summary>
-        /// Returns the service registered for a type
+        /// Returns the service registered for the type <typeparamref name="TService"/>
         /// </summary>
-        /// <param name="serviceType">The type of the service</param>
-        /// <returns>The service, or null when no service is registered for this type</returns>
-        object GetService(Type serviceType);
-    }
-
-    /// <summary>
-    /// Extension methods for <see cref="IServicesProvider"/>
-    /// </summary>
-    public static class ServicesProviderExtensions
-    {
-        /// <summary>
-        /// Returns the service registered for the type <typeparamref name="T"/>
-        /// </summary>
-        /// <typeparam name="T">The type of the service</typeparam>
-        /// <param name="provider">The services provider</param>
+        /// <typeparam name="TService">The type of the service</typeparam>
         /// <returns>The service, or null (default) when no service is registered for this type</returns>
-        public static T GetService<T>(this IServicesProvider provider)
-        {
-            return (T)provider.GetService(typeof(T));
-        }
+        TService GetService<TService>();
     }
 }

@@ -34,21 +34,23 @@ namespace SIMULTAN.Utils
         #endregion
 
         /// <summary>
-        /// Registers a service for the type <typeparamref name="T"/>. A service registered earlier for this type is replaced
+        /// Registers a service for the type <typeparamref name="TService"/>. A service registered earlier for this type is replaced
         /// </summary>
-        /// <typeparam name="T">The type under which the service is found</typeparam>
+        /// <typeparam name="TService">The type under which the service is found</typeparam>
         /// <param name="service">The service</param>
-        public void AddService<T>(T service)
+        public void AddService<TService>(TService service)
         {
-            services[typeof(T)] = service;
+            services[typeof(TService)] = service;
         }
 
         /// <inheritdoc />
-        public object GetService(Type serviceType)
+        public TService GetService<TService>()
         {
-            if (services.TryGetValue(serviceType, out var service))
-                return service;
-            return parent?.GetService(serviceType);
+            if (services.TryGetValue(typeof(TService), out var service))
+                return (TService)service;
+            if (parent != null)
+                return parent.GetService<TService>();
+            return default(TService);
         }
     }
 }

@@ -28,11 +28,11 @@ namespace SIMULTAN.UI.Converter
             { SimGeometrySourceProperty.FaceOrientation, Lang.SIM_GEOMETRYSOURCE_FACEORIENTATION },
 
             // Space
-            { SimGeometrySourceProperty.FloorElevation, Lang.SIM_GEOMETRYSOURCE_FLOORELEVATION },
-            { SimGeometrySourceProperty.CeilingElevation, Lang.SIM_GEOMETRYSOURCE_CEILINGELEVATION },
-            { SimGeometrySourceProperty.HeightGlobalOrigin, Lang.SIM_GEOMETRYSOURCE_HEIGHT },
-            { SimGeometrySourceProperty.FloorArea, Lang.SIM_GEOMETRYSOURCE_FLOORAREA },
-            { SimGeometrySourceProperty.Volume, Lang.SIM_GEOMETRYSOURCE_VOLUME },
+            { SimGeometrySourceProperty.VolumeFloorElevation, Lang.SIM_GEOMETRYSOURCE_FLOORELEVATION },
+            { SimGeometrySourceProperty.VolumeCeilingElevation, Lang.SIM_GEOMETRYSOURCE_CEILINGELEVATION },
+            { SimGeometrySourceProperty.VolumeHeight, Lang.SIM_GEOMETRYSOURCE_HEIGHT },
+            { SimGeometrySourceProperty.VolumeFloorArea, Lang.SIM_GEOMETRYSOURCE_FLOORAREA },
+            { SimGeometrySourceProperty.VolumeVolume, Lang.SIM_GEOMETRYSOURCE_VOLUME },
 
             // Edge
             { SimGeometrySourceProperty.EdgeLength, Lang.SIM_GEOMETRYSOURCE_EDGELENGTH },

@@ -20,10 +20,10 @@ namespace SIMULTAN.UI.Converter
         {
             {SimInfoFlow.Input, "!"},
             {SimInfoFlow.Output, "?"},
-            {SimInfoFlow.Mixed, "@"},
-            {SimInfoFlow.ReferenceIn, "\""},
+            {SimInfoFlow.BiDirectional, "@"},
+            {SimInfoFlow.FromReference, "\""},
             {SimInfoFlow.CalculationIn, "&" },
-            {SimInfoFlow.ExternalIn, "/" }
+            {SimInfoFlow.FromExternal, "/" }
         };
 
         /// <summary>

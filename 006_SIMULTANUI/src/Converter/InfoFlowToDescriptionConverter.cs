@@ -16,10 +16,10 @@ namespace SIMULTAN.UI.Converter
         {
             {SimInfoFlow.Input, Lang.CM_INFOFLOW_INPUT},
             {SimInfoFlow.Output, Lang.CM_INFOFLOW_OUTPUT },
-            {SimInfoFlow.Mixed, Lang.CM_INFOFLOW_MIXED },
-            {SimInfoFlow.ReferenceIn, Lang.CM_INFOFLOW_REF_IN},
+            {SimInfoFlow.BiDirectional, Lang.CM_INFOFLOW_MIXED },
+            {SimInfoFlow.FromReference, Lang.CM_INFOFLOW_REF_IN},
             {SimInfoFlow.CalculationIn, Lang.CM_INFOFLOW_CALC_IN },
-            {SimInfoFlow.ExternalIn, Lang.CM_INFOFLOW_EXTERNAL_IN }
+            {SimInfoFlow.FromExternal, Lang.CM_INFOFLOW_EXTERNAL_IN }
         };
 
         /// <inheritdoc/>

@@ -7,7 +7,6 @@ using SIMULTAN.UI.Controls.PropertyEditor;
 using SIMULTAN.UI.Controls.PropertyGrid;
 using SIMULTAN.UI.Debugging;
 using SIMULTAN.UI.Gestures;
-using SIMULTAN.Utils.VersionControl;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

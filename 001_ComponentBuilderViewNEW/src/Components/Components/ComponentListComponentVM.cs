@@ -958,7 +958,7 @@ namespace ComponentBuilder.ViewNEW.Components.Components
             var type = Component.InstanceType;
             // Network nodes and edges take their realization from the component's own state. A
             // missing network forces ConnectionFailed.
-            if (type == SimInstanceType.NetworkNode || type == SimInstanceType.NetworkEdge)
+            if (type == SimInstanceType.SimulationNetworkNode || type == SimInstanceType.SimulationNetworkEdge)
             {
                 var state = Component.InstanceState;
                 connectionState = state.ConnectionState;
@@ -1085,7 +1085,7 @@ namespace ComponentBuilder.ViewNEW.Components.Components
         /// </summary>
         private bool HasMissingNetwork()
         {
-            if (Component.InstanceType.HasFlag(SimInstanceType.NetworkEdge) || Component.InstanceType.HasFlag(SimInstanceType.NetworkNode))
+            if (Component.InstanceType.HasFlag(SimInstanceType.SimulationNetworkEdge) || Component.InstanceType.HasFlag(SimInstanceType.SimulationNetworkNode))
             {
                 foreach (SimComponentInstance instance in Component.Instances)
                 {
@@ -1383,7 +1383,7 @@ namespace ComponentBuilder.ViewNEW.Components.Components
                     // Because || binds more loosely than &&, any OutPort matches even without the
                     // SimNetworkBlock parent check; only the InPort case requires the block
                     // parent.
-                    if (Component.Parent != null && Component.Parent.InstanceType.HasFlag(SimInstanceType.SimNetworkBlock) && Component.InstanceType.HasFlag(SimInstanceType.InPort) || Component.InstanceType.HasFlag(SimInstanceType.OutPort))
+                    if (Component.Parent != null && Component.Parent.InstanceType.HasFlag(SimInstanceType.SimulationNetworkBlock) && Component.InstanceType.HasFlag(SimInstanceType.InPort) || Component.InstanceType.HasFlag(SimInstanceType.OutPort))
                     {
                         List<SimInstancePlacementSimNetwork> collector = new List<SimInstancePlacementSimNetwork>();
                         List<SimNetwork> networks = new List<SimNetwork>();
@@ -1499,7 +1499,7 @@ namespace ComponentBuilder.ViewNEW.Components.Components
                                     // reported; break leaves the foreach.
                                     foreach (var item in calc.OutputMapping)
                                     {
-                                        if (item.DataParameter.Propagation != SimInfoFlow.Mixed
+                                        if (item.DataParameter.Propagation != SimInfoFlow.BiDirectional
                                             && item.DataParameter.Propagation != SimInfoFlow.Output)
                                         {
                                             error = true;
@@ -1508,7 +1508,7 @@ namespace ComponentBuilder.ViewNEW.Components.Components
                                             break;
                                         }
 
-                                        if (item.CalculatorParameter.Propagation != SimInfoFlow.Mixed
+                                        if (item.CalculatorParameter.Propagation != SimInfoFlow.BiDirectional
                                             && item.CalculatorParameter.Propagation != SimInfoFlow.Output)
                                         {
                                             error = true;

@@ -268,7 +268,7 @@ namespace ComponentBuilder.ViewNEW.Components.InstanceViewer
         {
             foreach (InstanceViewerInstanceVM instanceVM in SelectedGeometryInstances)
             {
-                if (instanceVM.GeometricRelation.Component.InstanceType.HasFlag(SimInstanceType.Node) || instanceVM.GeometricRelation.Component.InstanceType.HasFlag(SimInstanceType.Edge))
+                if (instanceVM.GeometricRelation.Component.InstanceType.HasFlag(SimInstanceType.SimulationNetworkNode) || instanceVM.GeometricRelation.Component.InstanceType.HasFlag(SimInstanceType.SimulationNetworkEdge))
                 {
                     instanceVM.GeometricRelation.Component.Instances.Remove(instanceVM.GeometricRelation);
                     // PopulateGroups clears and rebuilds every group after each removal, so group
@@ -295,7 +295,7 @@ namespace ComponentBuilder.ViewNEW.Components.InstanceViewer
         {
             // Deleting needs the Extend privilege on the component for the current user, whatever
             // the selection is.
-            return Component.HasAccess(ProjectData.UsersManager.CurrentUser, SimComponentAccessPrivilege.Extend);
+            return Component.HasAccess(ProjectData.UsersManager.CurrentUser, SimComponentAccessPrivilege.Write);
         }
 
         /// <summary>
@@ -387,7 +387,7 @@ namespace ComponentBuilder.ViewNEW.Components.InstanceViewer
             InstanceViewerInstanceVM instanceVM = new InstanceViewerInstanceVM(relation, mainWindowVM, this, ServiceProvider);
 
             //Network
-            if (relation.Component.InstanceType.HasFlag(SimInstanceType.SimNetworkBlock) || relation.Component.InstanceType.HasFlag(SimInstanceType.InPort) || relation.Component.InstanceType.HasFlag(SimInstanceType.OutPort))
+            if (relation.Component.InstanceType.HasFlag(SimInstanceType.SimulationNetworkBlock) || relation.Component.InstanceType.HasFlag(SimInstanceType.InPort) || relation.Component.InstanceType.HasFlag(SimInstanceType.OutPort))
             {
                 SimInstancePlacementSimNetwork simNetRelation = (SimInstancePlacementSimNetwork)relation.Placements.FirstOrDefault(x => x is SimInstancePlacementSimNetwork);
 
@@ -408,7 +408,7 @@ namespace ComponentBuilder.ViewNEW.Components.InstanceViewer
             }
 
             //Model geometry
-            if (relation.Component.InstanceType != SimInstanceType.Node && relation.Component.InstanceType != SimInstanceType.Edge)
+            if (relation.Component.InstanceType != SimInstanceType.SimulationNetworkNode && relation.Component.InstanceType != SimInstanceType.SimulationNetworkEdge)
             {
                 // Reads ProjectExplorerVM only for the getter's side effect, and discards the
                 // value.
@@ -453,7 +453,7 @@ namespace ComponentBuilder.ViewNEW.Components.InstanceViewer
             }
 
             //Network
-            if (relation.Component.InstanceType.HasFlag(SimInstanceType.Edge) || relation.Component.InstanceType.HasFlag(SimInstanceType.Node))
+            if (relation.Component.InstanceType.HasFlag(SimInstanceType.SimulationNetworkEdge) || relation.Component.InstanceType.HasFlag(SimInstanceType.SimulationNetworkNode))
             {
                 SimInstancePlacementNetwork networkRelation = (SimInstancePlacementNetwork)relation.Placements.FirstOrDefault(x => x is SimInstancePlacementNetwork);
 

@@ -1,6 +1,7 @@
 using ComponentBuilder.DataFlowView;
 using ComponentBuilder.ViewNEW.Services;
 using SIMULTAN.Data.Components;
+using SIMULTAN.Data.MultiValues;
 using SIMULTAN.Data.Users;
 using SIMULTAN.Projects;
 using SIMULTAN.Utils;

@@ -1,6 +1,7 @@
 using ComponentBuilder.ViewNEW.MainWindowContent;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.Geometry;
+using SIMULTAN.Data.MultiValues;
 using SIMULTAN.Data.Taxonomy;
 using SIMULTAN.Data.Users;
 using SIMULTAN.UI;
@@ -8,6 +9,7 @@ using SIMULTAN.UI.Controls.PropertyEditor;
 using SIMULTAN.UI.Controls.TypeEditors;
 using SIMULTAN.UI.Helpers;
 using SIMULTAN.UI.Utils;
+using SIMULTAN.Utils;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -92,7 +94,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
         [DisplayName("CM_PROP_PARAMETER_TEXTVALUE")]
         [Category("CM_PROP_PARAMETER_CATEGORY_VALUE")]
         [LogicalSortKey("E", "B")]
-        [ParameterWritePermission(SimParameterOperations.Data)]
+        [ParameterWritePermission(SimParameterOperations.EditValue)]
         public string TextValue
         {
             get => Parameter.Description;
@@ -121,7 +123,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
         [DisplayName("CM_PROP_PARAMETER_PROPAGATION")]
         [Category("CM_PROP_PARAMETER_CATEGORY_GENERAL")]
         [LogicalSortKey("B", "B")]
-        [ParameterWritePermission(SimParameterOperations.Data)]
+        [ParameterWritePermission(SimParameterOperations.EditValue)]
         public SimParameterInstancePropagation InstancePropagation
         {
             get => Parameter.InstancePropagationMode;
@@ -252,9 +254,9 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
             // operations, so the UI disables actions the data model would reject.
             ResetCommand = new LCommand(x => { OnResetCommand(); }, x => HasValuePointer()
                                                                         && Parameter.HasAccess(usersManager.CurrentUser, SimComponentAccessPrivilege.Write)
-                                                                        && Parameter.AllowedOperations.HasFlag(SimParameterOperations.Data));
+                                                                        && Parameter.AllowedOperations.HasFlag(SimParameterOperations.EditValue));
             CreateParametersCommand = new LCommand(x => { OnCreateParametersCommand(); }, x => OnCreateParametersCommand_CanExecute());
-            OpenSelectValueFieldDialogCommand = new LCommand(x => { OnOpenSelectValueFieldDialog(x as SimMultiValue); }, x => Parameter.HasAccess(usersManager.CurrentUser, SimComponentAccessPrivilege.Write) && Parameter.AllowedOperations.HasFlag(SimParameterOperations.Data) && Parameter.Propagation != SimInfoFlow.Output);
+            OpenSelectValueFieldDialogCommand = new LCommand(x => { OnOpenSelectValueFieldDialog(x as SimMultiValue); }, x => Parameter.HasAccess(usersManager.CurrentUser, SimComponentAccessPrivilege.Write) && Parameter.AllowedOperations.HasFlag(SimParameterOperations.EditValue) && Parameter.Propagation != SimInfoFlow.Output);
             JumpToSelectedCommand = new LCommand(x => { OnJumpToSelectedCommand(); }, x => OnJumpToSelectedCommand_CanExecute());
             DuplicateValueFieldCommand = new LCommand(x => { OnDuplicateValueFieldCommand(); }, x => OnDuplicateValueFieldCommand_CanExecute());
             // Uses the isReadOnly given to the constructor, not a later value.
@@ -289,7 +291,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
         {
             return Parameter.ValueSource != null
                 && Parameter.HasAccess(usersManager.CurrentUser, SimComponentAccessPrivilege.Write)
-                && Parameter.AllowedOperations.HasFlag(SimParameterOperations.Data);
+                && Parameter.AllowedOperations.HasFlag(SimParameterOperations.EditValue);
         }
 
         private void OnCreateParametersCommand()
@@ -305,7 +307,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
         {
             return Parameter.ValueSource is SimMultiValueParameterSource
                 && Parameter.HasAccess(usersManager.CurrentUser, SimComponentAccessPrivilege.Write)
-                && Parameter.AllowedOperations.HasFlag(SimParameterOperations.Data);
+                && Parameter.AllowedOperations.HasFlag(SimParameterOperations.EditValue);
         }
 
         private void OnOpenSelectValueFieldDialog(SimMultiValue valueField)

@@ -28,7 +28,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
         [Category("CM_PROP_PARAMETER_CATEGORY_VALUE")]
         [LogicalSortKey("A", "B")]
         [EditorTemplate("BoolParameterValuePropertyVM_Editor", ResourcePath = "pack://application:,,,/ComponentBuilder;Component/ViewNEW/Components/PropertyEditorTemplates.xaml")]
-        [ParameterWritePermission(SimParameterOperations.Data)]
+        [ParameterWritePermission(SimParameterOperations.EditValue)]
         public BoolParameterValuePropertyVM Value { get; private set; }
 
         /// <summary>

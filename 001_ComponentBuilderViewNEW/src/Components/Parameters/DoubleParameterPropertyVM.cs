@@ -44,7 +44,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
         [Category("CM_PROP_PARAMETER_CATEGORY_VALUE")]
         [LogicalSortKey("A", "B")]
         [EditorTemplate("DoubleParameterValuePropertyVM_Editor", ResourcePath = "pack://application:,,,/ComponentBuilder;Component/ViewNEW/Components/PropertyEditorTemplates.xaml")]
-        [ParameterWritePermission(SimParameterOperations.SetValue)]
+        [ParameterWritePermission(SimParameterOperations.EditValue)]
         public DoubleParameterValuePropertyVM Value { get; private set; }
 
         /// <summary>
@@ -54,7 +54,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
         [DisplayName("CM_PROP_PARAMETER_MINVALUE")]
         [Category("CM_PROP_PARAMETER_CATEGORY_VALUE")]
         [LogicalSortKey("C", "B")]
-        [ParameterWritePermission(SimParameterOperations.SetValue)]
+        [ParameterWritePermission(SimParameterOperations.EditValue)]
         public double MinValue
         {
             get => TypedParameter.ValueMin;
@@ -64,7 +64,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
         [DisplayName("CM_PROP_PARAMETER_MAXVALUE")]
         [Category("CM_PROP_PARAMETER_CATEGORY_VALUE")]
         [LogicalSortKey("D", "B")]
-        [ParameterWritePermission(SimParameterOperations.SetValue)]
+        [ParameterWritePermission(SimParameterOperations.EditValue)]
         public double MaxValue
         {
             get => TypedParameter.ValueMax;
@@ -78,7 +78,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
         [DisplayName("CM_PROP_PARAMETER_UNIT")]
         [Category("CM_PROP_PARAMETER_CATEGORY_VALUE")]
         [LogicalSortKey("B", "B")]
-        [ParameterWritePermission(SimParameterOperations.SetValue)]
+        [ParameterWritePermission(SimParameterOperations.EditValue)]
         public string Unit
         {
             get => TypedParameter.Unit;
@@ -130,7 +130,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
             else
             {
                 // Mixed is always allowed once any calculation references the parameter.
-                this.allowedInfoFlows = new List<SimInfoFlow>() { SimInfoFlow.Mixed };
+                this.allowedInfoFlows = new List<SimInfoFlow>() { SimInfoFlow.BiDirectional };
                 // Output is only offered when no calculation reads the parameter as an input.
                 if (!referencingCalculation.Any(x => x.InputParams.ContainsValue(parameter))) this.allowedInfoFlows.Add(SimInfoFlow.Output);
                 // Input, Automatic, FromExternal and FromReference are only offered when no
@@ -139,7 +139,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
                 if (!referencingCalculation.Any(x => x.ReturnParams.ContainsValue(parameter)))
                 {
                     this.allowedInfoFlows.Add(SimInfoFlow.Input);
-                    this.allowedInfoFlows.Add(SimInfoFlow.Automatic);
+                    this.allowedInfoFlows.Add(SimInfoFlow.CalculationIn);
                     this.allowedInfoFlows.Add(SimInfoFlow.FromExternal);
                     this.allowedInfoFlows.Add(SimInfoFlow.FromReference);
                 }

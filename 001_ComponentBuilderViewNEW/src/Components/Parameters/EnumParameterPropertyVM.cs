@@ -36,7 +36,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
         [Category("CM_PROP_PARAMETER_CATEGORY_VALUE")]
         [LogicalSortKey("A", "B")]
         [EditorTemplate("EnumParameterValuePropertyVM_Editor", ResourcePath = "pack://application:,,,/ComponentBuilder;Component/ViewNEW/Components/PropertyEditorTemplates.xaml")]
-        [ParameterWritePermission(SimParameterOperations.SetValue)]
+        [ParameterWritePermission(SimParameterOperations.EditValue)]
         public EnumParameterValuePropertyVM Value { get; private set; }
 
         /// <summary>

@@ -41,7 +41,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
         [Category("CM_PROP_PARAMETER_CATEGORY_VALUE")]
         [LogicalSortKey("A", "B")]
         [EditorTemplate("IntegerParameterValuePropertyVM_Editor", ResourcePath = "pack://application:,,,/ComponentBuilder;Component/ViewNEW/Components/PropertyEditorTemplates.xaml")]
-        [ParameterWritePermission(SimParameterOperations.SetValue)]
+        [ParameterWritePermission(SimParameterOperations.EditValue)]
         public IntegerParameterValuePropertyVM Value { get; private set; }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
         [DisplayName("CM_PROP_PARAMETER_MINVALUE")]
         [Category("CM_PROP_PARAMETER_CATEGORY_VALUE")]
         [LogicalSortKey("C", "B")]
-        [ParameterWritePermission(SimParameterOperations.SetValue)]
+        [ParameterWritePermission(SimParameterOperations.EditValue)]
         public int MinValue
         {
             get { return TypedParameter.ValueMin; }
@@ -61,7 +61,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
         [DisplayName("CM_PROP_PARAMETER_MAXVALUE")]
         [Category("CM_PROP_PARAMETER_CATEGORY_VALUE")]
         [LogicalSortKey("D", "B")]
-        [ParameterWritePermission(SimParameterOperations.SetValue)]
+        [ParameterWritePermission(SimParameterOperations.EditValue)]
         public int MaxValue
         {
             get { return TypedParameter.ValueMax; }
@@ -74,7 +74,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
         [DisplayName("CM_PROP_PARAMETER_UNIT")]
         [Category("CM_PROP_PARAMETER_CATEGORY_VALUE")]
         [LogicalSortKey("B", "B")]
-        [ParameterWritePermission(SimParameterOperations.SetValue)]
+        [ParameterWritePermission(SimParameterOperations.EditValue)]
         public string Unit
         {
             get { return TypedParameter.Unit; }

@@ -1,3 +1,4 @@
+using SIMULTAN;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.Users;
 using SIMULTAN.UI.Controls.PropertyEditor;

@@ -10,7 +10,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using ComponentBuilder.ViewNEW.DataMappingTools.PropertyEditing;
 using System.ComponentModel;
-using SIMULTAN.Data.Simulation.Expressions;
 using SIMULTAN.UI;
 using ComponentBuilder.ViewNEW.DataMappingTools.Filter;
 

@@ -20,7 +20,7 @@ namespace ComponentBuilder.ViewNEW.DataMappingTools.Filter
                 // Only the instance type is relevant here. The remaining constructor arguments are
                 // fixed neutral placeholders.
                 if (Filter.Value != null)
-                    return new ComponentInstanceState((SimInstanceType)Filter.Value, SimInstanceType.NONE, SimInstanceType.NONE, false, false);
+                    return new ComponentInstanceState((SimInstanceType)Filter.Value, SimInstanceType.None, SimInstanceType.None, false, false);
                 return null;
             }
             // Setting null throws, because InstanceType is read from the value without a null

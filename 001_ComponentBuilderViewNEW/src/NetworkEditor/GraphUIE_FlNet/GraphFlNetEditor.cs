@@ -1,7 +1,6 @@
 using ComponentBuilder.ViewNEW.NetworkEditor.GraphCore;
 using ComponentBuilder.ViewNEW.NetworkEditor._Interface;
 using ComponentBuilder.ViewNEW.SimNetworkEditor;
-using SIMULTAN.Data.Network;
 using System;
 
 namespace ComponentBuilder.ViewNEW.NetworkEditor.GraphUIE_FlNet

@@ -10,7 +10,6 @@ using System.Windows.Controls;
 using System.Text.RegularExpressions;
 using System.Windows.Input;
 using SIMULTAN.Data;
-using SIMULTAN.Serialization;
 using SIMULTAN.Data.Assets;
 using SIMULTAN.Data.Users;
 using SIMULTAN.Exceptions;

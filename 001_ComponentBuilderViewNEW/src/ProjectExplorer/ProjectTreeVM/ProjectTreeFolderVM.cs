@@ -10,7 +10,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using SIMULTAN;
 using SIMULTAN.Data;
-using SIMULTAN.Serialization;
 using SIMULTAN.Data.Assets;
 using SIMULTAN.Data.Users;
 using SIMULTAN.Exceptions;

@@ -3,6 +3,7 @@ using SIMULTAN.Data.Assets;
 using SIMULTAN.Projects.ManagedFiles;
 using SIMULTAN.UI.Localize;
 using SIMULTAN.UI.Services;
+using SIMULTAN.Utils;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -130,7 +130,7 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer.ResourceVM
 
                 // Writable when the current role owns write access or the user is administrator.
                 return this.Resource.UserWithWritingAccess != this.Project.AllProjectDataManagers.UsersManager.CurrentUser.Role
-                    && this.Project.AllProjectDataManagers.UsersManager.CurrentUser.Role != SimUserRole.ADMINISTRATOR;
+                    && this.Project.AllProjectDataManagers.UsersManager.CurrentUser.Role != SimUserRole.Administrator;
             }
         }
 

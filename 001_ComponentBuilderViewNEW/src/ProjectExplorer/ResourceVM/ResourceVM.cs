@@ -11,7 +11,6 @@ using SIMULTAN.UI.Help;
 using SIMULTAN.UI.Localize;
 using SIMULTAN.UI.Services;
 using SIMULTAN.Utils;
-using SIMULTAN.Utils.Reflection;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;

@@ -258,10 +258,10 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor
                     currentlyAssignedComponent = firstNetwork.ComponentInstance.Component;
                     filter.Add(new ComponentNotAssociatedFilter(currentlyAssignedComponent));
                 }
-                filter.Add(new InstanceTypeFilter(SimInstanceType.BlockNetwork));
+                filter.Add(new InstanceTypeFilter(SimInstanceType.SimulationNetworkBlock));
                 filter.Add(new HasAccessFilter(SimComponentAccessPrivilege.Read));
                 filter.Add(new HasSubtreeAccessFilter(SimComponentAccessPrivilege.Read));
-                filter.Add(new InstanceTypeFilter(SimInstanceType.BlockNetwork));
+                filter.Add(new InstanceTypeFilter(SimInstanceType.SimulationNetworkBlock));
 
                 // A null selection, from a cancelled dialog or a missing service, leaves every
                 // block unchanged.

@@ -5,7 +5,6 @@ using SIMULTAN;
 using SIMULTAN.Data;
 using SIMULTAN.Data.Assets;
 using SIMULTAN.Data.Components;
-using SIMULTAN.Data.Exchange;
 using SIMULTAN.Data.Geometry;
 using SIMULTAN.Data.SimNetworks;
 using SIMULTAN.Serializer;

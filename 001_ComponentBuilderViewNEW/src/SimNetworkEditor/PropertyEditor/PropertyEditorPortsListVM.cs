@@ -1,3 +1,4 @@
+using SIMULTAN;
 using SIMULTAN.UI;
 using System;
 using System.Collections.Generic;
@@ -153,7 +154,7 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor
             // Any type other than In, including a default value, falls to the outgoing icon, so
             // cmd_error is always overwritten.
             string portImgKey = "cmd_error";
-            if (Port.PortType == PortType.In)
+            if (Port.PortType == PortType.Input)
             {
                 portImgKey = "instancetype_simnw_portin";
             }

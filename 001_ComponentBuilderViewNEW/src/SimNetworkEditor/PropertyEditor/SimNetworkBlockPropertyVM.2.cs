@@ -263,10 +263,10 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor
             return true;
         }
 
-        private void OnAddInPortCommand() => AddPort(PortType.INPUT);
+        private void OnAddInPortCommand() => AddPort(PortType.Input);
         private bool OnAddInPortCommand_CanExectue() => CanWriteComponent();
 
-        private void OnAddOutPortCommand() => AddPort(PortType.OUTPUT);
+        private void OnAddOutPortCommand() => AddPort(PortType.Output);
         private bool OnAddOutPortCommand_CanExectue() => CanWriteComponent();
 
         #region Dispose Logic

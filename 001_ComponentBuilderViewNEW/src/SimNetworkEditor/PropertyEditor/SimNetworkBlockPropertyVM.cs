@@ -1,5 +1,4 @@
 using SIMULTAN.Data.Components;
-using SIMULTAN.Data.Quantities;
 using SIMULTAN.Data.SimNetworks;
 using System.Collections.Generic;
 using ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor;

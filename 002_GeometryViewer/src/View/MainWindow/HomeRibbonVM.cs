@@ -1481,7 +1481,7 @@ namespace GeometryViewer.View.MainWindow
                 var result = parentVM.UndoManager.Register(new GroupUndoItem(undoItems));
                 // A failed or skipped change can mean that only part of the group was applied, so
                 // the user is warned.
-                if (result == UndoExecutionResult.ChangeFailed || result == UndoExecutionResult.ChangeSkpped)
+                if (result == UndoExecutionResult.ChangeFailed || result == UndoExecutionResult.ChangeSkipped)
                     CommunicationProvider.Instance.ShowMessage(Lang.GEO_SOME_LAYERS_NOT_SET, MessageType.Warn);
             }
 

@@ -164,7 +164,7 @@ namespace GeometryViewer.View.ValueMappings
             // The selection service may be missing or the dialog may be cancelled; anything other
             // than a big table leaves the project unchanged.
             var selectedBigTableVariable = this.ServiceProvider.GetService<SIMULTAN.UI.Services.IValueFieldSelectionService>()?.SelectValueField(
-                new SIMULTAN.UI.Services.GenericWPFService.ValueFieldFilters.ValueFieldTypeFilter((new[] { SIMULTAN.Data.MultiValues.SimMultiValueType.BIGTABLE }).ToList()),
+                new SIMULTAN.UI.Services.GenericWPFService.ValueFieldFilters.ValueFieldTypeFilter((new[] { SIMULTAN.Data.MultiValues.SimMultiValueType.BigTable }).ToList()),
                 this.parentVM.MainWindow);
 
             if (selectedBigTableVariable is SIMULTAN.Data.MultiValues.SimMultiValueBigTable table)

@@ -391,7 +391,7 @@ namespace GeometryViewer.View.Viewport
         /// </summary>
         public UndoExecutionResult Execute()
         {
-            return UndoExecutionResult.CONSUMED;
+            return UndoExecutionResult.Handled;
         }
 
         public void Redo()

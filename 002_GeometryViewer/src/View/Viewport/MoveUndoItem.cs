@@ -39,7 +39,7 @@ namespace GeometryViewer.View.Viewport
         /// <returns></returns>
         public UndoExecutionResult Execute()
         {
-            return UndoExecutionResult.SUCCESSFUL;
+            return UndoExecutionResult.Handled;
         }
 
         /// <summary>

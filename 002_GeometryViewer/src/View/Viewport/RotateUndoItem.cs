@@ -53,7 +53,7 @@ namespace GeometryViewer.View.Viewport
         {
             // The rotation is already applied when the item is registered, so running it again
             // would rotate twice.
-            return UndoExecutionResult.EverythingIsFine;
+            return UndoExecutionResult.Handled;
         }
 
         public void Redo()

@@ -1,4 +1,5 @@
 using GeometryViewer.Model;
+using SIMULTAN.Utils;
 using System.Collections.Generic;
 using System.Linq;
 

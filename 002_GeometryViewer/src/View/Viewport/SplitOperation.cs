@@ -121,7 +121,7 @@ namespace GeometryViewer.View.Viewport
                 {
                     // Splitting adds and removes geometry, so it needs the AddRemove permission on
                     // the owning model.
-                    if (!splitEdge.ModelGeometry.Model.Permissions.GeometryPermissions.HasFlag(SIMULTAN.Data.Geometry.GeometryOperationPermissions.AddRemove))
+                    if (!splitEdge.ModelGeometry.Model.Permissions.GeometryPermissions.HasFlag(SIMULTAN.Data.Geometry.GeometryOperationPermissions.AddRemoveDelete))
                     {
                         CommunicationProvider.Instance.ShowMessage(SIMULTAN.Lang.GEO_LANG_OPERATION_NOT_ALLOWED, MessageType.Error);
                     }

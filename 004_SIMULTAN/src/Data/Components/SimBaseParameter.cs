@@ -1,4 +1,5 @@
 using SIMULTAN.Data.Taxonomy;
+using SIMULTAN.Data.Users;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -255,16 +256,17 @@ namespace SIMULTAN.Data.Components
         public abstract SimBaseParameter Clone();
 
         /// <summary>
-        /// Returns true when the current user of the project has the given right on the component of this parameter.
-        /// A parameter without component (or without project) can be accessed freely
+        /// Returns true when the user has the given right on the component of this parameter.
+        /// A parameter without component can be accessed freely
         /// </summary>
+        /// <param name="user">The user</param>
         /// <param name="privilege">The right to check</param>
         /// <returns>True when access is granted</returns>
-        public bool HasAccess(SimComponentAccessPrivilege privilege)
+        public bool HasAccess(SimUser user, SimComponentAccessPrivilege privilege)
         {
-            if (Component == null || Factory == null || Factory.ProjectData == null)
+            if (Component == null)
                 return true;
-            return Component.HasAccess(Factory.ProjectData.UsersManager.CurrentUser, privilege);
+            return Component.HasAccess(user, privilege);
         }
 
         /// <summary>

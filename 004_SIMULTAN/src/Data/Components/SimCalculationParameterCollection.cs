@@ -88,6 +88,15 @@ namespace SIMULTAN.Data.Components
         }
 
         /// <summary>
+        /// Returns a copy of the bindings (symbol to parameter) that can be changed without changing the calculation
+        /// </summary>
+        /// <returns>The bindings</returns>
+        public Dictionary<string, SimDoubleParameter> ToDictionary()
+        {
+            return entries.ToDictionary(x => x.Key, x => x.Value);
+        }
+
+        /// <summary>
         /// Returns true when a symbol is bound to the parameter
         /// </summary>
         /// <param name="parameter">The parameter</param>

@@ -358,11 +358,14 @@ namespace SIMULTAN.Data.Components
 
         /// <summary>
         /// Stores the time of a change of the component for the role of the project's current user
-        /// (<see cref="SimAccessProfileEntry.LastAccessWrite"/>). Changes of components outside a project or without
-        /// a logged in user are not recorded
+        /// (<see cref="SimAccessProfileEntry.LastAccessWrite"/>). Changes of components outside a project, without
+        /// a logged in user or while access checking is disabled (<see cref="AccessCheckingDisabler"/>) are not recorded
         /// </summary>
         internal void RecordWriteAccess()
         {
+            if (Factory != null && !Factory.EnableAccessChecking)
+                return;
+
             var user = Factory?.ProjectData?.UsersManager?.CurrentUser;
             if (user != null)
                 AccessLocal[user.Role].LastAccessWrite = DateTime.Now;

@@ -25,6 +25,16 @@ namespace SIMULTAN.Data.Components
 
         #endregion
 
+        #region Properties
+
+        /// <summary>
+        /// When False, changes of components are not recorded as write access of the current user's role
+        /// (<see cref="SimAccessProfileEntry.LastAccessWrite"/>). Set through <see cref="AccessCheckingDisabler.Disable"/>
+        /// </summary>
+        public bool EnableAccessChecking { get; internal set; } = true;
+
+        #endregion
+
         #region .CTOR
 
         /// <summary>

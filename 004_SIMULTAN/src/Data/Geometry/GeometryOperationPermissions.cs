@@ -48,10 +48,6 @@ namespace SIMULTAN.Data.Geometry
         /// <summary>
         /// Geometry may be created and deleted
         /// </summary>
-        AddRemove = Create | DeleteGeometry,
-        /// <summary>
-        /// Same as <see cref="AddRemove"/>
-        /// </summary>
         AddRemoveDelete = Create | DeleteGeometry,
         /// <summary>
         /// Geometry may be created, deleted and reconnected

@@ -13,17 +13,5 @@ namespace SIMULTAN.Data.SimNetworks
         /// The port hands values out of its element
         /// </summary>
         Output = 1,
-        /// <summary>
-        /// Same as <see cref="Input"/> (spelling used by callers)
-        /// </summary>
-        INPUT = Input,
-        /// <summary>
-        /// Same as <see cref="Input"/> (spelling used by callers)
-        /// </summary>
-        In = Input,
-        /// <summary>
-        /// Same as <see cref="Output"/> (spelling used by callers)
-        /// </summary>
-        OUTPUT = Output,
     }
 }

@@ -57,10 +57,5 @@ namespace SIMULTAN.Data.Users
         /// Guest: reads only
         /// </summary>
         Guest = 12,
-
-        /// <summary>
-        /// The name the program uses for <see cref="Administrator"/>
-        /// </summary>
-        ADMINISTRATOR = Administrator,
     }
 }

@@ -2,6 +2,7 @@ using SIMULTAN.Data;
 using SIMULTAN.Data.Assets;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.FlowNetworks;
+using SIMULTAN.Data.Geometry;
 using SIMULTAN.Data.MultiValues;
 using SIMULTAN.Data.SimMath;
 using SIMULTAN.Data.SimNetworks;
@@ -102,6 +103,9 @@ namespace SIMULTAN.Serializer.Components
         private const string BigTableSource = "BigTable";
         private const string FunctionSource = "Function";
         private const string Field3DSource = "Field3D";
+        private const string GeometrySource = "Geometry";
+        private const string PropertyAttribute = "Property";
+        private const string FilterTagElement = "FilterTag";
 
         private const string DoubleType = "Double";
         private const string IntegerType = "Integer";
@@ -242,7 +246,13 @@ namespace SIMULTAN.Serializer.Components
             return element;
         }
 
-        private static XElement WriteParameter(SimBaseParameter parameter)
+        /// <summary>
+        /// Writes one parameter into an XML element (also used by the parameter library file,
+        /// <see cref="PADXF.ParameterDxfIO"/>)
+        /// </summary>
+        /// <param name="parameter">The parameter</param>
+        /// <returns>The element</returns>
+        internal static XElement WriteParameter(SimBaseParameter parameter)
         {
             var element = new XElement(ParameterElement,
                 new XAttribute(IdAttribute, parameter.Id.LocalId),
@@ -311,6 +321,10 @@ namespace SIMULTAN.Serializer.Components
                         new XAttribute(FieldAttribute, field.ValueField.Id.LocalId),
                         new XAttribute(XAttributeName, FormatValue(field.AxisValueX)), new XAttribute(YAttributeName, FormatValue(field.AxisValueY)),
                         new XAttribute(ZAttributeName, FormatValue(field.AxisValueZ)));
+                case SimGeometryParameterSource geometry:
+                    return new XElement(ValueSourceElement, new XAttribute(TypeAttribute, GeometrySource),
+                        new XAttribute(PropertyAttribute, geometry.GeometryProperty),
+                        geometry.FilterTags.Where(x => x.Target != null).Select(x => WriteEntry(FilterTagElement, x.Target)));
                 default:
                     return null;
             }
@@ -567,6 +581,18 @@ namespace SIMULTAN.Serializer.Components
             return component;
         }
 
+        /// <summary>
+        /// Reads one parameter written by <see cref="WriteParameter(SimBaseParameter)"/> without ids and value sources
+        /// (used by the parameter library file, <see cref="PADXF.ParameterDxfIO"/>)
+        /// </summary>
+        /// <param name="element">The element</param>
+        /// <param name="taxonomies">The taxonomies the name and enum entries are looked up in</param>
+        /// <returns>The parameter</returns>
+        internal static SimBaseParameter ReadParameter(XElement element, SimTaxonomyCollection taxonomies)
+        {
+            return ReadParameter(element, new ReadContext { Taxonomies = taxonomies, KeepIds = false });
+        }
+
         private static SimBaseParameter ReadParameter(XElement element, ReadContext context)
         {
             var nameEntryElement = element.Element(NameEntryElement);
@@ -625,11 +651,20 @@ namespace SIMULTAN.Serializer.Components
         }
 
         /// <summary>
-        /// Value sources point into value fields of the project. The value fields have to be loaded before the components;
+        /// Geometry sources keep their property and filter tags (tags whose taxonomy entry does not exist are left out).
+        /// Other value sources point into value fields of the project. The value fields have to be loaded before the components;
         /// sources whose value field does not exist are left out (the parameter keeps its stored value)
         /// </summary>
         private static SimParameterValueSource ReadValueSource(XElement element, ReadContext context)
         {
+            if ((string)element.Attribute(TypeAttribute) == GeometrySource)
+            {
+                var geometrySource = new SimGeometryParameterSource(ParseEnum<SimGeometrySourceProperty>(element, PropertyAttribute));
+                foreach (var tag in element.Elements(FilterTagElement).Select(x => FindEntry(x, context)).Where(x => x != null))
+                    geometrySource.FilterTags.Add(new SimTaxonomyEntryReference(tag));
+                return geometrySource;
+            }
+
             var field = context.IdGenerator?.GetById<SimMultiValue>(new SimId(context.Owner, (long)element.Attribute(FieldAttribute)));
             switch (field)
             {

@@ -113,7 +113,7 @@ namespace SIMULTAN.UI.Controls.TypeEditors
 			}
 			else if (type == SimComponentAccessPrivilege.Write &&
 				this.currentUser != role &&
-				this.currentUser != SimUserRole.ADMINISTRATOR)
+				this.currentUser != SimUserRole.Administrator)
 			{
 				//Warn about defacto access removal if currentUser != role
 				var msgResult = serviceProvider.GetService<IMessageService>()?.ShowMessage(Lang.CM_WARN_LOOSE_WRITE_ACCESS, MessageBoxButton.YesNo, MessageBoxResult.No,

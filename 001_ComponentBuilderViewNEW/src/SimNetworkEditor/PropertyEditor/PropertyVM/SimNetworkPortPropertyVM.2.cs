@@ -51,7 +51,7 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor.PropertyVM
                 foreach (SimNetworkConnector connector in port.Connectors)
                 {
                     connector.Color = value.ToSimColor();
-                    if (port.PortType == PortType.OUTPUT) { connector.Target.Color = value.ToSimColor(); }
+                    if (port.PortType == PortType.Output) { connector.Target.Color = value.ToSimColor(); }
                     else { connector.Source.Color = value.ToSimColor(); }
                 }
             }

@@ -1,3 +1,4 @@
+using SIMULTAN;
 using SIMULTAN.Data;
 using SIMULTAN.Data.SimMath;
 using SIMULTAN.Data.SimNetworks;

@@ -643,7 +643,7 @@ namespace GeometryViewer.View.Viewport.Operations
 
         public UndoExecutionResult Execute()
         {
-            return UndoExecutionResult.Success;
+            return UndoExecutionResult.Handled;
         }
 
         public void Redo()

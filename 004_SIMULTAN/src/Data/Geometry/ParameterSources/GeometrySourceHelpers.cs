@@ -67,7 +67,7 @@ namespace SIMULTAN.Data.Geometry
         {
             switch (property)
             {
-                case SimGeometrySourceProperty.Area:
+                case SimGeometrySourceProperty.FaceArea:
                 case SimGeometrySourceProperty.VolumeFloorArea:
                     return "m²";
                 case SimGeometrySourceProperty.VolumeVolume:

@@ -8,11 +8,11 @@ namespace SIMULTAN.Data.Geometry
         /// <summary>
         /// The length of an edge (the perimeter of a face, the floor perimeter of a volume)
         /// </summary>
-        Length,
+        EdgeLength,
         /// <summary>
         /// The area of a face (the floor area of a volume)
         /// </summary>
-        Area,
+        FaceArea,
         /// <summary>
         /// The compass direction of a face's normal in degrees (0 = +Z, 90 = +X), measured in the XZ plane
         /// </summary>
