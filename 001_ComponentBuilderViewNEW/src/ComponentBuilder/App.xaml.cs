@@ -11,6 +11,7 @@ using SIMULTAN.UI.Services;
 using SIMULTAN.UI.Services.GenericWPFService;
 using SIMULTAN.UI.Utils;
 using SIMULTAN.Utils;
+using SIMULTAN.Utils.ElevationProvider;
 using SitePlanner.Services;
 using System;
 using System.Collections.Generic;
