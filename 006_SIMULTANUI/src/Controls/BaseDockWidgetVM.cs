@@ -119,6 +119,11 @@ namespace SIMULTAN.UI.Controls
         /// </summary>
         public ICommand CloseCommand { get; }
 
+        /// <summary>
+        /// Opens the widget again after it was closed (tool panes are hidden when closed) and focuses it
+        /// </summary>
+        public ICommand OpenCommand { get; }
+
         #endregion
 
         /// <summary>
@@ -150,6 +155,11 @@ namespace SIMULTAN.UI.Controls
             {
                 OnClosing();
                 this.IsClosed = true;
+            });
+            this.OpenCommand = new LCommand(x =>
+            {
+                this.IsClosed = false;
+                this.IsFocused = true;
             });
         }
 
