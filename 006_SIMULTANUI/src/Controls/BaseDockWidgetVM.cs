@@ -105,6 +105,20 @@ namespace SIMULTAN.UI.Controls
         private bool isClosed = false;
 
         /// <summary>
+        /// True when the widget can be opened again after it was closed (with <see cref="OpenCommand"/>)
+        /// </summary>
+        public bool SupportsReopen
+        {
+            get { return this.supportsReopen; }
+            set
+            {
+                this.supportsReopen = value;
+                NotifyPropertyChanged(nameof(SupportsReopen));
+            }
+        }
+        private bool supportsReopen = false;
+
+        /// <summary>
         /// True when selecting items in the widget shows their properties in the property editor
         /// </summary>
         public bool ShowProperties { get; }
@@ -120,7 +134,8 @@ namespace SIMULTAN.UI.Controls
         public ICommand CloseCommand { get; }
 
         /// <summary>
-        /// Opens the widget again after it was closed (tool panes are hidden when closed) and focuses it
+        /// Opens the widget again after it was closed (tool panes are hidden when closed) and focuses it.
+        /// Can only be executed when the widget <see cref="SupportsReopen"/>
         /// </summary>
         public ICommand OpenCommand { get; }
 
@@ -160,7 +175,7 @@ namespace SIMULTAN.UI.Controls
             {
                 this.IsClosed = false;
                 this.IsFocused = true;
-            });
+            }, x => this.SupportsReopen);
         }
 
         /// <summary>
