@@ -77,7 +77,7 @@ namespace SIMULTAN.UI.Controls.TypeEditors
 				this.Items.Add(null);
 
 				// The current role is excluded here because it was already added above.
-				foreach (var role in ComponentManagerTypeComboBox.AvailableTypes.Where(x => x != currentRole))
+				foreach (var role in System.Enum.GetValues(typeof(SimUserRole)).Cast<SimUserRole>().Where(x => x != currentRole))
 				{
 					this.Items.Add(new AccessProfileItem(role, currentRole, serviceProvider, Profiles.Select(x => ((AccessProfileWidgetVM)x).AccessProfile[role])));
 				}

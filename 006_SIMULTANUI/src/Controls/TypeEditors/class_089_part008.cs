@@ -125,9 +125,9 @@ namespace SIMULTAN.UI.Controls.TypeEditors
 		/// </summary>
 		public CategorySelectionControl()
 		{
-			// One view model is created per key of CategoryToCharsConverter.AllCategories, once
+			// One view model is created per key of CategoryToDescriptionConverter.AllCategories, once
 			// per control.
-			this.AllCategories = CategoryToCharsConverter.AllCategories.Keys.Select(x => new CategorySelectionControlCategoryVM(x, this)).ToArray();
+			this.AllCategories = CategoryToDescriptionConverter.AllCategories.Keys.Select(x => new CategorySelectionControlCategoryVM(x, this)).ToArray();
 		}
 
 		/// <summary>
