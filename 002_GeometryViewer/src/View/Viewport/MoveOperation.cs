@@ -130,7 +130,7 @@ namespace GeometryViewer.View.Viewport
         /// </summary>
         public void Start(Viewport3DX viewport, IEnumerable<BaseGeometry> movingGeometry, SimPoint3D referencePoint, List<PositionModeEnum> availableModes)
         {
-            this.StartOperation();
+            this.StartOperation(false);
 
             // Lazy query, so the permission filter runs again at each Count and foreach below.
             var tfElements = movingGeometry.Where(x => x.ModelGeometry.Model.Permissions.GeometryPermissions.HasFlag(GeometryOperationPermissions.EditGeometry));
