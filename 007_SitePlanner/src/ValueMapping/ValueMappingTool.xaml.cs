@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows;
 using System.Windows.Controls;
 using SIMULTAN.UI;
-using SIMULTAN.UI.SimQuant;
-using SIMULTAN.Utils.SnappingCollection;
 using SIMULTAN.Data.SimMath;
 using SIMULTAN.UI.Controls;
 
