@@ -1,78 +1,117 @@
 using SIMULTAN.Utils.UndoRedo;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
 
 namespace SIMULTAN.UI.UndoRedo
 {
     /// <summary>
-    /// Keeps the changes of a document that can be undone. A change is executed when it is registered and then kept on the
-    /// undo stack; registering a change clears the changes that could be redone
+    /// Records the changes of a document as <see cref="IUndoItem"/>s so that they can be undone and redone
     /// </summary>
-    public class UndoRedoManager
+    public class UndoRedoManager : INotifyPropertyChanged
     {
-        private List<IUndoItem> undoStack = new List<IUndoItem>();
-        private List<IUndoItem> redoStack = new List<IUndoItem>();
+        #region Fields
 
         /// <summary>
-        /// Executes a change and keeps it for undoing. Changes that failed or had nothing to change are not kept
+        /// The items that can be undone, the last executed item at the end
         /// </summary>
-        /// <param name="item">The change</param>
-        /// <returns>The result of executing the change</returns>
+        private List<IUndoItem> undoItems = new List<IUndoItem>();
+        /// <summary>
+        /// The undone items that can be redone, the last undone item at the end
+        /// </summary>
+        private List<IUndoItem> redoItems = new List<IUndoItem>();
+
+        #endregion
+
+        #region Properties
+
+        /// <summary>
+        /// True when there is an item to undo
+        /// </summary>
+        public bool CanUndo => this.undoItems.Count > 0;
+
+        /// <summary>
+        /// True when there is an item to redo
+        /// </summary>
+        public bool CanRedo => this.redoItems.Count > 0;
+
+        #endregion
+
+        /// <inheritdoc />
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// Executes an item and records it when it did something (<see cref="UndoExecutionResult.Executed"/>, or
+        /// <see cref="UndoExecutionResult.Handled"/> for items whose change the caller made). A recorded item clears what
+        /// could be redone
+        /// </summary>
+        /// <param name="item">The item</param>
+        /// <returns>The result of the item's execution</returns>
         public UndoExecutionResult Register(IUndoItem item)
         {
             var result = item.Execute();
             if (result == UndoExecutionResult.Executed || result == UndoExecutionResult.Handled)
             {
-                this.undoStack.Add(item);
-                this.redoStack.Clear();
+                this.undoItems.Add(item);
+                this.redoItems.Clear();
+                NotifyChanged();
             }
             return result;
         }
 
         /// <summary>
-        /// Forgets a registered change, for example after the operation that made it was cancelled and undid it itself.
-        /// The change itself is not undone here
+        /// Removes a recorded item without undoing it (for example after the caller undid it itself)
         /// </summary>
-        /// <param name="item">The change</param>
+        /// <param name="item">The item</param>
         public void UnRegister(IUndoItem item)
         {
-            this.undoStack.Remove(item);
-            this.redoStack.Remove(item);
+            if (this.undoItems.Remove(item) | this.redoItems.Remove(item))
+                NotifyChanged();
         }
 
         /// <summary>
-        /// Undoes the last change. Does nothing when there is none
+        /// Undoes the last recorded item
         /// </summary>
         public void Undo()
         {
-            if (this.undoStack.Count > 0)
+            if (this.CanUndo)
             {
-                var item = this.undoStack[this.undoStack.Count - 1];
-                this.undoStack.RemoveAt(this.undoStack.Count - 1);
+                var item = this.undoItems.Last();
+                this.undoItems.RemoveAt(this.undoItems.Count - 1);
                 item.Undo();
-                this.redoStack.Add(item);
+                this.redoItems.Add(item);
+                NotifyChanged();
             }
         }
 
         /// <summary>
-        /// Applies the last undone change again. Does nothing when there is none
+        /// Redoes the last undone item
         /// </summary>
         public void Redo()
         {
-            if (this.redoStack.Count > 0)
+            if (this.CanRedo)
             {
-                var item = this.redoStack[this.redoStack.Count - 1];
-                this.redoStack.RemoveAt(this.redoStack.Count - 1);
+                var item = this.redoItems.Last();
+                this.redoItems.RemoveAt(this.redoItems.Count - 1);
                 item.Redo();
-                this.undoStack.Add(item);
+                this.undoItems.Add(item);
+                NotifyChanged();
             }
         }
 
         /// <summary>
-        /// Forgets the changes that could be redone
+        /// Forgets the items that could be redone
         /// </summary>
         public void ClearRedo()
         {
-            this.redoStack.Clear();
+            this.redoItems.Clear();
+            NotifyChanged();
+        }
+
+        private void NotifyChanged()
+        {
+            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(CanUndo)));
+            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(CanRedo)));
         }
     }
 }
