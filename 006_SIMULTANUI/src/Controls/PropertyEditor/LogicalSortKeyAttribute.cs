@@ -4,9 +4,10 @@ namespace SIMULTAN.UI.Controls.PropertyEditor
 {
     /// <summary>
     /// Gives the order in which the property editor shows categories and properties. Categories are
-    /// sorted by <see cref="Categorie"/>, the properties inside a category by <see cref="Key"/> (ordinal text order)
+    /// sorted by <see cref="Categorie"/>, the properties inside a category by <see cref="Key"/> (ordinal text order).
+    /// A property may carry it more than once; the property editor uses the first one it finds
     /// </summary>
-    [AttributeUsage(AttributeTargets.Property, AllowMultiple = false)]
+    [AttributeUsage(AttributeTargets.Property, AllowMultiple = true)]
     public class LogicalSortKeyAttribute : Attribute
     {
         /// <summary>
