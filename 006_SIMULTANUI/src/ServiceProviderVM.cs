@@ -1,5 +1,4 @@
 using SIMULTAN.Utils;
-using System;
 
 namespace SIMULTAN.UI
 {
@@ -19,9 +18,6 @@ namespace SIMULTAN.UI
         /// <param name="serviceProvider">The services of the application</param>
         protected ServiceProviderVM(IServicesProvider serviceProvider)
         {
-            if (serviceProvider == null)
-                throw new ArgumentNullException(nameof(serviceProvider));
-
             this.ServiceProvider = serviceProvider;
         }
     }

@@ -38,9 +38,6 @@ namespace SIMULTAN.UI
         /// <param name="canExecute">Decides whether the command can run. When null, the command can always run</param>
         public LCommand(Action<object> execute, Predicate<object> canExecute = null)
         {
-            if (execute == null)
-                throw new ArgumentNullException(nameof(execute));
-
             this.execute = execute;
             this.canExecute = canExecute;
         }

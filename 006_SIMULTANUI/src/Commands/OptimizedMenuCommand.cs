@@ -30,9 +30,6 @@ namespace SIMULTAN.UI
         /// <param name="canExecute">Decides whether the command can run for an item. When null, it can run for every item</param>
         public OptimizedMenuCommand(Action<T> execute, Func<T, bool> canExecute = null)
         {
-            if (execute == null)
-                throw new ArgumentNullException(nameof(execute));
-
             this.execute = execute;
             this.canExecute = canExecute;
         }

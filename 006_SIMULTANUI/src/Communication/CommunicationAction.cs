@@ -54,9 +54,6 @@ namespace SIMULTAN.UI.Communication
         /// <param name="isDefault">True for the choice that is suggested to the user</param>
         public CommunicationAction(string text, Action action, bool isDefault)
         {
-            if (action == null)
-                throw new ArgumentNullException(nameof(action));
-
             this.Text = text;
             this.IsDefault = isDefault;
             this.Command = new LCommand(

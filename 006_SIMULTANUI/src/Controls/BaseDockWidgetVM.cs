@@ -159,9 +159,6 @@ namespace SIMULTAN.UI.Controls
         /// <param name="serviceProvider">The services of the application</param>
         protected BaseDockWidgetVM(string contentId, bool showProperties, IServicesProvider serviceProvider)
         {
-            if (serviceProvider == null)
-                throw new ArgumentNullException(nameof(serviceProvider));
-
             this.contentId = contentId;
             this.ShowProperties = showProperties;
             this.ServiceProvider = serviceProvider;

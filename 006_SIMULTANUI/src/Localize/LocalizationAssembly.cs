@@ -1,4 +1,3 @@
-using System;
 using System.Reflection;
 using System.Resources;
 
@@ -31,11 +30,6 @@ namespace SIMULTAN.UI.Localize
         /// <param name="assembly">The assembly that holds the resource</param>
         public LocalizationAssembly(string baseName, Assembly assembly)
         {
-            if (baseName == null)
-                throw new ArgumentNullException(nameof(baseName));
-            if (assembly == null)
-                throw new ArgumentNullException(nameof(assembly));
-
             this.BaseName = baseName;
             this.Assembly = assembly;
             this.ResourceManager = new ResourceManager(baseName, assembly);

@@ -17,8 +17,6 @@ namespace SIMULTAN.UI.Progress
         /// <param name="action">The action that is called with each reported value</param>
         public ActionProgress(Action<T> action)
         {
-            if (action == null)
-                throw new ArgumentNullException(nameof(action));
             this.action = action;
         }
 

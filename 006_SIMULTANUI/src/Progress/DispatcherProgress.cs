@@ -20,11 +20,6 @@ namespace SIMULTAN.UI.Progress
         /// <param name="dispatcher">The dispatcher on whose thread the action runs</param>
         public DispatcherProgress(Action<T> action, Dispatcher dispatcher)
         {
-            if (action == null)
-                throw new ArgumentNullException(nameof(action));
-            if (dispatcher == null)
-                throw new ArgumentNullException(nameof(dispatcher));
-
             this.action = action;
             this.dispatcher = dispatcher;
         }
