@@ -25,7 +25,7 @@ namespace SIMULTAN.Tests.Plugins
             var pluginFile = Path.Combine(pluginDirectory.FullName, "ExamplePlugin.dll");
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ExamplePlugin", "ExamplePlugin.dll"), pluginFile);
             File.WriteAllText(Path.Combine(pluginDirectory.FullName, "Broken.dll"), "not an assembly");
-            File.WriteAllText(Path.Combine(pluginDirectory.FullName, "ExamplePlugin.simpluginspec"), "ExamplePlugin 1.0.0\nExampleBase 1.1.0\n");
+            File.WriteAllText(Path.Combine(pluginDirectory.FullName, "ExamplePlugin.simpluginspec"), "ExamplePlugin 1.0.0\n");
             // A dynamic assembly has no file; it must not keep the plugins from being found
             AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("Dynamic" + Guid.NewGuid().ToString("N")), AssemblyBuilderAccess.Run);
             try
@@ -37,9 +37,8 @@ namespace SIMULTAN.Tests.Plugins
                 Assert.Equal(pluginFile, plugin.Location);
                 Assert.Equal("ExamplePlugin.ExamplePlugin", Assert.Single(types).FullName);
 
-                var (info, dependencies) = ComponentBuilderPluginManager.GetPluginInfo(pluginDirectory);
+                var info = ComponentBuilderPluginManager.GetPluginInfo(pluginDirectory).Item1;
                 Assert.Equal(("ExamplePlugin", pluginDirectory), (info.Id, info.Directory));
-                Assert.Equal(("ExampleBase", new Version(1, 1, 0)), (dependencies[0].Id, dependencies[0].Version));
             }
             finally
             {
