@@ -30,6 +30,15 @@ namespace SIMULTAN.UI.Controls
             this.Content = this.TextBox;
             this.Focusable = false;
         }
+
+        /// <summary>
+        /// Moves the keyboard focus into the text box and selects its text, so that typing replaces it
+        /// </summary>
+        public void DTFocus()
+        {
+            this.TextBox.Focus();
+            this.TextBox.SelectAll();
+        }
     }
 
     /// <summary>
