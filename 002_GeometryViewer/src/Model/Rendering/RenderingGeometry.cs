@@ -2,8 +2,6 @@ using HelixToolkit.SharpDX.Core;
 using HelixToolkit.Wpf.SharpDX;
 using HelixToolkit.Wpf.SharpDX.Extensions;
 using SIMULTAN.Data.Geometry;
-using SIMULTAN.Data.SimNodes;
-using SIMULTAN.Data.Stratigraphy;
 using SIMULTAN.Data.Users;
 using SIMULTAN.Exceptions;
 using SIMULTAN.UI;

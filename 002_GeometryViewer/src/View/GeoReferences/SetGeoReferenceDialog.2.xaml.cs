@@ -1,7 +1,6 @@
 using SIMULTAN;
 using SIMULTAN.Data.Geometry;
 using SIMULTAN.Data.SimMath;
-using SIMULTAN.Serializer.Geometry;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Services;
 using SIMULTAN.Utils;

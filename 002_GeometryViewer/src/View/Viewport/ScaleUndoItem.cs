@@ -1,5 +1,3 @@
-using GeometryViewer.Plugin.Controls.Viewport;
-using GeometryViewer.Plugin.Operations;
 using HelixToolkit.SharpDX.Core;
 using HelixToolkit.Wpf.SharpDX;
 using SharpDX;
@@ -8,7 +6,6 @@ using SIMULTAN.Data.SimMath;
 using SIMULTAN.Exceptions;
 using SIMULTAN.Projects;
 using SIMULTAN.Serializer.DXF;
-using SIMULTAN.UI.Helpers;
 using SIMULTAN.Utils.UndoRedo;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,5 @@
 using GeometryViewer.Model;
 using GeometryViewer.View.DimensionInputWindow;
-using GeometryViewer.Viewport;
 using HelixToolkit.Wpf.SharpDX;
 using SharpDX;
 using SharpDX.DXGI;
