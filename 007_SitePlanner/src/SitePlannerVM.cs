@@ -1,4 +1,3 @@
-using GeometryViewer.Graphics;
 using SIMULTAN.Data.Assets;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.SitePlanner;

@@ -10,7 +10,6 @@ using System.Windows;
 using SitePlanner.GeoReferenceMap;
 using SIMULTAN.Projects;
 using SIMULTAN.Exchange;
-using Assets;
 using System.Runtime;
 using SIMULTAN.UI.Services.GenericWPFService.ValueFieldFilters;
 using SIMULTAN.Data.MultiValues;
