@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.Linq;
 
 namespace SIMULTAN.Utils
 {
@@ -123,6 +125,62 @@ namespace SIMULTAN.Utils
         public static ObservableCollection<T> ToObservableCollection<T>(this IEnumerable<T> source)
         {
             return new ObservableCollection<T>(source);
+        }
+
+        /// <summary>
+        /// Mirrors a change of a collection of models into a collection of view models which has one view model per model
+        /// at the same index: added models get a view model made by <paramref name="create"/>, the view models of removed
+        /// models are removed (and disposed when they are <see cref="IDisposable"/>), a reset removes all view models
+        /// </summary>
+        /// <typeparam name="TModel">Type of the models</typeparam>
+        /// <typeparam name="TViewModel">Type of the view models</typeparam>
+        /// <param name="args">The change of the model collection</param>
+        /// <param name="target">The view models</param>
+        /// <param name="create">Makes the view model of a model</param>
+        public static void HandleCollectionChanged<TModel, TViewModel>(this NotifyCollectionChangedEventArgs args,
+            IList<TViewModel> target, Func<TModel, TViewModel> create)
+        {
+            void Remove(int index, int count)
+            {
+                for (int i = 0; i < count && index >= 0 && index < target.Count; i++)
+                {
+                    var item = target[index];
+                    target.RemoveAt(index);
+                    (item as IDisposable)?.Dispose();
+                }
+            }
+            void Insert(int index)
+            {
+                if (index < 0 || index > target.Count)
+                    index = target.Count;
+                foreach (TModel model in args.NewItems)
+                    target.Insert(index++, create(model));
+            }
+
+            switch (args.Action)
+            {
+                case NotifyCollectionChangedAction.Add:
+                    Insert(args.NewStartingIndex);
+                    break;
+                case NotifyCollectionChangedAction.Remove:
+                    Remove(args.OldStartingIndex, args.OldItems.Count);
+                    break;
+                case NotifyCollectionChangedAction.Replace:
+                    Remove(args.OldStartingIndex, args.OldItems.Count);
+                    Insert(args.NewStartingIndex);
+                    break;
+                case NotifyCollectionChangedAction.Move:
+                    var moved = Enumerable.Range(args.OldStartingIndex, args.OldItems.Count).Where(x => x < target.Count).Select(x => target[x]).ToList();
+                    foreach (var item in moved)
+                        target.Remove(item);
+                    int newIndex = Math.Min(args.NewStartingIndex, target.Count);
+                    foreach (var item in moved)
+                        target.Insert(newIndex++, item);
+                    break;
+                case NotifyCollectionChangedAction.Reset:
+                    Remove(0, target.Count);
+                    break;
+            }
         }
     }
 }

@@ -15,6 +15,11 @@ namespace SIMULTAN.Data.Assets
         public string Extension => Path.GetExtension(Name);
 
         /// <summary>
+        /// The name of the file without its extension
+        /// </summary>
+        public string NameWithoutExtension => Path.GetFileNameWithoutExtension(Name);
+
+        /// <summary>
         /// Invoked when the resource has been deleted from the project
         /// </summary>
         public event EventHandler Deleted;
@@ -29,7 +34,14 @@ namespace SIMULTAN.Data.Assets
         /// <param name="name">The name of the file with extension</param>
         /// <param name="userWithWritingAccess">The role which may change the file</param>
         protected ResourceFileEntry(int key, string name, SimUserRole userWithWritingAccess)
-            : base(key, name, userWithWritingAccess) { }
+            : base(key, name, userWithWritingAccess)
+        {
+            this.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == nameof(Name))
+                    NotifyPropertyChanged(nameof(NameWithoutExtension));
+            };
+        }
 
         /// <summary>
         /// Invokes the <see cref="Deleted"/> event
