@@ -1,5 +1,3 @@
-using GeometryViewer.Graphics;
-using SIMULTAN;
 using SIMULTAN.Data.Assets;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.SitePlanner;
