@@ -210,7 +210,7 @@ namespace ComponentBuilder.Settings
                 new XElement(nameof(AppSettings.MainWindowPositionSize), settings.MainWindowPositionSize.ToString(CultureInfo.InvariantCulture)),
                 new XElement(nameof(AppSettings.MainWindowIsMaximized), settings.MainWindowIsMaximized),
                 new XElement(nameof(AppSettings.PropertySortMode), settings.PropertySortMode),
-                new XElement(nameof(AppSettings.Version), settings.Version),
+                settings.Version != null ? new XElement(nameof(AppSettings.Version), settings.Version) : null,
                 new XElement(nameof(AppSettings.ShowTermsDialog), settings.ShowTermsDialog),
                 new XElement(nameof(AppSettings.ShowDebugInfo), settings.ShowDebugInfo),
                 new XElement(nameof(AppSettings.DragScrollSpeed), settings.DragScrollSpeed),
