@@ -43,7 +43,7 @@ namespace SIMULTAN.UI.Utils
         /// <param name="child">The element from which the search starts (not part of the search)</param>
         /// <param name="name">The name of the parent</param>
         /// <returns>The parent, or null when no parent matches</returns>
-        public static T FindParentByName<T>(DependencyObject child, string name) where T : FrameworkElement
+        public static T FindParentByName<T>(this DependencyObject child, string name) where T : FrameworkElement
         {
             T parent = FindParent<T>(child);
             while (parent != null && parent.Name != name)

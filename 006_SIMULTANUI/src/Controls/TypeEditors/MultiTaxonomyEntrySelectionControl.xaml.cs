@@ -1,6 +1,5 @@
 using SIMULTAN.Data.Taxonomy;
 using SIMULTAN.UI.Services;
-using SIMULTAN.UI.ViewModels;
 using SIMULTAN.Utils;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using SIMULTAN.Data.MultiValues;
-using SIMULTAN.UI.Properties;
 using System.Windows;
 using System.Windows.Controls;
 
