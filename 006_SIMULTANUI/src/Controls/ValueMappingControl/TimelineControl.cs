@@ -1,5 +1,4 @@
 using SIMULTAN.UI.Helper;
-using SIMULTAN.Utils.Testing;
 using System;
 using System.Windows;
 using System.Windows.Controls;
