@@ -1,5 +1,6 @@
 using SIMULTAN.Data.SimMath;
 using System;
+using System.Collections.Generic;
 
 namespace SIMULTAN.Utils
 {
@@ -19,6 +20,33 @@ namespace SIMULTAN.Utils
         public static bool InRange<T>(this T value, T min, T max) where T : IComparable<T>
         {
             return value.CompareTo(min) >= 0 && value.CompareTo(max) <= 0;
+        }
+
+        /// <summary>
+        /// Returns the average (the center of mass) of the points selected from a sequence
+        /// </summary>
+        /// <typeparam name="T">Type of the elements</typeparam>
+        /// <param name="source">The elements</param>
+        /// <param name="selector">Returns the point of an element</param>
+        /// <returns>The average of the points</returns>
+        /// <exception cref="InvalidOperationException">When the sequence is empty</exception>
+        public static SimPoint3D Average<T>(this IEnumerable<T> source, Func<T, SimPoint3D> selector)
+        {
+            double x = 0, y = 0, z = 0;
+            int count = 0;
+            foreach (var item in source)
+            {
+                var point = selector(item);
+                x += point.X;
+                y += point.Y;
+                z += point.Z;
+                count++;
+            }
+
+            if (count == 0)
+                throw new InvalidOperationException("Sequence contains no elements");
+
+            return new SimPoint3D(x / count, y / count, z / count);
         }
 
         /// <summary>
