@@ -1,6 +1,7 @@
 using GeometryViewer.Model;
 using System.Collections.Generic;
 using System.Linq;
+using SIMULTAN.Utils;
 
 namespace GeometryViewer.View.Viewport
 {

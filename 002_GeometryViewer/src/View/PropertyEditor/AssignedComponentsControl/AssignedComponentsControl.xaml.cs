@@ -367,7 +367,7 @@ namespace GeometryViewer.View.PropertyEditor.AssignedComponentsControl
                     filters = new List<IFilter<SimComponent>>() { new InstanceTypeFilter(SimInstanceType.Vertex) };
                 }
                 // Only components the user can write to are offered.
-                filters.Add(new HasAccessFilter(SimComponentAccessPrivilege.Writer));
+                filters.Add(new HasAccessFilter(SimComponentAccessPrivilege.Write));
 
                 var selectionService = this.MainWindowVM.ServiceProvider.GetService<SIMULTAN.UI.Services.IComponentSelectionService>();
                 // A null selection, meaning no selection service or no choice made, leaves the
@@ -504,7 +504,7 @@ namespace GeometryViewer.View.PropertyEditor.AssignedComponentsControl
         /// </summary>
         private bool CanAddParameter(SimComponent component, string taxonomyKey)
         {
-            return component.HasAccess(component.Factory.ProjectData.UsersManager.CurrentUser, SimComponentAccessPrivilege.Writer) &&
+            return component.HasAccess(component.Factory.ProjectData.UsersManager.CurrentUser, SimComponentAccessPrivilege.Write) &&
                 !component.Parameters.Any(p => p.HasReservedTaxonomyEntry(taxonomyKey));
         }
 
@@ -520,7 +520,7 @@ namespace GeometryViewer.View.PropertyEditor.AssignedComponentsControl
                         // absolute instance propagation. It is marked as automatically generated
                         // and filed as geometry input.
                         var param = new SimDoubleParameter(ReservedParameterKeys.GetReservedParameter(comp.Component.Factory.ProjectData.Taxonomies, taxonomyKey),
-                            "m", 0, SimParameterOperations.Value);
+                            "m", 0, SimParameterOperations.EditValue);
                         param.Propagation = SimInfoFlow.BiDirectional;
                         param.InstancePropagationMode = SimParameterInstancePropagation.Absolute;
                         param.IsAutomaticallyGenerated = true;

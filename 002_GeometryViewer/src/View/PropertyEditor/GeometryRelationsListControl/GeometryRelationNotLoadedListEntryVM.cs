@@ -1,3 +1,4 @@
+using SIMULTAN;
 using SIMULTAN.Data.Assets;
 using SIMULTAN.Data.Geometry;
 using SIMULTAN.Data.Taxonomy;
