@@ -105,6 +105,20 @@ namespace SIMULTAN.UI.Controls
         private bool isClosed = false;
 
         /// <summary>
+        /// True when the widget can be opened again after it was closed (with <see cref="OpenCommand"/>)
+        /// </summary>
+        public bool SupportsReopen
+        {
+            get { return this.supportsReopen; }
+            set
+            {
+                this.supportsReopen = value;
+                NotifyPropertyChanged(nameof(SupportsReopen));
+            }
+        }
+        private bool supportsReopen = false;
+
+        /// <summary>
         /// True when selecting items in the widget shows their properties in the property editor
         /// </summary>
         public bool ShowProperties { get; }
@@ -118,6 +132,12 @@ namespace SIMULTAN.UI.Controls
         /// Closes the widget: calls <see cref="OnClosing"/> and sets <see cref="IsClosed"/>
         /// </summary>
         public ICommand CloseCommand { get; }
+
+        /// <summary>
+        /// Opens the widget again after it was closed (tool panes are hidden when closed) and focuses it.
+        /// Can only be executed when the widget <see cref="SupportsReopen"/>
+        /// </summary>
+        public ICommand OpenCommand { get; }
 
         #endregion
 
@@ -139,9 +159,6 @@ namespace SIMULTAN.UI.Controls
         /// <param name="serviceProvider">The services of the application</param>
         protected BaseDockWidgetVM(string contentId, bool showProperties, IServicesProvider serviceProvider)
         {
-            if (serviceProvider == null)
-                throw new ArgumentNullException(nameof(serviceProvider));
-
             this.contentId = contentId;
             this.ShowProperties = showProperties;
             this.ServiceProvider = serviceProvider;
@@ -151,6 +168,11 @@ namespace SIMULTAN.UI.Controls
                 OnClosing();
                 this.IsClosed = true;
             });
+            this.OpenCommand = new LCommand(x =>
+            {
+                this.IsClosed = false;
+                this.IsFocused = true;
+            }, x => this.SupportsReopen);
         }
 
         /// <summary>
