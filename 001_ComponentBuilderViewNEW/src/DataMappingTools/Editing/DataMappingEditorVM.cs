@@ -77,9 +77,9 @@ namespace ComponentBuilder.ViewNEW.DataMappingTools.Editing
                     // selection of the expander that is now active. Any other index only refreshes
                     // the commands.
                     if (selectedExpanderIndex == 0)
-                        OnWriteSelectionChanged(FastTreeView.MultiSelectionChangedReason.Changed);
+                        OnWriteSelectionChanged(MultiSelectionChangedReason.Changed);
                     else if (selectedExpanderIndex == 1)
-                        OnReadSelectionChanged(FastTreeView.MultiSelectionChangedReason.Changed);
+                        OnReadSelectionChanged(MultiSelectionChangedReason.Changed);
 
                     ((LCommand)RemoveCommand).RaiseExecuteChanged();
                     ((LCommand)PreviewRuleCommand).RaiseExecuteChanged();
@@ -178,7 +178,7 @@ namespace ComponentBuilder.ViewNEW.DataMappingTools.Editing
         /// Called when the selection changes in the currently active write drawer
         /// </summary>
         /// <param name="reason"></param>
-        public void OnWriteSelectionChanged(FastTreeView.MultiSelectionChangedReason reason)
+        public void OnWriteSelectionChanged(MultiSelectionChangedReason reason)
         {
             // The list is cleared first and refilled only while selection handling is on. During a
             // bulk deselect it stays empty, so the property grid shows nothing until the final
@@ -227,7 +227,7 @@ namespace ComponentBuilder.ViewNEW.DataMappingTools.Editing
             SelectedRules.ToList().ForEach(x => x.IsSelected = false);
             handleSelectionChanged = true;
 
-            OnWriteSelectionChanged(FastTreeView.MultiSelectionChangedReason.Changed);
+            OnWriteSelectionChanged(MultiSelectionChangedReason.Changed);
         }
 
 
@@ -240,7 +240,7 @@ namespace ComponentBuilder.ViewNEW.DataMappingTools.Editing
         /// Called when the selection changes in the currently active read drawer
         /// </summary>
         /// <param name="reason"></param>
-        public void OnReadSelectionChanged(FastTreeView.MultiSelectionChangedReason reason)
+        public void OnReadSelectionChanged(MultiSelectionChangedReason reason)
         {
             SelectedReadRules.Clear();
             if (handleSelectionChanged)
@@ -280,7 +280,7 @@ namespace ComponentBuilder.ViewNEW.DataMappingTools.Editing
             SelectedReadRules.ToList().ForEach(x => x.IsSelected = false);
             handleSelectionChanged = true;
 
-            OnReadSelectionChanged(FastTreeView.MultiSelectionChangedReason.Changed);
+            OnReadSelectionChanged(MultiSelectionChangedReason.Changed);
         }
         #endregion
 
@@ -463,7 +463,7 @@ namespace ComponentBuilder.ViewNEW.DataMappingTools.Editing
 
                     // The selection is rebuilt once after all removals, so the property grid and
                     // the command states match the remaining rules.
-                    OnReadSelectionChanged(FastTreeView.MultiSelectionChangedReason.Changed);
+                    OnReadSelectionChanged(MultiSelectionChangedReason.Changed);
                 }
             }
         }
