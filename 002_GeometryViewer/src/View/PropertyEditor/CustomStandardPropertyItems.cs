@@ -167,6 +167,7 @@ namespace GeometryViewer.View.PropertyEditor
         [DisplayName("GEO_PROP_VOLUME")]
         [LogicalSortKey("GEO_PROP_VOLUME", "A")]
         [Category("GEO_SPECIAL_CHARACTERISTICS")]
+        [LogicalSortKey("A", "B")]
         public double Volume
         {
             get { return VolumeAlgorithms.Volume(Data); }

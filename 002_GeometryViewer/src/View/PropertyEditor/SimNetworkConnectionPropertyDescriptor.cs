@@ -29,7 +29,7 @@ namespace GeometryViewer.View.PropertyEditor
 
         public override Type PropertyType => typeof(SimNetworkRelationVM);
 
-        public SimNetworkConnectionPropertyDescriptor(SimNetworkRelationVM value, string name, Attribute[] attributes) : base(name, attributes)
+        public SimNetworkConnectionPropertyDescriptor(SimNetworkRelationVM value, string name, params Attribute[] attributes) : base(name, attributes)
         {
             this.value = value;
         }
