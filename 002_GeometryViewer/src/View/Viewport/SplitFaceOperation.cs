@@ -2,6 +2,7 @@ using GeometryViewer.Model;
 using SIMULTAN.Utils;
 using System.Collections.Generic;
 using System.Linq;
+using SIMULTAN.Utils;
 
 namespace GeometryViewer.View.Viewport
 {

@@ -1,6 +1,5 @@
 using GeometryViewer.Model;
 using GeometryViewer.View.DimensionInputWindow;
-using GeometryViewer.Viewport;
 using HelixToolkit.Wpf.SharpDX;
 using SharpDX;
 using SharpDX.DXGI;
@@ -19,6 +18,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Media3D;
+using Point = System.Windows.Point;
 
 namespace GeometryViewer.View.Viewport.Operations
 {
