@@ -1,7 +1,6 @@
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.Geometry;
 using SIMULTAN.DataMapping;
-using SIMULTAN.UI.Dialogs;
 using SIMULTAN.UI.Utils;
 using System;
 using System.Collections.Generic;
