@@ -1,3 +1,4 @@
+using SIMULTAN;
 using SIMULTAN.Data.Assets;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.SitePlanner;

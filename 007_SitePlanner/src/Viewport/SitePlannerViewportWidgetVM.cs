@@ -284,7 +284,11 @@ namespace SitePlanner.Viewport
                 maps.Remove(map);
             }
             foreach (var map in sitePlannerProject.Maps.Where(x => x.GeoMapRes.Exists && !maps.ContainsKey(x)).ToList())
-                maps.Add(map, new GeoMapVM(map, new CustomMapMeshModel3D()));
+            {
+                var mesh = new CustomMapMeshModel3D();
+                mesh.DataContext = mesh;
+                maps.Add(map, new GeoMapVM(map, mesh));
+            }
 
             if (SelectedBuilding != null && !buildings.ContainsKey(SelectedBuilding))
                 SelectedBuilding = null;
@@ -413,7 +417,9 @@ namespace SitePlanner.Viewport
                     new Vector3((float)wgs.Min(x => x.X), (float)wgs.Min(x => x.Y), (float)wgs.Min(x => x.Z)),
                     new Vector3((float)wgs.Max(x => x.X), (float)wgs.Max(x => x.Y), (float)wgs.Max(x => x.Z)));
 
+                // The view takes the data context of a hit element as the mesh which was hit
                 var model = new MeshGeometryModel3D() { Geometry = mesh };
+                model.DataContext = model;
                 building.GeometryModelToMesh.Add(geometry.Model, (model, box));
                 AttachModel(model);
             }
