@@ -493,7 +493,7 @@ namespace SitePlanner.Viewport
             {
                 return projectData.SitePlannerManager.GetGeoMapByFile(new FileInfo(map.GeoMapRes.ResourceFile.CurrentFullPath));
             }
-            catch (ArgumentException)
+            catch (Exception e) when (e is ArgumentException || e is IOException || e is FormatException)
             {
                 return null;
             }
