@@ -38,6 +38,7 @@ namespace GeometryViewer.View.Viewport
                 return;
 
             var undoItems = new List<IUndoItem>();
+            var removedPerModel = new List<(GeometryModelData model, List<BaseGeometry> removed)>();
             bool notAllowed = false;
 
             foreach (var modelGroup in selected.GroupBy(x => x.ModelGeometry).ToList())
@@ -52,17 +53,18 @@ namespace GeometryViewer.View.Viewport
                 var removed = CollectDependentGeometry(modelGroup);
                 parentVM.SelectionModel.Deselect(removed);
 
-                var undoItem = new GeometryRemoveUndoItem(removed, model);
-                undoItem.Execute();
-                undoItems.Add(undoItem);
-
-                model.OnOperationFinished(removed);
+                undoItems.Add(new GeometryRemoveUndoItem(removed, model));
+                removedPerModel.Add((model, removed));
             }
 
+            // Registering executes the items, which removes the geometry
             if (undoItems.Count == 1)
                 parentVM.ParentVM.UndoManager.Register(undoItems[0]);
             else if (undoItems.Count > 1)
                 parentVM.ParentVM.UndoManager.Register(new GroupUndoItem(undoItems));
+
+            foreach (var entry in removedPerModel)
+                entry.model.OnOperationFinished(entry.removed);
 
             if (notAllowed)
                 CommunicationProvider.Instance.ShowMessage(Lang.GEO_LANG_OPERATION_NOT_ALLOWED, MessageType.Error);
