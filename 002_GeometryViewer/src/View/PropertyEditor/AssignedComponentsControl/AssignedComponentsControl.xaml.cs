@@ -193,12 +193,12 @@ namespace GeometryViewer.View.PropertyEditor.AssignedComponentsControl
             #region Create Geometry Source Commands
 
             this.AddEdgeLengthSourceCommand = new LCommand(
-                x => OnAddSourceCommand(SimGeometrySourceProperty.Length),
-                x => OnAddSourceCommand_CanExecute(SimGeometrySourceProperty.Length));
+                x => OnAddSourceCommand(SimGeometrySourceProperty.EdgeLength),
+                x => OnAddSourceCommand_CanExecute(SimGeometrySourceProperty.EdgeLength));
 
             this.AddFaceAreaSourceCommand = new LCommand(
-                x => OnAddSourceCommand(SimGeometrySourceProperty.Area),
-                x => OnAddSourceCommand_CanExecute(SimGeometrySourceProperty.Area));
+                x => OnAddSourceCommand(SimGeometrySourceProperty.FaceArea),
+                x => OnAddSourceCommand_CanExecute(SimGeometrySourceProperty.FaceArea));
             this.AddFaceOrientationSourceCommand = new LCommand(
                 x => OnAddSourceCommand(SimGeometrySourceProperty.FaceOrientation),
                 x => OnAddSourceCommand_CanExecute(SimGeometrySourceProperty.FaceOrientation));
