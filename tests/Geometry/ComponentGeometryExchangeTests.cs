@@ -88,7 +88,7 @@ namespace SIMULTAN.Tests.Geometry
             Assert.True(component.CanAddGeometrySourceParameter(SimGeometrySourceProperty.FaceArea));
             var area = component.AddGeometrySourceParameter(SimGeometrySourceProperty.FaceArea);
             Assert.False(component.CanAddGeometrySourceParameter(SimGeometrySourceProperty.FaceArea));
-            var top = volume.Faces.Select(x => x.Face).Single(f => f.Center.Y == 2);
+            var top = volume.Faces.Select(x => x.Face).Single(f => f.Center().Y == 2);
 
             var (instance, _) = model.Exchange.Associate(component, top);
             Assert.Equal(4.0, (double)instance.InstanceParameterValuesPersistent[area], 6);

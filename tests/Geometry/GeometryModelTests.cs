@@ -28,9 +28,9 @@ namespace SIMULTAN.Tests.Geometry
             foreach (var pf in volume.Faces)
             {
                 var outward = pf.Orientation == GeometricOrientation.Forward ? pf.Face.Normal : -pf.Face.Normal;
-                Assert.True(SimVector3D.DotProduct(outward, pf.Face.Center - volume.Center) > 0);
+                Assert.True(SimVector3D.DotProduct(outward, pf.Face.Center() - volume.Center()) > 0);
             }
-            var floor = volume.Faces.Single(pf => FaceAlgorithms.IsFloorOrCeiling(pf.Face) && pf.Face.Center.Y == 0).Face;
+            var floor = volume.Faces.Single(pf => FaceAlgorithms.IsFloorOrCeiling(pf.Face) && pf.Face.Center().Y == 0).Face;
             Assert.Equal(8, FaceAlgorithms.Area(floor), 6);
             Assert.Equal((0.0, 0.0), FaceAlgorithms.HeightMinMax(floor));
         }

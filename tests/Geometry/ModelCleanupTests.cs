@@ -59,7 +59,7 @@ namespace SIMULTAN.Tests.Geometry
         public void FaceIsSplitAlongAnEdgeAcrossIt()
         {
             var (model, layer, volume) = GeometryTestModels.Box(2, 2, 2);
-            var floor = volume.Faces.Single(x => x.Face.Center.Y == 0).Face;
+            var floor = volume.Faces.Single(x => x.Face.Center().Y == 0).Face;
             var corners = floor.Boundary.GetVertices();
             new Edge(layer, "cut", new[] { corners[0], corners[2] });
             AABBGrid vertexGrid = null, faceGrid = null;

@@ -87,7 +87,7 @@ namespace GeometryViewer.View.Viewport
             var models = faces.Cast<BaseGeometry>().Concat(edges).Concat(vertices).Select(x => x.ModelGeometry).Distinct().ToList();
             if (models.Count != 1)
                 return;
-            if (!models[0].Model.Permissions.GeometryPermissions.HasFlag(GeometryOperationPermissions.AddRemove))
+            if (!models[0].Model.Permissions.GeometryPermissions.HasFlag(GeometryOperationPermissions.AddRemoveDelete))
             {
                 CommunicationProvider.Instance.ShowMessage(Lang.GEO_LANG_OPERATION_NOT_ALLOWED, MessageType.Error);
                 return;
@@ -149,7 +149,7 @@ namespace GeometryViewer.View.Viewport
 
             //Faces are extruded along their normal
             var directions = faces.Select(x => x.Normal).ToList();
-            var reference = faces.Count > 0 ? faces[0].Center :
+            var reference = faces.Count > 0 ? faces[0].Center() :
                 (edges.Count > 0 ? edges[0].Vertices[0].Position : vertices[0].Position);
 
             StartMove(viewport, vertexCopies.Values.ToList(), reference, directions);

@@ -65,15 +65,12 @@ namespace SIMULTAN.Data.Geometry
         /// <summary>
         /// The average of the boundary vertices
         /// </summary>
-        public SimPoint3D Center
+        public SimPoint3D Center()
         {
-            get
-            {
-                var vertices = Boundary.GetVertices();
-                if (vertices.Count == 0)
-                    return new SimPoint3D(0, 0, 0);
-                return new SimPoint3D(vertices.Average(x => x.Position.X), vertices.Average(x => x.Position.Y), vertices.Average(x => x.Position.Z));
-            }
+            var vertices = Boundary.GetVertices();
+            if (vertices.Count == 0)
+                return new SimPoint3D(0, 0, 0);
+            return new SimPoint3D(vertices.Average(x => x.Position.X), vertices.Average(x => x.Position.Y), vertices.Average(x => x.Position.Z));
         }
 
         #endregion

@@ -27,15 +27,12 @@ namespace SIMULTAN.Data.Geometry
         /// <summary>
         /// The average of the vertices of the volume
         /// </summary>
-        public SimPoint3D Center
+        public SimPoint3D Center()
         {
-            get
-            {
-                var vertices = Faces.SelectMany(x => x.Face.Boundary.GetVertices()).Distinct().ToList();
-                if (vertices.Count == 0)
-                    return new SimPoint3D(0, 0, 0);
-                return new SimPoint3D(vertices.Average(x => x.Position.X), vertices.Average(x => x.Position.Y), vertices.Average(x => x.Position.Z));
-            }
+            var vertices = Faces.SelectMany(x => x.Face.Boundary.GetVertices()).Distinct().ToList();
+            if (vertices.Count == 0)
+                return new SimPoint3D(0, 0, 0);
+            return new SimPoint3D(vertices.Average(x => x.Position.X), vertices.Average(x => x.Position.Y), vertices.Average(x => x.Position.Z));
         }
 
         #endregion
