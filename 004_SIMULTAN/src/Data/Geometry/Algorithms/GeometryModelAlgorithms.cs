@@ -1,3 +1,4 @@
+using SIMULTAN.Data.SimMath;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,6 +43,36 @@ namespace SIMULTAN.Data.Geometry
                         open.Push(parent);
             }
             return result;
+        }
+
+        /// <summary>
+        /// Returns the axis aligned box around all geometry of the models
+        /// </summary>
+        /// <param name="models">The models</param>
+        /// <param name="onlyVisible">When True, only geometry with <see cref="BaseGeometry.IsVisible"/> set takes part</param>
+        /// <returns>The box around the vertices of the geometry. Its sizes are infinite when there is no vertex</returns>
+        public static SimRect3D Boundary(this IEnumerable<GeometryModelData> models, bool onlyVisible)
+        {
+            return models.SelectMany(x => x.Geometries).Boundary(onlyVisible);
+        }
+
+        /// <summary>
+        /// Returns the axis aligned box around the geometry
+        /// </summary>
+        /// <param name="geometries">The geometry</param>
+        /// <param name="onlyVisible">When True, only geometry with <see cref="BaseGeometry.IsVisible"/> set takes part</param>
+        /// <returns>The box around the vertices of the geometry. Its sizes are infinite when there is no vertex</returns>
+        public static SimRect3D Boundary(this IEnumerable<BaseGeometry> geometries, bool onlyVisible)
+        {
+            var vertices = geometries.Where(x => !onlyVisible || x.IsVisible).SelectMany(x => x.GetVertices()).ToList();
+            if (vertices.Count == 0)
+                return new SimRect3D(0, 0, 0, double.PositiveInfinity, double.PositiveInfinity, double.PositiveInfinity);
+
+            var minX = vertices.Min(x => x.Position.X);
+            var minY = vertices.Min(x => x.Position.Y);
+            var minZ = vertices.Min(x => x.Position.Z);
+            return new SimRect3D(minX, minY, minZ,
+                vertices.Max(x => x.Position.X) - minX, vertices.Max(x => x.Position.Y) - minY, vertices.Max(x => x.Position.Z) - minZ);
         }
 
         /// <summary>
