@@ -119,10 +119,17 @@ namespace HelixToolkit.Wpf.SharpDX
         public event EventHandler<RelayExceptionEventArgs> RenderExceptionOccurred;
 
         /// <summary>
-        /// Asks for the scene to be drawn again. The stand-in draws nothing.
+        /// Raised after a frame has been drawn. The stand-in raises it after each <see cref="InvalidateRender"/>, once the
+        /// dispatcher gets to rendering (as a real frame comes after the request).
+        /// </summary>
+        public event EventHandler OnRendered;
+
+        /// <summary>
+        /// Asks for the scene to be drawn again. The stand-in draws nothing and raises <see cref="OnRendered"/>.
         /// </summary>
         public void InvalidateRender()
         {
+            Dispatcher.BeginInvoke(new Action(() => OnRendered?.Invoke(this, EventArgs.Empty)), System.Windows.Threading.DispatcherPriority.Render);
         }
 
         /// <summary>

@@ -20,12 +20,19 @@ namespace SIMULTAN.UI.Controls
         public Regex HighlightRegex { get; }
 
         /// <summary>
+        /// The text that was searched for. Empty when the search was cleared
+        /// </summary>
+        public string SearchString { get; }
+
+        /// <summary>
         /// Creates new event arguments
         /// </summary>
+        /// <param name="searchString">The text that was searched for</param>
         /// <param name="matchRegex">The expression that decides which items match</param>
         /// <param name="highlightRegex">The expression with which matching texts are highlighted</param>
-        public SearchEventArgs(Regex matchRegex, Regex highlightRegex)
+        public SearchEventArgs(string searchString, Regex matchRegex, Regex highlightRegex)
         {
+            this.SearchString = searchString;
             this.MatchRegex = matchRegex;
             this.HighlightRegex = highlightRegex;
         }

@@ -66,7 +66,7 @@ namespace SIMULTAN.UI.Controls
             if (!string.IsNullOrEmpty(this.Text))
                 regex = new Regex(Regex.Escape(this.Text), RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
 
-            this.Search?.Invoke(this, new SearchEventArgs(regex, regex));
+            this.Search?.Invoke(this, new SearchEventArgs(this.Text, regex, regex));
         }
     }
 }

@@ -77,6 +77,15 @@ namespace SIMULTAN.UI.Utils
             return new SimVector3D(point.X, point.Y, point.Z);
         }
         /// <summary>
+        /// Converts a point into a vector (from the origin to the point)
+        /// </summary>
+        /// <param name="point">The point</param>
+        /// <returns>The vector</returns>
+        public static SimVector3D ToSimVector3D(this SimPoint3D point)
+        {
+            return new SimVector3D(point.X, point.Y, point.Z);
+        }
+        /// <summary>
         /// Converts a SharpDX vector into a vector
         /// </summary>
         /// <param name="vector">The SharpDX vector</param>
@@ -103,6 +112,42 @@ namespace SIMULTAN.UI.Utils
         {
             return new SharpDX.Vector3((float)vector.X, (float)vector.Y, (float)vector.Z);
         }
+        /// <summary>
+        /// Converts a WPF point into a SharpDX vector
+        /// </summary>
+        /// <param name="point">The WPF point</param>
+        /// <returns>The SharpDX vector</returns>
+        public static SharpDX.Vector3 ToVector3(this Point3D point)
+        {
+            return new SharpDX.Vector3((float)point.X, (float)point.Y, (float)point.Z);
+        }
+        /// <summary>
+        /// Converts a WPF vector into a SharpDX vector
+        /// </summary>
+        /// <param name="vector">The WPF vector</param>
+        /// <returns>The SharpDX vector</returns>
+        public static SharpDX.Vector3 ToVector3(this Vector3D vector)
+        {
+            return new SharpDX.Vector3((float)vector.X, (float)vector.Y, (float)vector.Z);
+        }
+        /// <summary>
+        /// Converts a SharpDX vector into a WPF vector
+        /// </summary>
+        /// <param name="vector">The SharpDX vector</param>
+        /// <returns>The WPF vector</returns>
+        public static Vector3D ToVector3D(this SharpDX.Vector3 vector)
+        {
+            return new Vector3D(vector.X, vector.Y, vector.Z);
+        }
+        /// <summary>
+        /// Converts a SharpDX vector into a WPF point
+        /// </summary>
+        /// <param name="vector">The SharpDX vector</param>
+        /// <returns>The WPF point</returns>
+        public static Point3D ToPoint3D(this SharpDX.Vector3 vector)
+        {
+            return new Point3D(vector.X, vector.Y, vector.Z);
+        }
 
         #endregion
 
@@ -125,6 +170,30 @@ namespace SIMULTAN.UI.Utils
         public static SimPoint ToSimPoint(this Point point)
         {
             return new SimPoint(point.X, point.Y);
+        }
+
+        /// <summary>
+        /// Converts a size into a WPF size
+        /// </summary>
+        /// <param name="size">The size</param>
+        /// <returns>The WPF size</returns>
+        public static Size ToSize(this SimSize size)
+        {
+            return new Size(size.Width, size.Height);
+        }
+
+        #endregion
+
+        #region Boxes
+
+        /// <summary>
+        /// Converts a box into a WPF box
+        /// </summary>
+        /// <param name="rect">The box</param>
+        /// <returns>The WPF box</returns>
+        public static Rect3D ToRect3D(this SimRect3D rect)
+        {
+            return new Rect3D(rect.X, rect.Y, rect.Z, rect.SizeX, rect.SizeY, rect.SizeZ);
         }
 
         #endregion

@@ -75,7 +75,7 @@ namespace SIMULTAN.UI.Controls.PropertyEditor
         /// <param name="instance">The component instance</param>
         /// <param name="parameter">The parameter to convert into an descriptor</param>
         /// <param name="attributes">The attributes of this descriptor</param>
-        public InstanceParameterPropertyDescriptor(SimComponentInstance instance, SimBaseParameter parameter, Attribute[] attributes) :
+        public InstanceParameterPropertyDescriptor(SimComponentInstance instance, SimBaseParameter parameter, params Attribute[] attributes) :
             base(parameter.NameTaxonomyEntry.GetDisplayName(), attributes)
         {
             // The base gets the taxonomy display name, while Name returns the parameter Id, so two

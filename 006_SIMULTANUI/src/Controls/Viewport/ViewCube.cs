@@ -29,6 +29,12 @@ namespace SIMULTAN.UI.Controls.Viewport
             DependencyProperty.Register(nameof(Viewport), typeof(Viewport3DX), typeof(ViewCube), new PropertyMetadata(null));
 
         /// <summary>
+        /// Set when a mouse button was pressed on the view cube, so that the viewport below does not also take the press as
+        /// its own. Whoever reads it resets it
+        /// </summary>
+        public bool ViewCubeClicked { get; set; }
+
+        /// <summary>
         /// The time the camera takes to turn, in milliseconds
         /// </summary>
         private const double AnimationTime = 300;
@@ -84,6 +90,13 @@ namespace SIMULTAN.UI.Controls.Viewport
             var target = camera.Position + camera.LookDirection;
             camera.LookAt(target, direction * camera.LookDirection.Length, upDirection, AnimationTime);
             this.Viewport.InvalidateRender();
+        }
+
+        /// <inheritdoc />
+        protected override void OnPreviewMouseDown(System.Windows.Input.MouseButtonEventArgs e)
+        {
+            this.ViewCubeClicked = true;
+            base.OnPreviewMouseDown(e);
         }
 
         #region Visual child
