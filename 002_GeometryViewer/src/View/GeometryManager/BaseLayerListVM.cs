@@ -49,6 +49,16 @@ namespace GeometryViewer.View.GeometryManager
         }
 
         /// <summary>
+        /// Filter predicate for child views: it keeps only entries whose IsMatch is set
+        /// </summary>
+        /// <param name="x">The child entry</param>
+        /// <returns>True when the entry is shown</returns>
+        public bool FilterView(object x)
+        {
+            return x is BaseLayerListVM vm && vm.IsMatch;
+        }
+
+        /// <summary>
         /// Adds this entry (when selected) and all selected entries below it to the list
         /// </summary>
         /// <param name="resultList">The list the selected entries are added to</param>

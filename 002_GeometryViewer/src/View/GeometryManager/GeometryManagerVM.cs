@@ -9,6 +9,7 @@ using SIMULTAN.UI.Comparer;
 using SIMULTAN.UI.Controls;
 using SIMULTAN.UI.Filters;
 using SIMULTAN.UI.Services;
+using MessageType = SIMULTAN.UI.Communication.MessageType;
 using SIMULTAN.Utils;
 using SIMULTAN.Utils.UndoRedo;
 using System;

@@ -6,6 +6,7 @@ using SIMULTAN.Exchange;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Communication;
 using SIMULTAN.UI.Services;
+using MessageType = SIMULTAN.UI.Communication.MessageType;
 using SIMULTAN.UI.Utils;
 using SIMULTAN.Utils;
 using SIMULTAN.Utils.UndoRedo;

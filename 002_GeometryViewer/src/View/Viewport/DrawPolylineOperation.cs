@@ -4,6 +4,7 @@ using SIMULTAN;
 using SIMULTAN.Data.Geometry;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Communication;
+using SIMULTAN.UI.Controls.MouseFollowWindow;
 using SIMULTAN.UI.Utils;
 using SIMULTAN.Utils;
 using SIMULTAN.Utils.UndoRedo;
