@@ -16,7 +16,7 @@ namespace SIMULTAN.UI.Utils
         /// <param name="entry">The taxonomy entry</param>
         /// <param name="culture">The language. Null for the language of the user interface (<see cref="LocalizationProvider.UICulture"/>)</param>
         /// <returns>The name to display, an empty text when the entry is null</returns>
-        public static string GetDisplayName(SimTaxonomyEntry entry, CultureInfo culture = null)
+        public static string GetDisplayName(this SimTaxonomyEntry entry, CultureInfo culture = null)
         {
             if (entry == null)
                 return string.Empty;
