@@ -6,19 +6,19 @@ namespace SIMULTAN.UI.Controls.MouseFollowWindow
     public enum RotateModeEnum
     {
         /// <summary>
-        /// The value is the absolute angle
+        /// The angle and the rotation axis are typed in
         /// </summary>
         Absolute,
         /// <summary>
-        /// The value is an angle added to the current rotation
+        /// The angle is typed in and turns around the vertical axis from the current rotation
         /// </summary>
         Relative,
         /// <summary>
-        /// The values are the angles from one direction to another
+        /// The rotation turns the direction towards a start point onto the direction towards an end point
         /// </summary>
         FromTo,
         /// <summary>
-        /// The rotation happens around the viewing direction
+        /// The angle is typed in or given by the cursor and turns around the viewing direction
         /// </summary>
         ViewRotation,
     }
