@@ -10,7 +10,7 @@ namespace SIMULTAN.Data.MultiValues
     /// Holds the value fields (<see cref="SimMultiValue"/>) of a project. Adding a field sets its
     /// <see cref="SimObjectNew{TFactory}.Factory"/> and hands out its id, removing a field frees both again
     /// </summary>
-    public class SimMultiValueCollection : SimManagedCollection<SimMultiValue>
+    public class SimMultiValueCollection : SimFactoryCollection<SimMultiValue, SimMultiValueCollection>
     {
         #region .CTOR
 
@@ -18,67 +18,7 @@ namespace SIMULTAN.Data.MultiValues
         /// Initializes a new instance of the SimMultiValueCollection class
         /// </summary>
         /// <param name="owner">The project data this collection belongs to</param>
-        public SimMultiValueCollection(ProjectData owner) : base(owner) { }
-
-        #endregion
-
-        #region Collection Implementation
-
-        /// <inheritdoc />
-        protected override void InsertItem(int index, SimMultiValue item)
-        {
-            SetValues(item);
-            base.InsertItem(index, item);
-        }
-
-        /// <inheritdoc />
-        protected override void RemoveItem(int index)
-        {
-            UnsetValues(this[index]);
-            base.RemoveItem(index);
-        }
-
-        /// <inheritdoc />
-        protected override void ClearItems()
-        {
-            foreach (var item in this)
-                UnsetValues(item);
-            base.ClearItems();
-        }
-
-        /// <inheritdoc />
-        protected override void SetItem(int index, SimMultiValue item)
-        {
-            UnsetValues(this[index]);
-            SetValues(item);
-            base.SetItem(index, item);
-        }
-
-        private void SetValues(SimMultiValue item)
-        {
-            if (item == null)
-                throw new ArgumentNullException(nameof(item));
-            if (item.Factory != null)
-                throw new ArgumentException("The value field is already part of a collection");
-
-            if (this.ProjectData != null)
-            {
-                // A field that already carries an id (loaded from a file, or removed and added again) keeps it
-                if (item.Id == SimId.Empty)
-                    this.ProjectData.IdGenerator.NextId(item, this.ProjectData.Owner);
-                else
-                    this.ProjectData.IdGenerator.Reserve(item, new SimId(this.ProjectData.Owner, item.Id.LocalId));
-            }
-
-            item.Factory = this;
-        }
-
-        private void UnsetValues(SimMultiValue item)
-        {
-            if (this.ProjectData != null)
-                this.ProjectData.IdGenerator.Remove(item);
-            item.Factory = null;
-        }
+        public SimMultiValueCollection(ProjectData owner) : base(owner, "value field") { }
 
         #endregion
 
