@@ -45,11 +45,7 @@ namespace SIMULTAN.Serializer.JSON
             if (networks == null)
                 throw new ArgumentNullException(nameof(networks));
 
-            var components = networks.SelectMany(x => AllElements(x))
-                .OfType<IElementWithComponent>()
-                .Select(x => x.ComponentInstance?.Component)
-                .Where(x => x != null)
-                .Distinct();
+            var components = NetworkExportComponents.PlacedComponents(networks);
 
             Write(projectData, components, networks, file);
         }
@@ -171,26 +167,6 @@ namespace SIMULTAN.Serializer.JSON
         private static JToken ComponentId(SimComponentInstance instance)
         {
             return instance?.Component != null ? new JValue(instance.Component.Id.LocalId) : JValue.CreateNull();
-        }
-
-        private static IEnumerable<BaseSimNetworkElement> AllElements(SimNetwork network)
-        {
-            foreach (var element in network.Ports)
-                yield return element;
-            foreach (var element in network.ContainedElements)
-            {
-                yield return element;
-                if (element is SimNetwork subNetwork)
-                {
-                    foreach (var child in AllElements(subNetwork))
-                        yield return child;
-                }
-                else
-                {
-                    foreach (var port in element.Ports)
-                        yield return port;
-                }
-            }
         }
 
         #endregion

@@ -55,11 +55,7 @@ namespace SIMULTAN.Serializer.XMI
             if (networks == null)
                 throw new ArgumentNullException(nameof(networks));
 
-            var components = networks.SelectMany(x => AllElements(x))
-                .OfType<IElementWithComponent>()
-                .Select(x => x.ComponentInstance?.Component)
-                .Where(x => x != null)
-                .Distinct();
+            var components = NetworkExportComponents.PlacedComponents(networks);
 
             Write(projectData, components, networks, file);
         }
@@ -182,26 +178,6 @@ namespace SIMULTAN.Serializer.XMI
         private static string ElementId(BaseSimNetworkElement element)
         {
             return "N" + element.Id.LocalId.ToString(CultureInfo.InvariantCulture);
-        }
-
-        private static IEnumerable<BaseSimNetworkElement> AllElements(SimNetwork network)
-        {
-            foreach (var element in network.Ports)
-                yield return element;
-            foreach (var element in network.ContainedElements)
-            {
-                yield return element;
-                if (element is SimNetwork subNetwork)
-                {
-                    foreach (var child in AllElements(subNetwork))
-                        yield return child;
-                }
-                else
-                {
-                    foreach (var port in element.Ports)
-                        yield return port;
-                }
-            }
         }
 
         #endregion
