@@ -141,81 +141,24 @@ namespace SIMULTAN.Data.Geometry
         private static List<BaseGeometry> CreateFaces(GeometryModelData model, List<Edge> edges, SimVector3D u, SimVector3D v, double areaTolerance)
         {
             var result = new List<BaseGeometry>();
-            (double x, double y) P(Vertex vertex) => (SimVector3D.DotProduct((SimVector3D)vertex.Position, u), SimVector3D.DotProduct((SimVector3D)vertex.Position, v));
-
-            //Outgoing half edges per vertex, sorted by angle
-            Dictionary<Vertex, List<(double angle, Edge edge, Vertex to)>> outgoing = new Dictionary<Vertex, List<(double, Edge, Vertex)>>();
-            foreach (var edge in edges.Distinct())
-            {
-                if (edge.Vertices[0] == edge.Vertices[1])
-                    continue;
-                for (int i = 0; i < 2; i++)
-                {
-                    var from = edge.Vertices[i];
-                    var to = edge.Vertices[1 - i];
-                    var (fx, fy) = P(from);
-                    var (tx, ty) = P(to);
-                    if (!outgoing.TryGetValue(from, out var list))
-                    {
-                        list = new List<(double, Edge, Vertex)>();
-                        outgoing.Add(from, list);
-                    }
-                    list.Add((Math.Atan2(ty - fy, tx - fx), edge, to));
-                }
-            }
-            foreach (var list in outgoing.Values)
-                list.Sort((x, y) => x.angle.CompareTo(y.angle));
-
-            HashSet<(Edge, Vertex)> visited = new HashSet<(Edge, Vertex)>();
             var existing = new HashSet<string>(model.Faces.Select(f => string.Join(",", f.Boundary.Edges.Select(x => x.Edge.Id).OrderBy(x => x))));
 
-            foreach (var start in outgoing)
-                foreach (var half in start.Value)
-                {
-                    if (visited.Contains((half.edge, start.Key)))
-                        continue;
+            //Edges which start and end at the same vertex enclose nothing
+            var cycles = ModelCleanupAlgorithms.PlanarCycles(edges.Where(x => x.Vertices[0] != x.Vertices[1]).ToList(), u, v);
+            foreach (var (cycle, _, area) in cycles)
+            {
+                //Bounded areas are walked counter clockwise
+                if (area <= areaTolerance)
+                    continue;
+                if (!existing.Add(string.Join(",", cycle.Select(x => x.Id).OrderBy(x => x))))
+                    continue;
 
-                    //Walk along the face on the left side of the half edges
-                    List<Edge> cycle = new List<Edge>();
-                    List<Vertex> corners = new List<Vertex>();
-                    var from = start.Key;
-                    var current = half;
-                    bool valid = true;
-                    while (visited.Add((current.edge, from)))
-                    {
-                        cycle.Add(current.edge);
-                        corners.Add(from);
-                        var at = current.to;
-                        var list = outgoing[at];
-                        int back = list.FindIndex(x => x.edge == current.edge);
-                        var next = list[(back - 1 + list.Count) % list.Count];
-                        from = at;
-                        current = next;
-                    }
-                    if (from != start.Key || current.edge != half.edge || cycle.Count < 3 || cycle.Distinct().Count() != cycle.Count)
-                        valid = false;
-                    if (!valid)
-                        continue;
-
-                    //Bounded areas are walked counter clockwise
-                    double area = 0;
-                    for (int i = 0; i < corners.Count; i++)
-                    {
-                        var (x0, y0) = P(corners[i]);
-                        var (x1, y1) = P(corners[(i + 1) % corners.Count]);
-                        area += x0 * y1 - x1 * y0;
-                    }
-                    if (area / 2 <= areaTolerance)
-                        continue;
-                    if (!existing.Add(string.Join(",", cycle.Select(x => x.Id).OrderBy(x => x))))
-                        continue;
-
-                    var layer = cycle[0].Layer;
-                    var loop = new EdgeLoop(layer, layer.Name, cycle);
-                    var face = new Face(layer, layer.Name, loop, GeometricOrientation.Forward);
-                    result.Add(loop);
-                    result.Add(face);
-                }
+                var layer = cycle[0].Layer;
+                var loop = new EdgeLoop(layer, layer.Name, cycle);
+                var face = new Face(layer, layer.Name, loop, GeometricOrientation.Forward);
+                result.Add(loop);
+                result.Add(face);
+            }
             return result;
         }
     }

@@ -182,7 +182,7 @@ namespace SIMULTAN.Data.Geometry
         /// Returns all cycles of the planar graph of the edges (projected onto the plane spanned by u and v). Bounded areas have a
         /// positive area (counter clockwise), the outlines of connected parts a negative area
         /// </summary>
-        private static List<(List<Edge> edges, List<Vertex> vertices, double area)> PlanarCycles(List<Edge> edges, SimVector3D u, SimVector3D v)
+        internal static List<(List<Edge> edges, List<Vertex> vertices, double area)> PlanarCycles(List<Edge> edges, SimVector3D u, SimVector3D v)
         {
             (double x, double y) P(Vertex vertex) => (SimVector3D.DotProduct((SimVector3D)vertex.Position, u), SimVector3D.DotProduct((SimVector3D)vertex.Position, v));
 
