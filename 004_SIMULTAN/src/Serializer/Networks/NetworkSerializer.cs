@@ -5,6 +5,7 @@ using SIMULTAN.Data.SimMath;
 using SIMULTAN.Data.SimNetworks;
 using SIMULTAN.Data.Users;
 using SIMULTAN.Projects;
+using SIMULTAN.Serializer.ValueMappings;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -273,7 +274,7 @@ namespace SIMULTAN.Serializer.Networks
                 {
                     Name = (string)connectorElement.Attribute(NameAttribute),
                     Description = (string)connectorElement.Attribute(DescriptionAttribute),
-                    Color = ParseColor((string)connectorElement.Attribute(ColorAttribute)),
+                    Color = ValueMappingSerializer.ParseColor((string)connectorElement.Attribute(ColorAttribute)),
                 };
                 connector.Id = new SimId((long)connectorElement.Attribute(IdAttribute));
                 connector.RepresentationReference = ReadRepresentation(connectorElement);
@@ -291,7 +292,7 @@ namespace SIMULTAN.Serializer.Networks
             target.Position = SimPoint.Parse((string)element.Attribute(PositionAttribute));
             target.Width = double.Parse((string)element.Attribute(WidthAttribute), CultureInfo.InvariantCulture);
             target.Height = double.Parse((string)element.Attribute(HeightAttribute), CultureInfo.InvariantCulture);
-            target.Color = ParseColor((string)element.Attribute(ColorAttribute));
+            target.Color = ValueMappingSerializer.ParseColor((string)element.Attribute(ColorAttribute));
             target.RepresentationReference = ReadRepresentation(element);
 
             foreach (var portElement in element.Elements(PortElement))
@@ -300,7 +301,7 @@ namespace SIMULTAN.Serializer.Networks
                     (string)portElement.Attribute(NameAttribute), SimPoint.Parse((string)portElement.Attribute(PositionAttribute)))
                 {
                     Description = (string)portElement.Attribute(DescriptionAttribute),
-                    Color = ParseColor((string)portElement.Attribute(ColorAttribute)),
+                    Color = ValueMappingSerializer.ParseColor((string)portElement.Attribute(ColorAttribute)),
                 };
                 port.Id = new SimId((long)portElement.Attribute(IdAttribute));
                 port.RepresentationReference = ReadRepresentation(portElement);
@@ -315,12 +316,6 @@ namespace SIMULTAN.Serializer.Networks
             if (representation == null)
                 return GeometricReference.Empty;
             return new GeometricReference((int)representation.Attribute(FileAttribute), (ulong)representation.Attribute(GeometryAttribute));
-        }
-
-        private static SimColor ParseColor(string text)
-        {
-            var argb = uint.Parse(text.TrimStart('#'), NumberStyles.HexNumber, CultureInfo.InvariantCulture);
-            return SimColor.FromArgb((byte)(argb >> 24), (byte)(argb >> 16), (byte)(argb >> 8), (byte)argb);
         }
 
         #endregion
