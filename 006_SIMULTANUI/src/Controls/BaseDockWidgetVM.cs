@@ -1,5 +1,8 @@
+using SIMULTAN.UI.Controls.PropertyEditor;
+using SIMULTAN.UI.Services;
 using SIMULTAN.Utils;
 using System;
+using System.Collections.Generic;
 using System.Windows.Input;
 
 namespace SIMULTAN.UI.Controls
@@ -122,6 +125,33 @@ namespace SIMULTAN.UI.Controls
         /// True when selecting items in the widget shows their properties in the property editor
         /// </summary>
         public bool ShowProperties { get; }
+
+        /// <summary>
+        /// The groups of properties of the widget's selection. When the widget <see cref="ShowProperties"/>, setting them
+        /// shows them in the property editor of the application (<see cref="IPropertyEditorService"/>); null clears it
+        /// </summary>
+        public IReadOnlyCollection<PropertyItemsGroup> PropertyGroups
+        {
+            get { return this.propertyGroups; }
+            set
+            {
+                this.propertyGroups = value;
+                NotifyPropertyChanged(nameof(PropertyGroups));
+
+                if (this.ShowProperties)
+                {
+                    var propertyEditorService = this.ServiceProvider?.GetService<IPropertyEditorService>();
+                    if (propertyEditorService != null)
+                    {
+                        if (value == null)
+                            propertyEditorService.ClearItems();
+                        else
+                            propertyEditorService.SetItems(value);
+                    }
+                }
+            }
+        }
+        private IReadOnlyCollection<PropertyItemsGroup> propertyGroups = null;
 
         /// <summary>
         /// The services of the application
