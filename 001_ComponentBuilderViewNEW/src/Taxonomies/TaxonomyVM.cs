@@ -56,7 +56,7 @@ namespace ComponentBuilder.ViewNEW.Taxonomies
             // with no commands or no such items, a command that never executes is returned.
             if (commands.Any())
             {
-                var selected = group.Items.OfType<PropertyEditorTypeDescriptor<TaxonomyPropertyVM>>().Select(x => x.Value.Taxonomy);
+                var selected = group.Items.OfType<PropertyEditorTypeDescriptor<TaxonomyPropertyVM>>().Select(x => x.Cast().Taxonomy);
                 if (selected.Any())
                 {
                     return new LCommand(x => { commands.First().Execute(selected); },
