@@ -31,7 +31,7 @@ namespace SIMULTAN.UI.Utils
         /// <param name="value">The value</param>
         /// <param name="format">A .NET number format (for example "F2"); null takes the general format</param>
         /// <returns>The text of the value</returns>
-        public static string ToDisplayString(double value, string format)
+        public static string ToDisplayString(this double value, string format)
         {
             return value.ToString(format, CultureInfo.CurrentCulture);
         }
