@@ -6,40 +6,6 @@ using System.Runtime.CompilerServices;
 namespace SIMULTAN.UI.Controls.MultiValueControls
 {
     /// <summary>
-    /// How a <see cref="ValueFieldColRowHeaderBulkEditor"/> names the headers
-    /// </summary>
-    public enum BulkEditorType
-    {
-        /// <summary>
-        /// Numbers from a start value, increased by a step from header to header
-        /// </summary>
-        IncreaseValue,
-        /// <summary>
-        /// The same name for all headers
-        /// </summary>
-        ValueForAll,
-    }
-
-    /// <summary>
-    /// Which headers a <see cref="ValueFieldColRowHeaderBulkEditor"/> names
-    /// </summary>
-    public enum BulkEditorTargetType
-    {
-        /// <summary>
-        /// The column headers
-        /// </summary>
-        ColumnHeaders,
-        /// <summary>
-        /// The row headers
-        /// </summary>
-        RowHeaders,
-        /// <summary>
-        /// The column or the row headers, as the user chooses an editor
-        /// </summary>
-        All_Headers,
-    }
-
-    /// <summary>
     /// View model of the <see cref="BulkEditColandRowHeadersDialog"/>: the editors to choose from and their parameters.
     /// <see cref="Edit"/> applies the chosen editor to the table
     /// </summary>
