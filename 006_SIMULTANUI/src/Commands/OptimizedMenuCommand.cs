@@ -15,13 +15,22 @@ namespace SIMULTAN.UI
         private readonly Func<T, bool> canExecute;
 
         /// <summary>
-        /// Raised whenever WPF requeries its commands
+        /// Raised whenever WPF requeries its commands and when <see cref="RaiseExecuteChanged"/> is called
         /// </summary>
         public event EventHandler CanExecuteChanged
         {
-            add { CommandManager.RequerySuggested += value; }
-            remove { CommandManager.RequerySuggested -= value; }
+            add
+            {
+                CommandManager.RequerySuggested += value;
+                this.canExecuteChanged += value;
+            }
+            remove
+            {
+                CommandManager.RequerySuggested -= value;
+                this.canExecuteChanged -= value;
+            }
         }
+        private event EventHandler canExecuteChanged;
 
         /// <summary>
         /// Creates a new command
@@ -47,6 +56,15 @@ namespace SIMULTAN.UI
         {
             if (parameter is T item)
                 this.execute(item);
+        }
+
+        /// <summary>
+        /// Raises <see cref="CanExecuteChanged"/>, so that all controls bound to the command ask
+        /// <see cref="CanExecute(object)"/> again
+        /// </summary>
+        public void RaiseExecuteChanged()
+        {
+            this.canExecuteChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 
