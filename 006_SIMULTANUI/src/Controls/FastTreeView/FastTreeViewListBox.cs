@@ -143,7 +143,12 @@ namespace SIMULTAN.UI.Controls.FastTreeView
                     hasSelectionChanged = true;
                 }
                 else
-                    this.ParentControl.NotifyMultiSelectionChanged(new MultiSelectionChangedEventArgs(MultiSelectionChangedReason.ItemSelectionChangedFinished));
+                {
+                    var args = new MultiSelectionChangedEventArgs(MultiSelectionChangedReason.ItemSelectionChangedFinished);
+                    this.ParentControl.NotifyMultiSelectionChanged(args);
+                    if (args.ResendOnMouseUp)
+                        hasSelectionChanged = true;
+                }
             }
         }
 

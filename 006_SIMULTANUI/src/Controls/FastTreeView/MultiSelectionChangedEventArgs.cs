@@ -56,6 +56,12 @@ namespace SIMULTAN.UI.Controls.FastTreeView
         public MultiSelectionChangedReason Reason { get; }
 
         /// <summary>
+        /// Set by a handler to ask that the selection change is sent again, with the reason
+        /// <see cref="MultiSelectionChangedReason.MouseLeftButtonUp"/>, when the left mouse button is released
+        /// </summary>
+        public bool ResendOnMouseUp { get; set; } = false;
+
+        /// <summary>
         /// Creates new event arguments
         /// </summary>
         /// <param name="reason">Why the selection changed</param>
