@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using ComponentBuilder.ViewNEW.Localization;
 using System.Globalization;
-using SIMULTAN.UI.Helpers;
 using ComponentBuilder.ViewNEW.MainWindowContent;
 
 namespace ComponentBuilder.ViewNEW.Services

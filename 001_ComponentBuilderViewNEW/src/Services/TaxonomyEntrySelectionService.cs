@@ -2,7 +2,6 @@ using ComponentBuilder.ViewNEW.MainWindowContent;
 using ComponentBuilder.ViewNEW.Taxonomies;
 using ComponentBuilder.ViewNEW.Taxonomies.TaxonomySelection;
 using SIMULTAN.Data.Taxonomy;
-using SIMULTAN.UI.Helpers;
 using SIMULTAN.UI.Services;
 using System.Collections.Generic;
 using System.Linq;
