@@ -228,7 +228,7 @@ namespace ComponentBuilder.ViewNEW.Components
         /// </summary>
         /// <param name="data">The current drop data</param>
         /// <returns>A tuple, containing the type of drop and the destination item  (Null is not accepted)</returns>
-        public abstract (object, DragDropEffects, string) AcceptsDrop(IDataObject data);
+        public abstract (object vm, DragDropEffects validModes, string location) AcceptsDrop(IDataObject data);
         /// <summary>
         /// Adds a drop data object
         /// </summary>

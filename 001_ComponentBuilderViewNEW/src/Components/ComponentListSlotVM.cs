@@ -9,7 +9,6 @@ using System.Windows.Data;
 using ComponentBuilder.ViewNEW.Components.Components;
 using ComponentBuilder.ViewNEW.Components.DeleteDialog;
 using ComponentBuilder.ViewNEW.Errors;
-using ComponentBuilder.ViewNEW.Utils;
 using SIMULTAN.Data.Taxonomy;
 using SIMULTAN.UI.Controls.FastTreeView;
 using SIMULTAN.UI.Utils;
@@ -139,7 +138,7 @@ namespace ComponentBuilder.ViewNEW.Components
         /// Drops are always redirected to the owning list. The list's verdict on the data is
         /// returned together with the list as the target.
         /// </summary>
-        public override (object dropTarget, DragDropEffects dropEffect, string errorMessage) AcceptsDrop(IDataObject data)
+        public override (object vm, DragDropEffects validModes, string location) AcceptsDrop(IDataObject data)
         {
             var result = this.ComponentListVM.AcceptsDrop(data);
             return (this.ComponentListVM, result.Item1, result.Item2);

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using ComponentBuilder.ViewNEW.Components.Components;
 using ComponentBuilder.ViewNEW.Errors;
-using ComponentBuilder.ViewNEW.Utils;
 using SIMULTAN.UI.Controls.FastTreeView;
 using SIMULTAN.UI.Services;
 

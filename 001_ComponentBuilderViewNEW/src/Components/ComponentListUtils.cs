@@ -1,12 +1,10 @@
 using System;
 using SIMULTAN.Data;
-using ComponentBuilder.ViewNEW.Utils;
 using SIMULTAN.UI.Utils;
 using SIMULTAN.Data.SimMath;
 using System.Windows;
 using ComponentBuilder.ViewNEW.Components.Components;
 using SIMULTAN.Data.Taxonomy;
-using SIMULTAN.UI.SimDialogs;
 using SIMULTAN.Excel;
 
 namespace ComponentBuilder.ViewNEW.Components

@@ -12,7 +12,6 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Input;
 using ComponentBuilder.ViewNEW.Components.Components;
-using SIMULTAN.UI.MVVM;
 using SIMULTAN.Data.SimMath;
 using SIMULTAN.Data.Components;
 using ComponentBuilder.ViewNEW.Components.Calculations;

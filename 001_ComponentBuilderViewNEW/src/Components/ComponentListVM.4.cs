@@ -5,12 +5,6 @@ using SIMULTAN.UI;
 using SIMULTAN.UI.Controls;
 using SIMULTAN.UI.Controls.FastTreeView;
 using SIMULTAN.UI.Converter;
-using SIMULTAN.UI.Dialogs;
-using SIMULTAN.UI.Helpers;
-using SIMULTAN.UI.Localization;
-using SIMULTAN.UI.Managers;
-using SIMULTAN.UI.Mapping;
-using SIMULTAN.UI.Serializer;
 using SIMULTAN.UI.Utils;
 using ComponentBuilder.ViewNEW.Components.Calculations;
 using ComponentBuilder.ViewNEW.Components.Components;
@@ -31,7 +25,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using SIMULTAN.UI.Helpers.CopyPaste;
 
 namespace ComponentBuilder.ViewNEW.Components
 {

@@ -7,7 +7,6 @@ using SIMULTAN.Data.Taxonomy;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Controls;
 using SIMULTAN.UI.Controls.Windows;
-using SIMULTAN.UI.Dialogs;
 using SIMULTAN.UI.Filters;
 using SIMULTAN.UI.Services;
 using SIMULTAN.UI.Utils;
@@ -21,14 +20,11 @@ using ComponentBuilder.ViewNEW.Components.Assets;
 using ComponentBuilder.ViewNEW.Components.Calculations;
 using ComponentBuilder.ViewNEW.Components.Components;
 using ComponentBuilder.ViewNEW.Components.DeleteDialog;
-using ComponentBuilder.ViewNEW.Components.Dialogs;
 using ComponentBuilder.ViewNEW.Components.Parameters;
 using SIMULTAN.Utils;
-using SIMULTAN.UI.Extensions;
 
 namespace ComponentBuilder.ViewNEW.Components
 {
-    [ContextRibbonGroup("PART_Contextual_ComponentList")]
     public partial class ComponentListVM : BaseDockWidgetVM
     {
         #region command member

@@ -1,21 +1,8 @@
 using ComponentBuilder.ViewNEW.Components.Calculations;
 using ComponentBuilder.ViewNEW.Components.Components;
-using ComponentBuilder.ViewNEW.Components.Custodies;
-using ComponentBuilder.ViewNEW.Components.DataMapping;
 using ComponentBuilder.ViewNEW.Components.DeleteDialog;
-using ComponentBuilder.ViewNEW.Components.DragDrop;
-using ComponentBuilder.ViewNEW.Components.GraphicalRepresentations;
-using ComponentBuilder.ViewNEW.Components.Logic;
 using ComponentBuilder.ViewNEW.Components.Parameters;
-using ComponentBuilder.ViewNEW.Components.Placements;
-using ComponentBuilder.ViewNEW.Components.Resources;
-using ComponentBuilder.ViewNEW.Components.Search;
-using ComponentBuilder.ViewNEW.Components.UserComponentLists;
-using ComponentBuilder.ViewNEW.Components.Validation;
 using ComponentBuilder.ViewNEW.MainWindowContent;
-using ComponentBuilder.ViewNEW.ModelView;
-using ComponentBuilder.ViewNEW.ModelView.DeleteDialog;
-using DynamixWPF;
 using Newtonsoft.Json.Linq;
 using SIMULTAN;
 using SIMULTAN.Data;
@@ -29,20 +16,11 @@ using SIMULTAN.DataMapping;
 using SIMULTAN.Exceptions;
 using SIMULTAN.Serializer.SimGeo;
 using SIMULTAN.UI;
-using SIMULTAN.UI.Assets;
 using SIMULTAN.UI.Controls;
 using SIMULTAN.UI.Controls.FastTreeView;
-using SIMULTAN.UI.Controls.ProjectExplorer;
 using SIMULTAN.UI.Controls.Windows;
-using SIMULTAN.UI.GraphExtensions;
-using SIMULTAN.UI.GraphicalRepresentation;
-using SIMULTAN.UI.I18N;
-using SIMULTAN.UI.PropertyEditing;
 using SIMULTAN.UI.Services;
-using SIMULTAN.UI.SIM_UTILS;
-using SIMULTAN.UI.Themes;
 using SIMULTAN.UI.Utils;
-using SIMULTAN.UI.Windows;
 using SIMULTAN.Utils;
 using System;
 using System.Collections;
@@ -95,7 +73,7 @@ namespace ComponentBuilder.ViewNEW.Components
         /// </summary>
         /// <param name="data"></param>
         /// <returns></returns>
-        public virtual (DragDropEffects, string) AcceptsDrop(IDataObject data)
+        public virtual (DragDropEffects validModes, string location) AcceptsDrop(IDataObject data)
         {
             // Both the dragged component and its current parent need write access, because a move
             // removes the component from that parent. If either lacks it, no effect at all is
@@ -466,7 +444,7 @@ namespace ComponentBuilder.ViewNEW.Components
                     {
                         comp.Component.PropertyChanged -= Component_PropertyChanged;
                     }
-                    RootComponents.CollectionChanged -= Components_CollectionChanged;
+                    if (RootComponents is System.Collections.Specialized.INotifyCollectionChanged rootCollection) rootCollection.CollectionChanged -= Components_CollectionChanged;
                     foreach (var comp in SelectedComponents)
                     {
                         comp.Component.PropertyChanged -= SelectedComponent_PropertyChanged;

@@ -15,16 +15,12 @@ using SIMULTAN.Serializer.SimGeo;
 using Microsoft.Win32;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Controls.FastTreeView;
-using SIMULTAN.UI.Controls.FastTreeView.Events;
 using SIMULTAN.UI.Controls;
 using ComponentBuilder.ViewNEW.Components.Components;
-using ComponentBuilder.ViewNEW.Components.Views;
 using System.Diagnostics.CodeAnalysis;
 using SIMULTAN.Exchange;
 using SIMULTAN.UI.Utils;
 using DataGrid = System.Windows.Controls.DataGrid;
-using Size = GeometryViewer.WPF.Precision.Size;
-using ComponentBuilder.ViewNEW.Components.Menu;
 using ComponentBuilder.ViewNEW.MainWindowContent;
 using ComponentBuilder.ViewNEW.Components.Parameters;
 using SIMULTAN.UI.Filters;
@@ -78,7 +74,6 @@ namespace ComponentBuilder.ViewNEW.Components
 
         public MainWindowVM MainWindowVM => mainWindowVM;
 
-        private bool updateErrors;
         public bool UpdateErrors
         {
             get { return updateErrors; }

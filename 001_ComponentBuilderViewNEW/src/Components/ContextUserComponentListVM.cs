@@ -1,4 +1,3 @@
-using ComponentBuilder.ViewNEW.Properties;
 using SIMULTAN.Data.Components;
 using System;
 using System.ComponentModel;

@@ -105,7 +105,7 @@ namespace ComponentBuilder.ViewNEW.Components
             {
                 if (effect == DragDropEffects.Link)
                 {
-                    if (AcceptsDrop(data).effect != DragDropEffects.None)
+                    if (AcceptsDrop(data).validModes != DragDropEffects.None)
                     {
                         List<SimComponent> components = (List<SimComponent>)data.GetData(typeof(List<SimComponent>));
 
@@ -142,7 +142,7 @@ namespace ComponentBuilder.ViewNEW.Components
         /// <summary>
         /// Any component list is accepted as a link, without looking at its contents.
         /// </summary>
-        public override (DragDropEffects effect, string errorMessage) AcceptsDrop(IDataObject data)
+        public override (DragDropEffects validModes, string location) AcceptsDrop(IDataObject data)
         {
             if (data.GetDataPresent(typeof(List<SimComponent>)))
             {

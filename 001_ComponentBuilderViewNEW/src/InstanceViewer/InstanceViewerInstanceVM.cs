@@ -5,7 +5,6 @@ using SIMULTAN.Projects;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Controls.FastTreeView;
 using SIMULTAN.UI.Controls.TypeEditors;
-using SIMULTAN.UI.I18N;
 using SIMULTAN.Utils;
 using System;
 using System.Collections.Generic;

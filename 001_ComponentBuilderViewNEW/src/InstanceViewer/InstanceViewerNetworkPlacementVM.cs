@@ -3,7 +3,6 @@ using SIMULTAN.Data.Components;
 using SIMULTAN.Data.FlowNetworks;
 using SIMULTAN.Data.SimNetworks;
 using SIMULTAN.UI.Controls.TypeEditors;
-using SIMULTAN.UI.I18N;
 using SIMULTAN.Utils;
 
 namespace ComponentBuilder.ViewNEW.InstanceViewer

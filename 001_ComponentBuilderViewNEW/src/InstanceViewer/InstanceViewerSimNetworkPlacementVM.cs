@@ -2,7 +2,6 @@ using SIMULTAN;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.SimNetworks;
 using SIMULTAN.UI.Controls.TypeEditors;
-using SIMULTAN.UI.I18N;
 using SIMULTAN.Utils;
 
 namespace ComponentBuilder.ViewNEW.InstanceViewer

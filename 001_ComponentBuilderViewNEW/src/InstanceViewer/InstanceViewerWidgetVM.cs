@@ -1,5 +1,3 @@
-using ComponentBuilder.ViewNEW.ComponentInstancer;
-using ComponentBuilder.ViewNEW.InstanceViewer.Menu;
 using ComponentBuilder.ViewNEW.MainWindowContent;
 using ComponentBuilder.ViewNEW.SimNetworkEditor;
 using SIMULTAN.Data.Assets;

@@ -1,8 +1,6 @@
-using ComponentBuilder.ViewNEW.NetworkEditor.Childs;
 using ComponentBuilder.ViewNEW.NetworkEditor.Util;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Controls.Windows;
-using SIMULTAN.UI.Export;
 using System.Windows;
 using System.Windows.Controls;
 

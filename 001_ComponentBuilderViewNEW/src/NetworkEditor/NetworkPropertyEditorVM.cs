@@ -1,5 +1,4 @@
 using ComponentBuilder.ViewNEW.Components.InstanceViewer;
-using ComponentBuilder.ViewNEW.NetworkEditor.Childs;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.FlowNetworks;
 using SIMULTAN.UI;
@@ -103,8 +102,8 @@ namespace ComponentBuilder.ViewNEW.NetworkEditor
             {
                 // Each collection is built once here. The dialog compares ActiveItems by
                 // reference, so it must always point at one of these two instances.
-                this.PersistentParameters = new List<PropertyItemsGroup>(this.InstancesToPropertyEditor(networkElement.Content.Component, networkElement.Content));
-                this.Parameters = new List<PropertyItemsGroup>(this.InstancesToPropertyEditorPersistent(networkElement.Content.Component, networkElement.Content));
+                this.PersistentParameters = new List<PropertyItemsGroup>(this.InstancesToPropertyEditorPersistent(networkElement.Content.Component, networkElement.Content));
+                this.Parameters = new List<PropertyItemsGroup>(this.InstancesToPropertyEditor(networkElement.Content.Component, networkElement.Content));
             }
             else
             {
@@ -152,7 +151,7 @@ namespace ComponentBuilder.ViewNEW.NetworkEditor
 
 
             var instanceVM = new InstancePropertyVM(geomRelation);
-            var instanceProp = new ComponentInstanceTypeDescriptor(component, geomRelation, instanceVM, persistent: true);
+            var instanceProp = new ComponentInstanceTypeDescriptor(component, geomRelation, instanceVM, isPersistent: true);
             ret.Add(instanceProp);
 
             return ret;
@@ -164,7 +163,7 @@ namespace ComponentBuilder.ViewNEW.NetworkEditor
 
 
             var instanceVM = new InstancePropertyVM(geomRelation);
-            var instanceProp = new ComponentInstanceTypeDescriptor(component, geomRelation, instanceVM, persistent: false);
+            var instanceProp = new ComponentInstanceTypeDescriptor(component, geomRelation, instanceVM, isPersistent: false);
             ret.Add(instanceProp);
 
             return ret;

@@ -2,7 +2,6 @@ using SIMULTAN.Data.SimNetworks;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Controls;
 using SIMULTAN.UI.Filters;
-using SIMULTAN.UI.Serializable;
 using SIMULTAN.UI.Services;
 using SIMULTAN.Utils;
 using System;

@@ -1,6 +1,5 @@
 using SIMULTAN.Data.SimNetworks;
 using SIMULTAN.UI.Filters;
-using SIMULTAN.UI.Serializable.EnforceParameter;
 using SIMULTAN.Utils;
 using System;
 

@@ -16,7 +16,6 @@ namespace ComponentBuilder.ViewNEW.NetworkList
     using System.Collections.Specialized;
     using System.ComponentModel;
     using System.Linq;
-    using ComponentBuilder.ViewNEW.Infrastructure;
     using ComponentBuilder.ViewNEW.MainWindowContent;
     using ComponentBuilder.ViewNEW.NetworkEditor;
     using SIMULTAN.Data.Users;

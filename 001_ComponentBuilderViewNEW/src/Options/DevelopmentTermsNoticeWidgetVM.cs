@@ -1,8 +1,3 @@
-using ComponentBuilder.IOC;
-using ComponentBuilder.Plugins.Service;
-using ComponentBuilder.State;
-using ComponentBuilder.State.ViewModel;
-using ComponentBuilder.Utils;
 using SIMULTAN.Plugins;
 using SIMULTAN.UI;
 using SIMULTAN.Utils;

@@ -1,4 +1,3 @@
-using ComponentBuilder.Properties;
 using ComponentBuilder.Settings;
 using ComponentBuilder.ViewNEW.Options.Environment;
 using SIMULTAN.UI.Localize;
@@ -18,7 +17,7 @@ using ComponentBuilder.ViewNEW.AutoUpdate;
 
 namespace ComponentBuilder.ViewNEW.Options
 {
-    public class EnvironmentGeneralWidgetVM : BaseOptionsWidgetVM
+    public partial class EnvironmentGeneralWidgetVM : BaseOptionsWidgetVM
     {
         public List<ThemeSelectionVM> Themes { get; }
 

@@ -1,5 +1,4 @@
 using SIMULTAN.UI.Controls.Windows;
-using SIMULTAN.UI.Helpers;
 using System.ComponentModel;
 
 namespace ComponentBuilder.ViewNEW.Options

@@ -172,7 +172,7 @@ namespace ComponentBuilder.ViewNEW.Parameters
             // by the view, so it has to be refreshed afterwards.
             ParametersView.Filter = ViewFilter;
             ((ListCollectionView)ParametersView).IsLiveSorting = true;
-            ((ListCollectionView)ParametersView).LiveSortingProperties.Add(nameof(BaseParameterListVM.Name));
+            ((ListCollectionView)ParametersView).LiveSortingProperties.Add(nameof(ParameterListDoubleParameterVM.Name));
 
             this.ImportCommand = new LCommand((x) => OnImportCommand(), (x) => this.HasProject);
             // Enabled with an open project and a non-empty list, or with any selection. The export

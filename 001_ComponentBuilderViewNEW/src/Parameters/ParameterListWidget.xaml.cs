@@ -8,7 +8,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using SIMULTAN.Lang;
 
 namespace ComponentBuilder.ViewNEW.Parameters
 {
@@ -55,7 +54,7 @@ namespace ComponentBuilder.ViewNEW.Parameters
             if (vm != null)
             {
                 bool resend = false;
-                vm.OnSelectionChanged(e.Reason, out resend);
+                vm.OnSelectionChanged(e.Reason, ref resend);
                 // The view model decides whether the tree view should send the selection change
                 // again on mouse up.
                 e.ResendOnMouseUp = resend;

@@ -1,5 +1,4 @@
 using SIMULTAN.UI;
-using SIMULTAN.UI.ExtensionMethods;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Media;

@@ -1,8 +1,6 @@
 using SIMULTAN.UI;
 using SIMULTAN.UI.Controls;
 using SIMULTAN.UI.Controls.Windows;
-using SIMULTAN.UI.DataTable;
-using SIMULTAN.UI.Helpers;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,4 +1,3 @@
-using ComponentBuilder.Model.Dependencies;
 using ComponentBuilder.Settings;
 using ComponentBuilder.ViewNEW.AutoUpdate;
 using ComponentBuilder.ViewNEW.PluginManagers.DependencyDialog;

@@ -1,5 +1,5 @@
 using System;
-using static ComponentBuilder.ViewNEW.ProjectExplorer.ResourceVM;
+using ComponentBuilder.ViewNEW.ProjectExplorer.ResourceVM;
 
 namespace ComponentBuilder.ViewNEW.ProjectExplorer
 {

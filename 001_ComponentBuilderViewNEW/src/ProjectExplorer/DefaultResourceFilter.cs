@@ -20,7 +20,7 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer
         }
 
         /// <inheritdoc/>
-        public (bool passesFilter, Regex name) FilterResource(BaseResourceVM resource)
+        public (bool FilterPassed, Regex Regex) FilterResource(BaseResourceVM resource)
         {
             // Only the resource name is tested; the highlight regex is returned unchanged whether
             // or not the resource passes.
@@ -28,7 +28,7 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer
         }
 
         /// <inheritdoc/>
-        public (IFilter filter, Regex highlight) GetTreeFilter()
+        public (IFilter filter, Regex projectRegex) GetTreeFilter()
         {
             // The tree filter reuses the same name regex, so tree and list filtering agree.
             return (new ProjectTreeVM.ProjectTreeRegexFilter(filterRegex), highlightRegex);

@@ -18,6 +18,6 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer
         /// <summary>
         /// Gets the tree bsed filter
         /// </summary>
-        (IFilter Filter, Regex Regex) GetTreeFilter();
+        (IFilter filter, Regex projectRegex) GetTreeFilter();
     }
 }

@@ -166,7 +166,7 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer
             {
                 if (this.selectedFolder != null)
                 {
-                    this.selectedFolder.Resources.CollectionChanged -= this.SelectedFolder_Resource_CollectionChanged;
+                    ((INotifyCollectionChanged)this.selectedFolder.Resources).CollectionChanged -= this.SelectedFolder_Resource_CollectionChanged;
 
                     this.selectedFolder.Project.AllProjectDataManagers.UserComponentLists.CollectionChanged -= this.UserComponentListRecord_CollectionChanged;
                 }
@@ -177,7 +177,7 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer
 
                 if (this.selectedFolder != null)
                 {
-                    this.selectedFolder.Resources.CollectionChanged += this.SelectedFolder_Resource_CollectionChanged;
+                    ((INotifyCollectionChanged)this.selectedFolder.Resources).CollectionChanged += this.SelectedFolder_Resource_CollectionChanged;
 
                     this.selectedFolder.Project.AllProjectDataManagers.UserComponentLists.CollectionChanged += this.UserComponentListRecord_CollectionChanged;
                 }
@@ -309,7 +309,7 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer
         private void OnAddResourceDirectoryCommand(ProjectExplorerCommandSource source)
         {
             //Add resource
-            string name = Utils.AdmissibilityQueries.PropertyNameIsAdmissible(Lang.CM_FOLDER_NEW_NAME_FORMAT, x =>
+            string name = SIMULTAN.Utils.AdmissibilityQueries.PropertyNameIsAdmissible(Lang.CM_FOLDER_NEW_NAME_FORMAT, x =>
             {
                 if (this.SelectedFolder is ProjectTreeFolderVM)
                     return !(this.SelectedFolder as ProjectTreeFolderVM).Resource.Children.Any(rc => rc.Name == x);
@@ -325,7 +325,7 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer
                 var res = this.SelectResource(dir, true);
                 res.IsEditing = true;
             }
-            else if (source == ProjectExplorerCommandSource.FolderTree)
+            else if (source == ProjectExplorerCommandSource.Tree)
             {
                 var fol = this.SelectTree(dir as ResourceDirectoryEntry, true);
                 fol.IsEditing = true;
@@ -337,7 +337,7 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer
         }
         private void OnAddLinkedResourceCommand()
         {
-            var res = Interactions.TryAddLinkedResourceAndPath(this.ServiceProvider, this.SelectedFolder.Project, this.SelectedFolder.Directory, false);
+            Interactions.TryAddLinkedResourceAndPath(this.ServiceProvider, this.SelectedFolder.Project, this.SelectedFolder.Directory, false);
         }
         private bool OnAddLinkedResourceCommand_CanExecute()
         {
@@ -402,7 +402,7 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer
                 foreach (var item in deleteList)
                 {
                     var result = item.OnRemoveCommand();
-                    this.OnRemoveCommand_Feedback(result.found, result.deleted);
+                    this.OnRemoveCommand_Feedback(result.Item1, result.Item2);
                 }
             }
         }
@@ -494,7 +494,7 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer
 
                 if (file != null)
                 {
-                    var finalResources = this.SelectedResourceVMs.OfType<GeometryResourceVM>().Select(x => x.Resource);
+                    var finalResources = this.SelectedResourceVMs.OfType<GeometryResourceVM>().Select(x => x.Resource).OfType<ResourceFileEntry>();
                     ProjectExportImport.ExportGeometryWithRelations(file, this.MainWindowVM.ProjectData, finalResources);
                 }
             }

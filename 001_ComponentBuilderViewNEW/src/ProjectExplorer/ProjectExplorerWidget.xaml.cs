@@ -1,6 +1,5 @@
 using ComponentBuilder.ViewNEW.ProjectExplorer.ResourceVM;
 using SIMULTAN.UI.Controls;
-using SIMULTAN.UI.ViewModel;
 using System;
 using System.Windows;
 using System.Windows.Controls;

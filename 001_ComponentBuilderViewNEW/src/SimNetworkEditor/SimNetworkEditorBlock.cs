@@ -496,7 +496,7 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor
         }
 
         /// <inheritdoc/>  
-        public override (bool canDrop, DragDropEffects allowedEffect, string errorMessage) CanDrop(IDataObject data)
+        public override (bool accepted, DragDropEffects effect, string tooltip) CanDrop(IDataObject data)
         {
             if (DragDropUtils.IsFromCurrentApplication(data) && data.GetDataPresent(typeof(List<SimComponent>)))
             {

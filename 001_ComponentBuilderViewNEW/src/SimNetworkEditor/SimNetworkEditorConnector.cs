@@ -1,8 +1,6 @@
 using SIMULTAN.Data.SimMath;
 using SIMULTAN.Data.SimNetworks;
 using SIMULTAN.UI;
-using SIMULTAN.UI.Base.SimNetworks;
-using SIMULTAN.UI.Base.SimNetworks.ViewModel;
 using SIMULTAN.UI.Filters;
 using SIMULTAN.UI.Utils;
 using System;
@@ -29,7 +27,7 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor
             { nameof(StrokeThickness), new List<string>() { nameof(StrokeThickness) } },
             { nameof(SimNetworkEditorWidgetVM.CanvasHeight), new List<string>() { nameof(Points) } },
             { nameof(SimNetworkEditorWidgetVM.CanvasWidth), new List<string>() { nameof(Points) } },
-            { nameof(NetworkElementViewModel.Color), new List<string>() { nameof(Color) } },
+            { nameof(Color), new List<string>() { nameof(Color) } },
             { "Position", new List<string>() { nameof(Points) } },
         };
 
@@ -335,7 +333,7 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor
             base.Dispose(disposing);
         }
 
-        public override (bool, DragDropEffects, string) CanDrop(IDataObject data)
+        public override (bool accepted, DragDropEffects effect, string tooltip) CanDrop(IDataObject data)
         {
             return (false, DragDropEffects.None, "");
         }

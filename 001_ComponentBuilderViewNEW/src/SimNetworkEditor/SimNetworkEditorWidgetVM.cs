@@ -1,4 +1,3 @@
-using ComponentBuilder.ViewNEW.CreateComponentFrame;
 using Fluent;
 using SIMULTAN.Data.SimNetworks;
 using SIMULTAN.UI;

@@ -1,6 +1,5 @@
 using SIMULTAN.Data.Taxonomy;
 using SIMULTAN.UI.Controls;
-using SIMULTAN.UI.Extensions;
 using SIMULTAN.UI.Filters;
 using System.ComponentModel;
 using System.Windows.Controls;

@@ -1,4 +1,3 @@
-using SIMULTAN.UI.Extensions;
 using SIMULTAN.UI.Filters;
 using SIMULTAN.Utils;
 using System.Collections.Generic;

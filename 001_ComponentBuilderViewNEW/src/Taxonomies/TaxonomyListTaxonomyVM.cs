@@ -203,7 +203,7 @@ namespace ComponentBuilder.ViewNEW.Taxonomies
         }
 
         /// <inheritdoc/>
-        public override (object sender, DragDropEffects e, string msg) AcceptsDrop(IDataObject data)
+        public override (object, DragDropEffects, string) AcceptsDrop(IDataObject data)
         {
             // A move is accepted only when the taxonomy is editable and every dragged entry
             // already belongs to this same taxonomy; a mixed drag is refused whole.

@@ -1,5 +1,6 @@
 using SIMULTAN.Data.Taxonomy;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace ComponentBuilder.ViewNEW.Taxonomies
@@ -56,6 +57,42 @@ namespace ComponentBuilder.ViewNEW.Taxonomies
             }
 
             return key;
+        }
+
+        /// <summary>
+        /// Adds a new language to the taxonomy and copies the names and descriptions of the taxonomy and all its entries
+        /// from the source language into it
+        /// </summary>
+        /// <param name="taxonomy">The taxonomy</param>
+        /// <param name="source">The language that is copied</param>
+        /// <param name="target">The new language</param>
+        /// <returns>True when the language was copied, False when the taxonomy lacks the source language or already has the target language</returns>
+        public static bool DuplicateLanguage(SimTaxonomy taxonomy, CultureInfo source, CultureInfo target)
+        {
+            if (source == null || target == null || !taxonomy.Languages.Contains(source) || taxonomy.Languages.Contains(target))
+                return false;
+
+            taxonomy.Languages.Add(target);
+
+            CopyLanguage(taxonomy.Localization, source, target);
+            DuplicateLanguage(taxonomy.Entries, source, target);
+
+            return true;
+        }
+
+        private static void DuplicateLanguage(IEnumerable<SimTaxonomyEntry> entries, CultureInfo source, CultureInfo target)
+        {
+            foreach (var entry in entries)
+            {
+                CopyLanguage(entry.Localization, source, target);
+                DuplicateLanguage(entry.Children, source, target);
+            }
+        }
+
+        private static void CopyLanguage(SimTaxonomyLocalization localization, CultureInfo source, CultureInfo target)
+        {
+            if (localization.Entries.TryGetValue(source, out var sourceEntry))
+                localization.SetLanguage(target, sourceEntry.Name, sourceEntry.Description);
         }
     }
 }

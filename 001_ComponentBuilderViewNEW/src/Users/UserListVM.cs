@@ -4,7 +4,6 @@ using SIMULTAN.Projects;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Controls.PropertyEditor;
 using SIMULTAN.UI.Controls.Windows;
-using SIMULTAN.UI.Helpers;
 using SIMULTAN.UI.Services;
 using SIMULTAN.Utils;
 using System.Collections.Generic;
@@ -145,7 +144,7 @@ namespace ComponentBuilder.ViewNEW.Users
         /// </summary>
         private void Users_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
-            Users.HandleCollectionChanged(e, (x) => new UserListUserVM(x, this, usersManager));
+            Users.HandleCollectionChanged(e, (SimUser x) => new UserListUserVM(x, this, usersManager));
             OnSelectionChanged();
         }
 

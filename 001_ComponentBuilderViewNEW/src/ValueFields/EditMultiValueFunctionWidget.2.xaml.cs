@@ -13,7 +13,6 @@ using SIMULTAN.UI;
 using SIMULTAN.UI.Controls;
 using SIMULTAN.UI.Controls.MultiValueControls;
 using SIMULTAN.UI.Controls.Windows;
-using SIMULTAN.UI.Reports;
 using SIMULTAN.UI.Utils;
 using ComponentBuilder.ViewNEW.MainWindowContent;
 

@@ -97,5 +97,27 @@ namespace SIMULTAN.Utils
                 zAxis.X, zAxis.Y, zAxis.Z, 0,
                 origin.X, origin.Y, origin.Z, 1);
         }
+
+        /// <summary>
+        /// Returns a version that holds only the first fieldCount parts of the version (missing parts count as 0),
+        /// so that versions with a different number of parts can be compared
+        /// </summary>
+        /// <param name="version">The version</param>
+        /// <param name="fieldCount">The number of parts to keep (2 to 4)</param>
+        /// <returns>A new version with fieldCount parts</returns>
+        public static Version GetVersion(this Version version, int fieldCount)
+        {
+            switch (fieldCount)
+            {
+                case 2:
+                    return new Version(version.Major, version.Minor);
+                case 3:
+                    return new Version(version.Major, version.Minor, Math.Max(version.Build, 0));
+                case 4:
+                    return new Version(version.Major, version.Minor, Math.Max(version.Build, 0), Math.Max(version.Revision, 0));
+                default:
+                    throw new ArgumentOutOfRangeException(nameof(fieldCount));
+            }
+        }
     }
 }

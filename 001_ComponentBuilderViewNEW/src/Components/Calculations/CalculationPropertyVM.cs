@@ -39,9 +39,9 @@ namespace ComponentBuilder.ViewNEW.Components.Calculations
         /// <summary>
         /// The name of the calculation object
         /// </summary>
-        [DisplayName(nameof(Localization.Localization.CM_PROP_CALCULATION_NAME))]
+        [DisplayName(nameof(SIMULTAN.Lang.CM_PROP_CALCULATION_NAME))]
         [LogicalSortKey("A", "A")]
-        [Category(nameof(Localization.Localization.CM_PROP_CALC_CATEGORY_GENERAL))]
+        [Category(nameof(SIMULTAN.Lang.CM_PROP_CALC_CATEGORY_GENERAL))]
         public string Name
         {
             get => this.calculation.Name;
@@ -51,9 +51,9 @@ namespace ComponentBuilder.ViewNEW.Components.Calculations
         /// <summary>
         /// The mathematical expression of this parameter
         /// </summary>
-        [DisplayName(nameof(Localization.Localization.CM_PROP_CALCULATION_EXPRESSION))]
+        [DisplayName(nameof(SIMULTAN.Lang.CM_PROP_CALCULATION_EXPRESSION))]
         [LogicalSortKey("B", "A")]
-        [Category(nameof(Localization.Localization.CM_PROP_CALC_CATEGORY_GENERAL))]
+        [Category(nameof(SIMULTAN.Lang.CM_PROP_CALC_CATEGORY_GENERAL))]
         [EditorTemplate("EditorTemplate_Expression", ResourcePath = "pack://application:,,,/ComponentBuilder;Component/ViewNEW/Components/PropertyEditorTemplates.xaml")]
         public string Expression
         {
@@ -64,9 +64,9 @@ namespace ComponentBuilder.ViewNEW.Components.Calculations
         /// <summary>
         /// The list of input parameters
         /// </summary>
-        [DisplayName(nameof(Localization.Localization.CM_PROP_CALCULATION_INPUTPARAM))]
+        [DisplayName(nameof(SIMULTAN.Lang.CM_PROP_CALCULATION_INPUTPARAM))]
         [LogicalSortKey("D", "A")]
-        [Category(nameof(Localization.Localization.CM_PROP_CALC_CATEGORY_GENERAL))]
+        [Category(nameof(SIMULTAN.Lang.CM_PROP_CALC_CATEGORY_GENERAL))]
         [IsExpanded(true, true)]
         [EditorTemplate("EditorTemplate_InputParameter", ResourcePath = "pack://application:,,,/ComponentBuilder;Component/ViewNEW/Components/PropertyEditorTemplates.xaml")]
         public ICollectionView InputParameters { get; private set; }
@@ -74,9 +74,9 @@ namespace ComponentBuilder.ViewNEW.Components.Calculations
         /// <summary>
         /// The list of return parameters
         /// </summary>
-        [DisplayName(nameof(Localization.Localization.CM_PROP_CALCULATION_RETURNPARAM))]
+        [DisplayName(nameof(SIMULTAN.Lang.CM_PROP_CALCULATION_RETURNPARAM))]
         [LogicalSortKey("C", "A")]
-        [Category(nameof(Localization.Localization.CM_PROP_CALC_CATEGORY_GENERAL))]
+        [Category(nameof(SIMULTAN.Lang.CM_PROP_CALC_CATEGORY_GENERAL))]
         [IsExpanded(true, true)]
         [EditorTemplate("EditorTemplate_ReturnParameter", ResourcePath = "pack://application:,,,/ComponentBuilder;Component/ViewNEW/Components/PropertyEditorTemplates.xaml")]
         public ICollectionView ReturnParameters { get; private set; }
@@ -107,8 +107,8 @@ namespace ComponentBuilder.ViewNEW.Components.Calculations
         /// <summary>
         /// Unique ID of the calculation
         /// </summary>
-        [Category(nameof(Localization.Localization.CM_PROP_DEBUGCATEGORY))]
-        [DisplayName(nameof(Localization.Localization.CM_PROP_ID))]
+        [Category(nameof(SIMULTAN.Lang.CM_PROP_DEBUGCATEGORY))]
+        [DisplayName(nameof(SIMULTAN.Lang.CM_PROP_ID))]
         [LogicalSortKey("A", "Z")]
         [IsExpanded(false, true)]
         [DebugInfo]
@@ -380,18 +380,10 @@ namespace ComponentBuilder.ViewNEW.Components.Calculations
 
         private void OnOpenVectorCalculationCommand()
         {
-            // Without a Window from the service provider, the command does nothing.
-            var ownerWindow = this.serviceProvider.GetService<Window>();
-
-            if (ownerWindow != null)
-            {
-                var vm = new MultiValueCalculationWindowVM(this.calculation);
-
-                // Open window
-                var window = new MultiValueCalculationWindow(vm);
-                window.Owner = ownerWindow;
-                window.ShowWindowDialog();
-            }
+            // The calculation is evaluated for each value of its value field inputs (the multi-value calculation window
+            // of another version, with its own calculation element tree, is not part of this build).
+            // The resulting PropertyChanged re-queries the convert command's can-execute.
+            this.calculation.IsMultiValueCalculation = true;
         }
 
         private bool OnConvertToScalarCommand_CanExecute()

@@ -1,4 +1,3 @@
-using ComponentBuilder.ViewNEW.Components.ComponentList;
 using ComponentBuilder.ViewNEW.Components.Components;
 using ComponentBuilder.ViewNEW.Components.DeleteDialog;
 using ComponentBuilder.ViewNEW.Errors;

@@ -1,9 +1,6 @@
 using ComponentBuilder.ViewNEW.Components.Components;
 using ComponentBuilder.ViewNEW.Components.Filter;
 using ComponentBuilder.ViewNEW.Components.InstanceViewer;
-using ComponentBuilder.ViewNEW.ExtensionPoints;
-using ComponentBuilder.ViewNEW.TaxonomyEditor;
-using ComponentBuilder.ViewNEW.Widgets;
 using SIMULTAN.Data.Assets;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.Users;

@@ -1134,7 +1134,7 @@ namespace ComponentBuilder.ViewNEW.Components.Components
         public LCommand DetachCommand => this.ComponentListVM.DetachCommand;
         public bool IsDetachVisible => this.ComponentListVM.IsDetachVisible;
 
-        public override (object data, DragDropEffects effect, string issueFeedback) AcceptsDrop(IDataObject data)
+        public override (object vm, DragDropEffects validModes, string location) AcceptsDrop(IDataObject data)
         {
             if (this.ComponentListVM.Project != null && !this.ComponentListVM.IsReadOnlyList)
             {
@@ -1237,7 +1237,7 @@ namespace ComponentBuilder.ViewNEW.Components.Components
         {
             if (data.GetDataPresent(typeof(List<SimBaseParameter>)))
             {
-                IList<SimBaseParameter> pList = (List<SimBaseParameter>)data.GetData(typeof(List<SimBaseParameter>));
+                List<SimBaseParameter> pList = (List<SimBaseParameter>)data.GetData(typeof(List<SimBaseParameter>));
 
                 if (effect == DragDropEffects.Copy)
                     this.ComponentListVM.CopyOrMoveParameter(pList, DragDropEffects.Copy, this);

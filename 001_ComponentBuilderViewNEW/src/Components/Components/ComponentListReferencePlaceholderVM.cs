@@ -135,7 +135,7 @@ namespace ComponentBuilder.ViewNEW.Components.Components
         /// </summary>
         /// <param name="data">The dropped data</param>
         /// <returns></returns>
-        public override (object target, DragDropEffects effect, string errorMessage) AcceptsDrop(IDataObject data)
+        public override (object vm, DragDropEffects validModes, string location) AcceptsDrop(IDataObject data)
         {
             // In a read-only list the placeholder never accepts drops itself. The parent component
             // item still decides.
@@ -177,7 +177,7 @@ namespace ComponentBuilder.ViewNEW.Components.Components
         /// Only required if this is a reference placeholder</param>
         /// <param name="user">The user</param>
         /// <returns>(the indicated effect, (if accepted) error message, whether its an valid drop)</returns>
-        public static (DragDropEffects effect, string message, bool validDrop) AcceptsDrop(IDataObject data, SimComponent parentComponent, SimTaxonomyEntry slotTaxonomyEntry, SimUser user)
+        public static (DragDropEffects effect, string errorMessage, bool validDrop) AcceptsDrop(IDataObject data, SimComponent parentComponent, SimTaxonomyEntry slotTaxonomyEntry, SimUser user)
         {
             // Without write access on the parent component nothing is accepted, whatever is
             // dragged.
@@ -212,7 +212,7 @@ namespace ComponentBuilder.ViewNEW.Components.Components
             // Re-evaluates instead of trusting the drag state. Effect None, for example a wrong
             // slot, does not change the reference. A link only happens when Link was requested.
             var resultThis = AcceptsDrop(data);
-            if (resultThis.effect != DragDropEffects.None && effect == DragDropEffects.Link)
+            if (resultThis.validModes != DragDropEffects.None && effect == DragDropEffects.Link)
             {
                 var comp = ((List<SimComponent>)data.GetData(typeof(List<SimComponent>)))[0];
                 // Setting Target raises Reference_PropertyChanged, which replaces this item in the

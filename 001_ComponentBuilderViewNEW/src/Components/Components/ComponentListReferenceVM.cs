@@ -247,7 +247,7 @@ namespace ComponentBuilder.ViewNEW.Components.Components
         /// </summary>
         /// <param name="data">The dropped data</param>
         /// <returns></returns>
-        public override (object target, DragDropEffects effect, string errorMessage) AcceptsDrop(IDataObject data)
+        public override (object vm, DragDropEffects validModes, string location) AcceptsDrop(IDataObject data)
         {
             if (!ComponentListVM.IsReadOnlyList)
             {
@@ -272,7 +272,7 @@ namespace ComponentBuilder.ViewNEW.Components.Components
         public override void Drop(IDataObject data, DragDropEffects effect)
         {
             var resultThis = AcceptsDrop(data);
-            if (resultThis.effect != DragDropEffects.None && effect == DragDropEffects.Link)
+            if (resultThis.validModes != DragDropEffects.None && effect == DragDropEffects.Link)
             {
                 var comp = ((List<SimComponent>)data.GetData(typeof(List<SimComponent>)))[0];
                 // Relinks to the dropped component. This goes through Reference_PropertyChanged

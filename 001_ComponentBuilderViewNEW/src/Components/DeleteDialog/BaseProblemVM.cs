@@ -1,6 +1,5 @@
 using ComponentBuilder.ViewNEW.Components.Calculations;
 using ComponentBuilder.ViewNEW.Components.Components;
-using ComponentBuilder.ViewNEW.Components.Slots;
 using SIMULTAN.Exceptions;
 using SIMULTAN.UI;
 

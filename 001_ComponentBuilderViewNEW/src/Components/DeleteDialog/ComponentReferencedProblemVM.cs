@@ -184,7 +184,7 @@ namespace ComponentBuilder.ViewNEW.Components.DeleteDialog
         /// <summary>
         /// Gets the header text that should be used when visualizing this problem
         /// </summary>
-        public String HeaderText => String.Format(Lang.CM_DELETEDIALOG_REFPROPBLEM_HEADER, problemComponent.Name.ReplaceSpecialCharacters(), referencingComponents.Count);
+        public String HeaderText => String.Format(Lang.CM_DELETEDIALOG_REFPROPBLEM_HEADER, XamlUtils.ReplaceSpecialCharacters(problemComponent.Name), referencingComponents.Count);
 
         /// <summary>
         /// Gets a list of all <see cref="ComponentReferencedProblemComponentVM"/>s that part of this problem

@@ -49,7 +49,7 @@ namespace ComponentBuilder.ViewNEW.Components.InstanceViewer
         private bool hasSelectedItems;
         public bool HasSelectedItems { get => hasSelectedItems; set => hasSelectedItems = value; }
 
-        [NotNull] public List<InstanceViewerInstanceVM> SelectedGeometryInstances { get; private set; } = new List<InstanceViewerInstanceVM>();
+        public List<InstanceViewerInstanceVM> SelectedGeometryInstances { get; private set; } = new List<InstanceViewerInstanceVM>();
 
         private Regex highlightRegex;
         public Regex HighlightRegex
@@ -137,7 +137,7 @@ namespace ComponentBuilder.ViewNEW.Components.InstanceViewer
         /// A geometry file backing a group was deleted, so all groups are rebuilt. That moves its
         /// instances into the NoGeometry group.
         /// </summary>
-        private void Resource_Deleted(object sender)
+        private void Resource_Deleted(object sender, EventArgs e)
         {
             this.PopulateGroups();
         }

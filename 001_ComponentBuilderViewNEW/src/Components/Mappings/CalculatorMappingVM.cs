@@ -1,5 +1,4 @@
 using ComponentBuilder.ViewNEW.Components;
-using ComponentBuilder.ViewNEW.Components.Variables;
 using SIMULTAN.Data.Components;
 using SIMULTAN.UI;
 using System.ComponentModel;

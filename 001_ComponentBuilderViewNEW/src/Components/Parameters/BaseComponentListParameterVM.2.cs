@@ -597,7 +597,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
         #region DragDrop
 
         /// <inheritdoc/>
-        public override (object targetVM, DragDropEffects allowedEffects, string hintText) AcceptsDrop(IDataObject data)
+        public override (object vm, DragDropEffects validModes, string location) AcceptsDrop(IDataObject data)
         {
             var (vm, effect, hint, accepts) = AcceptsDropLocal(data);
 

@@ -1,4 +1,3 @@
-using ComponentBuilder.DataFlowView;
 using ComponentBuilder.ViewNEW.Services;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.MultiValues;

@@ -7,7 +7,6 @@ using SIMULTAN.Data.Users;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Controls.PropertyEditor;
 using SIMULTAN.UI.Controls.TypeEditors;
-using SIMULTAN.UI.Helpers;
 using SIMULTAN.UI.Utils;
 using SIMULTAN.Utils;
 using System.Collections.Generic;

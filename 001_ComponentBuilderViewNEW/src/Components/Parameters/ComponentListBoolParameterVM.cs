@@ -30,7 +30,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
         }
 
         public ComponentListBoolParameterVM(SIMULTAN.Data.Components.SimBoolParameter parameter,
-            ComponentListVM componentListVM, Components.Components.ComponentListComponentVM componentVM,
+            ComponentListVM componentListVM, Components.ComponentListComponentVM componentVM,
             IServicesProvider servicesProvider) : base(parameter, componentListVM, componentVM, servicesProvider)
         {
             // Errors are evaluated once on construction so the row shows its state before any
@@ -38,7 +38,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
             NotifyErrorsChanged();
         }
 
-        protected override (BaseComponentListVM acceptsDropTarget, DragDropEffects dropEffect, string dropAdorner, bool dropHandled) AcceptsDropLocal(IDataObject data)
+        protected override (BaseComponentListVM targetVM, DragDropEffects allowedEffects, string hintText, bool accepts) AcceptsDropLocal(IDataObject data)
         {
             if (!this.ComponentListVM.IsReadOnlyList
                 && data.GetDataPresent(typeof(List<SIMULTAN.Data.MultiValues.SimMultiValue>)))

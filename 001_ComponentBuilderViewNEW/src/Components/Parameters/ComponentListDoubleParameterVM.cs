@@ -1,4 +1,3 @@
-using ComponentBuilder.ViewNEW.Commands;
 using ComponentBuilder.ViewNEW.Components.Components;
 using ComponentBuilder.ViewNEW.Components.DeleteDialog;
 using ComponentBuilder.ViewNEW.Components.Errors;
@@ -63,7 +62,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
                 translation.ForEach(x => NotifyPropertyChanged(x));
         }
 
-        protected override (BaseComponentListVM acceptsDropTarget, DragDropEffects dropEffect, string dropAdorner, bool dropHandled) AcceptsDropLocal(IDataObject data)
+        protected override (BaseComponentListVM targetVM, DragDropEffects allowedEffects, string hintText, bool accepts) AcceptsDropLocal(IDataObject data)
         {
             // Unlike the yes/no and whole-number rows, any kind of value table is accepted here,
             // including functions and 3D fields.

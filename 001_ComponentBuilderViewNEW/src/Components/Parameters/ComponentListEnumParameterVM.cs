@@ -1,4 +1,3 @@
-using ComponentBuilder.ViewNEW.Commands;
 using ComponentBuilder.ViewNEW.Components.Errors;
 using ComponentBuilder.ViewNEW.Errors;
 using SIMULTAN.Data.Components;
@@ -72,7 +71,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
         public ICommand UnsetValueCommand { get; set; }
 
         public ComponentListEnumParameterVM(SIMULTAN.Data.Components.SimEnumParameter parameter,
-            ComponentListVM componentListVM, Components.Components.ComponentListComponentVM componentVM,
+            ComponentListVM componentListVM, Components.ComponentListComponentVM componentVM,
             IServicesProvider servicesProvider) : base(parameter, componentListVM, componentVM, servicesProvider)
         {
             if (parameter.ParentTaxonomyEntryRef != null)
@@ -146,7 +145,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
         }
 
 
-        protected override (BaseComponentListVM acceptsDropTarget, DragDropEffects dropEffect, string dropAdorner, bool dropHandled) AcceptsDropLocal(IDataObject data)
+        protected override (BaseComponentListVM targetVM, DragDropEffects allowedEffects, string hintText, bool accepts) AcceptsDropLocal(IDataObject data)
         {
             // Dropping value tables on a taxonomy choice is never accepted and never handled.
             return (null, DragDropEffects.None, null, false);

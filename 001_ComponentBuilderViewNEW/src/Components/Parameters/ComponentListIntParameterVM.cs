@@ -1,4 +1,3 @@
-using ComponentBuilder.ViewNEW.Commands;
 using ComponentBuilder.ViewNEW.Components.Errors;
 using ComponentBuilder.ViewNEW.Errors;
 using SIMULTAN.Data.MultiValues;
@@ -42,7 +41,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
         public override string Unit => TypedParameter.Unit;
 
         public ComponentListIntParameterVM(SIMULTAN.Data.Components.SimIntegerParameter parameter,
-            ComponentListVM componentListVM, Components.Components.ComponentListComponentVM componentVM,
+            ComponentListVM componentListVM, Components.ComponentListComponentVM componentVM,
             IServicesProvider servicesProvider) : base(parameter, componentListVM, componentVM, servicesProvider)
         {
             NotifyErrorsChanged();
@@ -55,7 +54,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
                 translation.ForEach(x => NotifyPropertyChanged(x));
         }
 
-        protected override (BaseComponentListVM acceptsDropTarget, DragDropEffects dropEffect, string dropAdorner, bool dropHandled) AcceptsDropLocal(IDataObject data)
+        protected override (BaseComponentListVM targetVM, DragDropEffects allowedEffects, string hintText, bool accepts) AcceptsDropLocal(IDataObject data)
         {
             if (!this.ComponentListVM.IsReadOnlyList
                 && data.GetDataPresent(typeof(List<SIMULTAN.Data.MultiValues.SimMultiValue>)))

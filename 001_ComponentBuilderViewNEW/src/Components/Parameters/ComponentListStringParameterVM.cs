@@ -1,17 +1,11 @@
-using ComponentBuilder.Plugins.MultiValueView.MultiValueTypes;
 using ComponentBuilder.ViewNEW.Components.Components;
 using ComponentBuilder.ViewNEW.Components.Errors;
-using ComponentBuilder.ViewNEW.Components.ReferencePointers;
 using ComponentBuilder.ViewNEW.MainWindowContent;
 using SIMULTAN;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.MultiValues;
 using SIMULTAN.Data.Users;
 using SIMULTAN.UI;
-using SIMULTAN.UI.Events;
-using SIMULTAN.UI.Helpers;
-using SIMULTAN.UI.Java2Dx;
-using SIMULTAN.UI.Messages;
 using SIMULTAN.UI.Utils;
 using SIMULTAN.Utils;
 using System;
@@ -115,7 +109,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
         }
 
         /// <inheritdoc />
-        protected override (BaseComponentListVM vmToDropHere, DragDropEffects effects, string format, bool handled) AcceptsDropLocal(IDataObject data)
+        protected override (BaseComponentListVM targetVM, DragDropEffects allowedEffects, string hintText, bool accepts) AcceptsDropLocal(IDataObject data)
         {
             if (!ComponentListVM.IsReadOnlyList
                 && data.GetDataPresent(typeof(List<SimMultiValue>)))

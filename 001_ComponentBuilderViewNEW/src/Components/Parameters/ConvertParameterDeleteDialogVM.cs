@@ -1,6 +1,5 @@
 using ComponentBuilder.ViewNEW.Components.DeleteDialog;
 using SIMULTAN.Data.Components;
-using SIMULTAN.Lang;
 using SIMULTAN.Utils;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,8 +14,8 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
     {
         public ConvertParameterDeleteDialogVM(IEnumerable<SimBaseParameter> convertParameters, IServicesProvider servicesProvider, ComponentListVM componentList) : base(servicesProvider)
         {
-            this.Title = CMStringResources.CM_CONVERTDIALOG_TITLE;
-            this.HeaderText = string.Format(CMStringResources.CM_MOVEDIALOG_HEADER, convertParameters.Count());
+            this.Title = SIMULTAN.Lang.CM_CONVERTDIALOG_TITLE;
+            this.HeaderText = string.Format(SIMULTAN.Lang.CM_MOVEDIALOG_HEADER, convertParameters.Count());
 
             //Add a problem, if a user wants to convert a parameter that is used in a calculation
             foreach (var param in convertParameters)

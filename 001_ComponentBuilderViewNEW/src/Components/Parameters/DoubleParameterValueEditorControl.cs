@@ -1,5 +1,4 @@
 using ComponentBuilder.ViewNEW.Components.Parameters.ParamEditorControls;
-using ComponentBuilder.ViewNEW.Converters;
 using SIMULTAN;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.MultiValues;

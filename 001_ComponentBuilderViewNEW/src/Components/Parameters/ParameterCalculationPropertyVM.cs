@@ -1,5 +1,6 @@
 using SIMULTAN;
 using SIMULTAN.Data.Components;
+using SIMULTAN.UI;
 using SIMULTAN.Utils;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,3 @@
-using ComponentBuilder.Leonardo.Attributes;
-using ComponentBuilder.Models;
 using ComponentBuilder.Util;
 using ComponentBuilder.ViewNEW.Components.Errors;
 using ComponentBuilder.ViewNEW.MainWindowContent;

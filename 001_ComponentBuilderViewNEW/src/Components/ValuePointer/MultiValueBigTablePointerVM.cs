@@ -2,7 +2,6 @@ using ComponentBuilder.ViewNEW.Components.Parameters;
 using SIMULTAN.Data;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.MultiValues;
-using SIMULTAN.Lang;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -26,7 +25,7 @@ namespace ComponentBuilder.ViewNEW.Components.ValuePointer
         /// Row and column are shown one-based, e.g. a pointer at row 0, column 2 is displayed as 1
         /// and 3.
         /// </summary>
-        public override string PointerText => string.Format(CultureInfo.InvariantCulture, CMStringResources.CM_MVBT_POINTER_TEXT_FORMAT, this.Pointer.Row + 1, this.Pointer.Column + 1);
+        public override string PointerText => string.Format(CultureInfo.InvariantCulture, SIMULTAN.Lang.CM_MVBT_POINTER_TEXT_FORMAT, this.Pointer.Row + 1, this.Pointer.Column + 1);
 
         public override void Edit(SimMultiValue multiValue, SimMultiValueParameterSource initialPointer, IEnumerable<BaseParameterValuePropertyVM> targets)
         {

@@ -1,7 +1,6 @@
 using ComponentBuilder.ViewNEW.Components.Parameters;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.MultiValues;
-using SIMULTAN.Lang;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -25,7 +24,7 @@ namespace ComponentBuilder.ViewNEW.Components.ValuePointer
         /// Invariant culture keeps the decimal point as '.' whatever the user's locale.
         /// </summary>
         public override string PointerText
-            => string.Format(CultureInfo.InvariantCulture, CMStringResources.CM_MVT_POINTER_TEXT_FORMAT, Pointer.AxisValueX, Pointer.AxisValueY, Pointer.AxisValueZ);
+            => string.Format(CultureInfo.InvariantCulture, SIMULTAN.Lang.CM_MVT_POINTER_TEXT_FORMAT, Pointer.AxisValueX, Pointer.AxisValueY, Pointer.AxisValueZ);
 
         public override void Edit(SimMultiValue multiValue, SimMultiValueParameterSource initialPointer, IEnumerable<BaseParameterValuePropertyVM> targets)
         {

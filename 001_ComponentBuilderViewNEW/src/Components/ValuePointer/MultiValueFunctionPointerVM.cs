@@ -2,7 +2,6 @@ using ComponentBuilder.ViewNEW.Components.Parameters;
 using SIMULTAN.Data;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.MultiValues;
-using SIMULTAN.Lang;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -16,7 +15,7 @@ namespace ComponentBuilder.ViewNEW.Components.ValuePointer
         /// Only the graph name and the X value are shown, formatted in invariant culture.
         /// </summary>
         public override string PointerText
-            => string.Format(CultureInfo.InvariantCulture, CMStringResources.CM_MVF_POINTER_TEXT_FORMAT, Pointer.GraphName, Pointer.AxisValueX);
+            => string.Format(CultureInfo.InvariantCulture, SIMULTAN.Lang.CM_MVF_POINTER_TEXT_FORMAT, Pointer.GraphName, Pointer.AxisValueX);
 
         public MultiValueFunctionPointerVM(SimMultiValueFunctionParameterSource pointer) : base(pointer)
         {

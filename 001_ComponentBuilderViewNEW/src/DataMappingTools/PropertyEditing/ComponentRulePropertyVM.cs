@@ -36,7 +36,7 @@ namespace ComponentBuilder.ViewNEW.DataMappingTools.PropertyEditing
         {
             // Changes to the rule's property are forwarded as changes to the Strategy property of
             // this view model.
-            if (property == nameof(((SimDataMappingRuleComponent)Rule).TraversalStrategy))
+            if (property == nameof(SimDataMappingRuleComponent.TraversalStrategy))
                 NotifyPropertyChanged(nameof(Strategy));
         }
     }

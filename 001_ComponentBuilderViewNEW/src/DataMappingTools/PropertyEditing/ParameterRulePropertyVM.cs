@@ -34,7 +34,7 @@ namespace ComponentBuilder.ViewNEW.DataMappingTools.PropertyEditing
         {
             // Changes to ParameterRange are forwarded as changes to the Range property of this
             // view model.
-            if (property == nameof(((SimDataMappingRuleParameter)Rule).ParameterRange))
+            if (property == nameof(SimDataMappingRuleParameter.ParameterRange))
                 NotifyPropertyChanged(nameof(Range));
         }
     }

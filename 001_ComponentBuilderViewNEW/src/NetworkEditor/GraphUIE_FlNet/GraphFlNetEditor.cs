@@ -1,5 +1,3 @@
-using ComponentBuilder.ViewNEW.NetworkEditor.GraphCore;
-using ComponentBuilder.ViewNEW.NetworkEditor._Interface;
 using ComponentBuilder.ViewNEW.SimNetworkEditor;
 using System;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using SIMULTAN.UI.Commands;
 using SIMULTAN.UI.Controls.Windows;
 
 namespace ComponentBuilder.ViewNEW.PluginManagers.DependencyDialog

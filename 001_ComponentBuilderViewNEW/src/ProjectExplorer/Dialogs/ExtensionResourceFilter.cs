@@ -42,7 +42,7 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer.Dialogs
         }
 
         /// <inheritdoc />
-        public (bool Result, Regex regex) FilterResource(BaseResourceVM resource)
+        public (bool FilterPassed, Regex Regex) FilterResource(BaseResourceVM resource)
         {
             //Only filter files
             if (resource.Resource is ResourceDirectoryEntry)
@@ -54,7 +54,7 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer.Dialogs
         }
 
         /// <inheritdoc />
-        public (IFilter Filter, Regex Highlighter) GetTreeFilter()
+        public (IFilter filter, Regex projectRegex) GetTreeFilter()
         {
             // This filter acts only on the resource list, so no tree filter or highlighter is
             // supplied.

@@ -15,7 +15,6 @@ using SIMULTAN.Data.Users;
 using SIMULTAN.Exceptions;
 using SIMULTAN.Projects;
 using SIMULTAN.UI.Controls;
-using SIMULTAN.UI.Helpers;
 using SIMULTAN.UI.Filters;
 using SIMULTAN.Utils;
 using SIMULTAN.Utils.Files;

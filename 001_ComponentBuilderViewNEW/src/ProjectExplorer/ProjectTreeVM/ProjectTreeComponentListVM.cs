@@ -7,7 +7,6 @@ using SIMULTAN.UI;
 using SIMULTAN.UI.Services;
 using SIMULTAN.Utils;
 using System.Collections.Generic;
-using System.Runtime.InteropServices.Marshalling;
 using System.Windows.Input;
 
 namespace ComponentBuilder.ViewNEW.ProjectExplorer.ProjectTreeVM

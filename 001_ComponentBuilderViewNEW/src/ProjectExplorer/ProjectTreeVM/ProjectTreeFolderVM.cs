@@ -15,7 +15,6 @@ using SIMULTAN.Data.Users;
 using SIMULTAN.Exceptions;
 using SIMULTAN.Projects;
 using SIMULTAN.UI.Controls;
-using SIMULTAN.UI.Helpers;
 using SIMULTAN.UI.Filters;
 using SIMULTAN.UI.Services;
 using SIMULTAN.Utils;
@@ -23,7 +22,6 @@ using SIMULTAN.Utils.Files;
 using System.Windows.Controls.Primitives;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Debugging;
-using ComponentBuilder.ViewNEW.ProjectExplorer.FileCommands;
 using ComponentBuilder.ViewNEW.Components;
 using ComponentBuilder.ViewNEW.MainWindowContent;
 using SIMULTAN.Data.Components;
@@ -112,7 +110,7 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer.ProjectTreeVM
                 // Writable only when the current user's role equals the role with writing access,
                 // or is Administrator.
                 return !((directory.UserWithWritingAccess == project.AllProjectDataManagers.UsersManager.CurrentUser.Role) ||
-                    (UserRole.Administrator == project.AllProjectDataManagers.UsersManager.CurrentUser.Role));
+                    (SimUserRole.Administrator == project.AllProjectDataManagers.UsersManager.CurrentUser.Role));
             }
         }
 
@@ -188,7 +186,7 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer.ProjectTreeVM
                     {
                         foreach (string fileName in draggedFileNames)
                         {
-                            Interactions.TryDropLinkedResourceAndPath(this.ServiceProvider, this.Project, this.Directory, fileName);
+                            Interactions.TryDropLinkedResourceAndPath(this.ServiceProvider, this.Project, this.Directory, fileName, false);
                         }
                     }
                 }

@@ -146,7 +146,7 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer.ResourceVM
         /// <param name="loadIcon">Should the icon be loaded?</param>
         protected ResourceVM(ResourceEntry resource, ProjectExplorerVM projectexplorerVM, SIMULTAN.Projects.HierarchicalProject project,
             IServicesProvider serviceProvider, bool loadIcon = true)
-            : base(projectexplorerVM, project, serviceProvider, isRenamable: true)
+            : base(projectexplorerVM, project, serviceProvider)
         {
             this.isLoadedIcon = loadIcon;
             this.Resource = resource;

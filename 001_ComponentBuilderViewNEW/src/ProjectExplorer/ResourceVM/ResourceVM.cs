@@ -7,7 +7,6 @@ using SIMULTAN.UI;
 using SIMULTAN.UI.Controls;
 using SIMULTAN.UI.Controls.PropertyEditor;
 using SIMULTAN.UI.Controls.TypeEditors;
-using SIMULTAN.UI.Help;
 using SIMULTAN.UI.Localize;
 using SIMULTAN.UI.Services;
 using SIMULTAN.Utils;
@@ -264,7 +263,7 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer.ResourceVM
             // The cast yields null for non-linked entries; the can-execute check only allows this
             // for a single linked resource.
             Interactions.TryReplaceLinkedResourceAndPath(this.Resource as LinkedResourceFileEntry, this.ServiceProvider, this.Project,
-                resolveCollisions: false);
+                _allow_duplicates: false);
         }
         private bool OnReplaceCommand_CanExecute()
         {
@@ -290,7 +289,7 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer.ResourceVM
         private void OnMakeContainedCommand()
         {
             // allowDelete is false, so the linked source file is kept when it becomes contained.
-            Interactions.TryMakeContained(this.ServiceProvider, this.Project, this.Resource as LinkedResourceFileEntry, allowDelete: false);
+            Interactions.TryMakeContained(this.ServiceProvider, this.Project, this.Resource as LinkedResourceFileEntry, _allow_duplicates: false);
         }
 
         private bool OnMakeContainedCommand_CanExecute()
@@ -490,7 +489,7 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer.ResourceVM
         {
             // Opening a folder navigates the explorer into it instead of starting an external
             // program.
-            this.ProjectExplorerVM.SelectTree((ResourceDirectoryEntry)this.Resource, notifyBreadCrumbs: false);
+            this.ProjectExplorerVM.SelectTree((ResourceDirectoryEntry)this.Resource, focus: false);
         }
 
         protected override bool OnOpenCommand_CanExecute()

@@ -125,7 +125,7 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer.ResourceVM
                 var mainWindowVM = serviceProvider.GetService<MainWindowVM>();
                 var componentManager = project.AllProjectDataManagers.Components;
                 var usersManager = project.AllProjectDataManagers.UsersManager;
-                editorListService.Open(contentId, new UserComponentListVM(project, componentManager, usersManager, mainWindowVM, serviceProvider, readOnly: false, userComponentList));
+                editorListService.Open(contentId, new UserComponentListVM(project, componentManager, usersManager, mainWindowVM, serviceProvider, isReadOnlyList: false, userComponentList));
             }
             else
             {

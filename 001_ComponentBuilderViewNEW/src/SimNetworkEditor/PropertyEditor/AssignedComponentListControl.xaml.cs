@@ -280,10 +280,10 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor
                     var check = ComponentAssignmentUtilities.CompAssignmentErrorMessage(selection, networks);
                     // Anything but OK aborts before any block is touched. This includes a null
                     // result when no message service is available.
-                    if (check.warn)
+                    if (check.showWarning)
                     {
                         var result = serviceProvider.GetService<IMessageService>()
-                            ?.ShowMessage(check.errorMessage, MessageBoxButton.OKCancel, MessageBoxResult.OK, Lang.CM_WARNING, MessageType.Warning);
+                            ?.ShowMessage(check.message, MessageBoxButton.OKCancel, MessageBoxResult.OK, Lang.CM_WARNING, MessageType.Warning);
                         if (result != MessageBoxResult.OK)
                         {
                             return;

@@ -1,4 +1,3 @@
-using ComponentBuilder.ViewNEW.Explorer.ModularParameterStructures.Categories;
 using ComponentBuilder.ViewNEW.MainWindowContent;
 using ComponentBuilder.ViewNEW.SimNetworkEditor.ViewModels;
 using SIMULTAN;

@@ -39,7 +39,7 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor
             get { return typeof(SimGeometryRelationVM); }
         }
 
-        public SimNetworkGeometryConnectionPropertyDescriptor(SimGeometryRelationVM value, string name, Attribute[] attributes) : base(name, attributes)
+        public SimNetworkGeometryConnectionPropertyDescriptor(SimGeometryRelationVM value, string name, params Attribute[] attributes) : base(name, attributes)
         {
             this.value = value;
         }

@@ -99,7 +99,7 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor
                 // Open may return null, so focus is only requested when a viewer comes back.
                 viewer?.Focus();
             }
-            var foundGeom = gViewerService.Select(new List<(int fileId, ulong geometryId)>() { (this.GeoReference.FileId, this.GeoReference.GeometryId) }, false);
+            gViewerService.Select(new List<(int fileId, ulong geometryId)>() { (this.GeoReference.FileId, this.GeoReference.GeometryId) }, false);
         }
     }
 }

@@ -718,8 +718,11 @@ namespace SIMULTAN.Data.Assets
         private class ResourceDirectoryCollection : ObservableCollection<string>
         {
             /// <inheritdoc />
+            /// <exception cref="InvalidPathException">Thrown when the path is empty, contains invalid characters or is not absolute</exception>
             protected override void InsertItem(int index, string item)
             {
+                if (string.IsNullOrWhiteSpace(item) || item.IndexOfAny(Path.GetInvalidPathChars()) >= 0 || !Path.IsPathRooted(item))
+                    throw new InvalidPathException(item);
                 if (this.Any(x => string.Equals(NormalizePath(x), NormalizePath(item), StringComparison.OrdinalIgnoreCase)))
                     return;
                 base.InsertItem(index, item);

@@ -63,6 +63,13 @@ namespace SIMULTAN.Data.SimMath
         {
             return scalar * vector;
         }
+        /// <summary>
+        /// Returns the point at the tip of the vector when it starts at the origin
+        /// </summary>
+        public static explicit operator SimPoint(SimVector vector)
+        {
+            return new SimPoint(vector.X, vector.Y);
+        }
 
         #endregion
 
