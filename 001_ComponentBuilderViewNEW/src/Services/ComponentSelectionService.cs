@@ -1,3 +1,4 @@
+using ComponentBuilder.ViewNEW.Components;
 using ComponentBuilder.ViewNEW.Components.ComponentSelection;
 using ComponentBuilder.ViewNEW.Components.Components;
 using ComponentBuilder.ViewNEW.Components.Filter;
