@@ -1,8 +1,8 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
-using System.Linq;
 
 namespace SIMULTAN.Utils
 {
@@ -128,59 +128,114 @@ namespace SIMULTAN.Utils
         }
 
         /// <summary>
-        /// Mirrors a change of a collection of models into a collection of view models which has one view model per model
-        /// at the same index: added models get a view model made by <paramref name="create"/>, the view models of removed
-        /// models are removed (and disposed when they are <see cref="IDisposable"/>), a reset removes all view models
+        /// Returns all items but the last <paramref name="count"/> ones
+        /// </summary>
+        /// <typeparam name="T">Type of the items</typeparam>
+        /// <param name="source">The items</param>
+        /// <param name="count">The number of items to leave out at the end</param>
+        /// <returns>The items without the last ones</returns>
+        public static IEnumerable<T> SkipLast<T>(this IEnumerable<T> source, int count)
+        {
+            var buffer = new Queue<T>();
+            foreach (var item in source)
+            {
+                buffer.Enqueue(item);
+                if (buffer.Count > count)
+                    yield return buffer.Dequeue();
+            }
+        }
+
+        /// <summary>
+        /// Finds the item with the smallest key
+        /// </summary>
+        /// <typeparam name="T">Type of the items</typeparam>
+        /// <typeparam name="TKey">Type of the key</typeparam>
+        /// <param name="source">The items</param>
+        /// <param name="keySelector">Returns the key of an item</param>
+        /// <returns>The first item with the smallest key, its key and its index. Index -1 when there are no items</returns>
+        public static (T, TKey, int) ArgMin<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector) where TKey : IComparable<TKey>
+        {
+            (T, TKey, int) result = (default(T), default(TKey), -1);
+            int index = 0;
+            foreach (var item in source)
+            {
+                var key = keySelector(item);
+                if (result.Item3 == -1 || key.CompareTo(result.Item2) < 0)
+                    result = (item, key, index);
+                index++;
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Applies a change of a model collection to a list of view models that mirrors it item by item (same order).
+        /// New models get a view model created by <paramref name="createViewModel"/>; a reset empties the list
         /// </summary>
         /// <typeparam name="TModel">Type of the models</typeparam>
         /// <typeparam name="TViewModel">Type of the view models</typeparam>
         /// <param name="args">The change of the model collection</param>
-        /// <param name="target">The view models</param>
-        /// <param name="create">Makes the view model of a model</param>
+        /// <param name="viewModels">The view models</param>
+        /// <param name="createViewModel">Creates the view model for a model</param>
         public static void HandleCollectionChanged<TModel, TViewModel>(this NotifyCollectionChangedEventArgs args,
-            IList<TViewModel> target, Func<TModel, TViewModel> create)
+            IList<TViewModel> viewModels, Func<TModel, TViewModel> createViewModel)
         {
-            void Remove(int index, int count)
-            {
-                for (int i = 0; i < count && index >= 0 && index < target.Count; i++)
-                {
-                    var item = target[index];
-                    target.RemoveAt(index);
-                    (item as IDisposable)?.Dispose();
-                }
-            }
-            void Insert(int index)
-            {
-                if (index < 0 || index > target.Count)
-                    index = target.Count;
-                foreach (TModel model in args.NewItems)
-                    target.Insert(index++, create(model));
-            }
-
             switch (args.Action)
             {
                 case NotifyCollectionChangedAction.Add:
-                    Insert(args.NewStartingIndex);
+                    InsertViewModels(viewModels, args.NewStartingIndex, args.NewItems, createViewModel);
                     break;
                 case NotifyCollectionChangedAction.Remove:
-                    Remove(args.OldStartingIndex, args.OldItems.Count);
+                    RemoveViewModels(viewModels, args.OldStartingIndex, args.OldItems.Count);
                     break;
                 case NotifyCollectionChangedAction.Replace:
-                    Remove(args.OldStartingIndex, args.OldItems.Count);
-                    Insert(args.NewStartingIndex);
+                    RemoveViewModels(viewModels, args.OldStartingIndex, args.OldItems.Count);
+                    InsertViewModels(viewModels, args.NewStartingIndex, args.NewItems, createViewModel);
                     break;
                 case NotifyCollectionChangedAction.Move:
-                    var moved = Enumerable.Range(args.OldStartingIndex, args.OldItems.Count).Where(x => x < target.Count).Select(x => target[x]).ToList();
-                    foreach (var item in moved)
-                        target.Remove(item);
-                    int newIndex = Math.Min(args.NewStartingIndex, target.Count);
-                    foreach (var item in moved)
-                        target.Insert(newIndex++, item);
+                    for (int i = 0; i < args.OldItems.Count; i++)
+                    {
+                        var viewModel = viewModels[args.OldStartingIndex];
+                        viewModels.RemoveAt(args.OldStartingIndex);
+                        viewModels.Insert(args.NewStartingIndex + i, viewModel);
+                    }
                     break;
                 case NotifyCollectionChangedAction.Reset:
-                    Remove(0, target.Count);
+                    viewModels.Clear();
                     break;
             }
+        }
+
+        /// <summary>
+        /// Applies a change of a model collection to this list of view models,
+        /// see <see cref="HandleCollectionChanged{TModel, TViewModel}(NotifyCollectionChangedEventArgs, IList{TViewModel}, Func{TModel, TViewModel})"/>
+        /// </summary>
+        /// <typeparam name="TModel">Type of the models</typeparam>
+        /// <typeparam name="TViewModel">Type of the view models</typeparam>
+        /// <param name="viewModels">The view models</param>
+        /// <param name="args">The change of the model collection</param>
+        /// <param name="createViewModel">Creates the view model for a model</param>
+        public static void HandleCollectionChanged<TModel, TViewModel>(this IList<TViewModel> viewModels,
+            NotifyCollectionChangedEventArgs args, Func<TModel, TViewModel> createViewModel)
+        {
+            args.HandleCollectionChanged(viewModels, createViewModel);
+        }
+
+        private static void InsertViewModels<TModel, TViewModel>(IList<TViewModel> viewModels, int index, IList models,
+            Func<TModel, TViewModel> createViewModel)
+        {
+            if (index < 0)
+                index = viewModels.Count;
+            foreach (TModel model in models)
+            {
+                viewModels.Insert(index, createViewModel(model));
+                index++;
+            }
+        }
+
+        private static void RemoveViewModels<TViewModel>(IList<TViewModel> viewModels, int index, int count)
+        {
+            for (int i = 0; i < count; i++)
+                viewModels.RemoveAt(index);
         }
     }
 }

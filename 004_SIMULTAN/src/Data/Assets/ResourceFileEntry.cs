@@ -15,7 +15,7 @@ namespace SIMULTAN.Data.Assets
         public string Extension => Path.GetExtension(Name);
 
         /// <summary>
-        /// The name of the file without its extension
+        /// The name of the file without its extension. Notifies a change when the file is renamed
         /// </summary>
         public string NameWithoutExtension => Path.GetFileNameWithoutExtension(Name);
 
@@ -36,7 +36,7 @@ namespace SIMULTAN.Data.Assets
         protected ResourceFileEntry(int key, string name, SimUserRole userWithWritingAccess)
             : base(key, name, userWithWritingAccess)
         {
-            this.PropertyChanged += (s, e) =>
+            this.PropertyChanged += (sender, e) =>
             {
                 if (e.PropertyName == nameof(Name))
                     NotifyPropertyChanged(nameof(NameWithoutExtension));
