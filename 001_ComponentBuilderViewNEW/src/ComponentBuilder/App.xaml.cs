@@ -161,6 +161,7 @@ namespace ComponentBuilder
                 serviceProvider.AddService<Window>(mainWD);
                 serviceProvider.AddService(mainWindowVM);                
                 serviceProvider.AddService(mainWindowVM as IAssetManagerService);
+                serviceProvider.AddService<IPropertyEditorService>(mainWindowVM.PropertyEditorVM);
             }
 
 

@@ -44,6 +44,20 @@ namespace ComponentBuilder.ViewNEW.Users
         private SimUserRole? role = null;
 
         /// <summary>
+        /// Whether the user may choose the <see cref="Role"/>. False when the role is set beforehand
+        /// </summary>
+        public bool AllowRoleSelection
+        {
+            get { return this.allowRoleSelection; }
+            set
+            {
+                this.allowRoleSelection = value;
+                NotifyPropertyChanged(nameof(AllowRoleSelection));
+            }
+        }
+        private bool allowRoleSelection = true;
+
+        /// <summary>
         /// The roles a user can have
         /// </summary>
         public IEnumerable<SimUserRole> Roles => Enum.GetValues(typeof(SimUserRole)).Cast<SimUserRole>();
