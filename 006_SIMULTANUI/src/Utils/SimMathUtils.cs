@@ -50,6 +50,15 @@ namespace SIMULTAN.UI.Utils
             return new SimPoint3D(vector.X, vector.Y, vector.Z);
         }
         /// <summary>
+        /// Converts a vector into the point it points to from the origin
+        /// </summary>
+        /// <param name="vector">The vector</param>
+        /// <returns>The point</returns>
+        public static SimPoint3D ToSimPoint3D(this SimVector3D vector)
+        {
+            return new SimPoint3D(vector.X, vector.Y, vector.Z);
+        }
+        /// <summary>
         /// Converts a vector into a WPF vector
         /// </summary>
         /// <param name="vector">The vector</param>
