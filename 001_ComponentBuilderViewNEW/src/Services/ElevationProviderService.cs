@@ -113,10 +113,10 @@ namespace ComponentBuilder.ViewNEW.Services
     public class GeolandElevationProvider : IElevationProvider
     {
         /// <summary>
-        /// Placeholder 0 takes the longitude and placeholder 1 the latitude, each formatted with
-        /// seven decimals.
+        /// The address of the elevation service, a setting. Placeholder 0 takes the longitude and placeholder 1 the latitude,
+        /// each formatted with seven decimals.
         /// </summary>
-        private static string API_URL_FORMAT = "http://voibos.rechenraum.com/voibos/voibos?name=hoehenservice&Koordinate={0:0.0000000},{1:0.0000000}&CRS=4326";
+        public static string API_URL_FORMAT = "http://voibos.rechenraum.com/voibos/voibos?name=hoehenservice&Koordinate={0:0.0000000},{1:0.0000000}&CRS=4326";
 
         /// <summary>
         /// The maximum desired zoom level. Higher zoom level might give a better resolution.
