@@ -6,6 +6,8 @@ using ComponentBuilder.ViewNEW.Options;
 using ComponentBuilder.ViewNEW.PluginManagers;
 using ComponentBuilder.ViewNEW.ProjectExplorer;
 using ComponentBuilder.ViewNEW.PropertyEditor;
+using ComponentBuilder.ViewNEW.Taxonomies;
+using ComponentBuilder.ViewNEW.Users;
 using ComponentBuilder.ViewNEW.ValueFields;
 using SIMULTAN.Data.Assets;
 using SIMULTAN.Data.FlowNetworks;
@@ -176,6 +178,16 @@ namespace ComponentBuilder.ViewNEW.MainWindowContent
         public ValueMappingToolVM ValueMappingToolVM { get; }
 
         /// <summary>
+        /// The taxonomy editor of the open project
+        /// </summary>
+        public TaxonomyEditorWidgetVM TaxonomyEditorVM { get; }
+
+        /// <summary>
+        /// The list of the users of the open project
+        /// </summary>
+        public UserListVM UserListVM { get; }
+
+        /// <summary>
         /// The user who is logged in to the open project, null when no project is open
         /// </summary>
         public SimUser CurrentUserVM
@@ -256,6 +268,8 @@ namespace ComponentBuilder.ViewNEW.MainWindowContent
             this.ValueFieldListVM = new ValueFieldListVM(projectData.ValueManager, this, serviceProvider);
             this.PropertyEditorVM = new PropertyEditorVM(serviceProvider);
             this.ValueMappingToolVM = new ValueMappingToolVM(serviceProvider);
+            this.TaxonomyEditorVM = new TaxonomyEditorWidgetVM(projectData.Taxonomies, this, serviceProvider);
+            this.UserListVM = new UserListVM(projectData.UsersManager, projectData, this, serviceProvider);
 
             this.Documents.Add(this.ComponentListVM);
             this.Anchorables.Add(this.ProjectExplorerVM);
@@ -263,6 +277,8 @@ namespace ComponentBuilder.ViewNEW.MainWindowContent
             this.Anchorables.Add(this.ValueFieldListVM);
             this.Anchorables.Add(this.PropertyEditorVM);
             this.Anchorables.Add(this.ValueMappingToolVM);
+            this.Anchorables.Add(this.TaxonomyEditorVM);
+            this.Anchorables.Add(this.UserListVM);
 
             this.OpenPluginManagerCommand = new LCommand(x => OnOpenPluginManagerCommand());
             this.OpenOptionsCommand = new LCommand(x => OnOpenOptionsCommand());
