@@ -11,17 +11,4 @@ namespace SIMULTAN.UI.Controls.PropertyEditor
         /// </summary>
         object Value { get; }
     }
-
-    /// <summary>
-    /// An object that can give the object of type <typeparamref name="T"/> it stands for
-    /// </summary>
-    /// <typeparam name="T">The type of the object</typeparam>
-    public interface IPropertyTypeCastable<T> where T : class
-    {
-        /// <summary>
-        /// Returns the object of type <typeparamref name="T"/> this object stands for
-        /// </summary>
-        /// <returns>The object, or null when there is none</returns>
-        T Cast();
-    }
 }
