@@ -1,14 +1,9 @@
-using GeometryViewer.Model;
 using HelixToolkit.Wpf.SharpDX;
-using SIMULTAN;
-using SIMULTAN.Data.Geometry;
 using SIMULTAN.Data.SimMath;
-using SIMULTAN.Serializer.SimGeo;
 using SIMULTAN.UI.Controls.MouseFollowWindow;
 using SitePlanner.Viewport.DimensionInputWindow;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 
@@ -19,56 +14,18 @@ namespace SitePlanner.Viewport
     /// point under the mouse, or the offset typed into a <see cref="PositionInputWindow"/>. A left click or the accept
     /// gesture commits the move (the geometry file is saved), the cancel gesture restores the geo-references.
     /// </summary>
-    public class BuildingMoveOperation
+    public class BuildingMoveOperation : BuildingOperation
     {
-        private SitePlannerViewportWidgetVM parentVM;
-        private BuildingVM building;
-        private Dictionary<GeoReference, SimPoint3D> initialReferences = new Dictionary<GeoReference, SimPoint3D>();
-        private SimPoint3D referencePoint;
         private Viewport3DX viewport;
         private MouseFollowWindowHandle<PositionInputWindow> positionInputWindow;
         private PositionInputWindowVM positionInputWindowVM;
 
         /// <summary>
-        /// True while a building is moved
-        /// </summary>
-        public bool IsStarted { get; private set; }
-
-        /// <summary>
         /// Initializes a new instance of the BuildingMoveOperation class
         /// </summary>
         /// <param name="parentVM">The viewport whose selected building is moved</param>
-        public BuildingMoveOperation(SitePlannerViewportWidgetVM parentVM)
+        public BuildingMoveOperation(SitePlannerViewportWidgetVM parentVM) : base(parentVM)
         {
-            this.parentVM = parentVM;
-        }
-
-        /// <summary>
-        /// Starts moving the selected building. Does nothing when no shown building is selected
-        /// </summary>
-        /// <param name="viewport">The viewport the operation takes place in</param>
-        public void Start(Viewport3DX viewport)
-        {
-            if (IsStarted)
-                return;
-
-            this.building = parentVM.GetBuildingVM(parentVM.SelectedBuilding);
-            if (building == null || building.Meshes.Count == 0)
-                return;
-
-            this.viewport = viewport;
-            this.initialReferences = building.GeometryModel.Geometry.GeoReferences.ToDictionary(x => x, x => x.ReferencePoint);
-            // The building is moved by its ground center (in WGS84)
-            var box = building.BoundingBoxWGS;
-            this.referencePoint = new SimPoint3D((box.Minimum.X + box.Maximum.X) / 2.0, (box.Minimum.Y + box.Maximum.Y) / 2.0, box.Minimum.Z);
-
-            this.positionInputWindowVM = new PositionInputWindowVM(viewport, new List<PositionModeEnum>()
-                { PositionModeEnum.Relative, PositionModeEnum.Absolute, PositionModeEnum.RelativeNorth, PositionModeEnum.RelativeEast });
-            this.positionInputWindowVM.Dimensions.TransformationChanged += PositionInputWindowVM_TransformationChanged;
-            this.positionInputWindow = MouseFollowWindowBase.StartInNewThread<PositionInputWindow>(viewport, positionInputWindowVM,
-                MouseScreenPosition(viewport));
-
-            IsStarted = true;
         }
 
         /// <summary>
@@ -82,92 +39,35 @@ namespace SitePlanner.Viewport
             if (!IsStarted)
                 return;
 
-            var target = new SimPoint3D(wgsPoint.X, wgsPoint.Y, referencePoint.Z);
+            var target = new SimPoint3D(wgsPoint.X, wgsPoint.Y, center.Z);
             viewport.Dispatcher.Invoke(() =>
             {
-                positionInputWindowVM.Transform((SimVector3D)target, referencePoint);
+                positionInputWindowVM.Transform((SimVector3D)target, center);
                 positionInputWindow?.Move(MouseScreenPosition(viewport));
             });
-            Apply(target - referencePoint);
+            Apply(target - center);
         }
 
-        /// <summary>
-        /// A left click commits the move
-        /// </summary>
-        /// <param name="args">The mouse event args</param>
-        public void MouseDown(MouseButtonEventArgs args)
+        /// <inheritdoc />
+        protected override void StartInput(Viewport3DX viewport)
         {
-            if (IsStarted && args.ChangedButton == MouseButton.Left)
-            {
-                Commit();
-                args.Handled = true;
-            }
+            this.viewport = viewport;
+            this.positionInputWindowVM = new PositionInputWindowVM(viewport, new List<PositionModeEnum>()
+                { PositionModeEnum.Relative, PositionModeEnum.Absolute, PositionModeEnum.RelativeNorth, PositionModeEnum.RelativeEast });
+            this.positionInputWindowVM.Dimensions.TransformationChanged += PositionInputWindowVM_TransformationChanged;
+            this.positionInputWindow = MouseFollowWindowBase.StartInNewThread<PositionInputWindow>(viewport, positionInputWindowVM,
+                MouseScreenPosition(viewport));
         }
 
-        /// <summary>
-        /// Mouse releases are taken while the operation runs
-        /// </summary>
-        /// <param name="args">The mouse event args</param>
-        /// <param name="viewport">The viewport the operation takes place in</param>
-        public void MouseUp(MouseButtonEventArgs args, Viewport3DX viewport)
+        /// <inheritdoc />
+        protected override void InputKeyDown(KeyEventArgs args)
         {
-            if (IsStarted)
-                args.Handled = true;
+            positionInputWindowVM.KeyDown(args);
         }
 
-        /// <summary>
-        /// The accept gesture commits, the cancel gesture aborts, all other keys go to the position input
-        /// </summary>
-        /// <param name="args">The key event args</param>
-        public void KeyDown(KeyEventArgs args)
+        /// <inheritdoc />
+        protected override void EndInput()
         {
-            if (!IsStarted)
-                return;
-
-            if (UserSettings.CancelGesture.Matches(this, args))
-                Abort();
-            else if (UserSettings.AcceptGesture.Matches(this, args))
-                Commit();
-            else
-                positionInputWindowVM.KeyDown(args);
-
-            args.Handled = true;
-        }
-
-        /// <summary>
-        /// Key releases are taken while the operation runs
-        /// </summary>
-        /// <param name="args">The key event args</param>
-        public void KeyUp(KeyEventArgs args)
-        {
-            if (IsStarted)
-                args.Handled = true;
-        }
-
-        /// <summary>
-        /// Ends the move and saves the geometry file with the new geo-references
-        /// </summary>
-        public void Commit()
-        {
-            End();
-            SimGeoIO.Save(building.GeometryModel, building.GeometryModel.File, SimGeoIO.WriteMode.Plaintext);
-            parentVM.SynchronizeEntities();
-        }
-
-        /// <summary>
-        /// Ends the move and restores the geo-references
-        /// </summary>
-        public void Abort()
-        {
-            End();
-            foreach (var reference in initialReferences)
-                reference.Key.ReferencePoint = reference.Value;
-            parentVM.SynchronizeEntities();
-        }
-
-        private void End()
-        {
-            IsStarted = false;
             positionInputWindowVM.Dimensions.TransformationChanged -= PositionInputWindowVM_TransformationChanged;
             positionInputWindow.Close();
             positionInputWindow = null;
@@ -185,18 +85,8 @@ namespace SitePlanner.Viewport
 
         private void PositionInputWindowVM_TransformationChanged(object sender, EventArgs e)
         {
-            Apply(positionInputWindowVM.TransformVector(referencePoint));
+            Apply(positionInputWindowVM.TransformVector(center));
             parentVM.SynchronizeEntities();
-        }
-
-        /// <summary>
-        /// The mouse position on the screen in device independent units (where the input window is placed)
-        /// </summary>
-        internal static Point MouseScreenPosition(Viewport3DX viewport)
-        {
-            var pos = viewport.PointToScreen(Mouse.GetPosition(viewport));
-            var source = PresentationSource.FromVisual(viewport);
-            return new Point(pos.X * source.CompositionTarget.TransformFromDevice.M11, pos.Y * source.CompositionTarget.TransformFromDevice.M22);
         }
     }
 }
