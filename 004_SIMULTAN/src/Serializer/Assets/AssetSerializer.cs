@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml.Linq;
+using static SIMULTAN.Serializer.XmlFiles;
 
 namespace SIMULTAN.Serializer.Assets
 {
@@ -19,7 +20,6 @@ namespace SIMULTAN.Serializer.Assets
         #region Names
 
         private const string RootElement = "Assets";
-        private const string VersionAttribute = "Version";
         private const int Version = 1;
 
         private const string ResourceDirectoryElement = "ResourceDirectory";
@@ -73,10 +73,7 @@ namespace SIMULTAN.Serializer.Assets
                 throw new ArgumentNullException(nameof(assetManager));
 
             var root = XDocument.Load(file.FullName).Root;
-            if (root == null || root.Name != RootElement)
-                throw new FormatException("The file contains no resources");
-            if ((int?)root.Attribute(VersionAttribute) > Version)
-                throw new FormatException("The file was written by a newer version");
+            XmlFiles.CheckRoot(root, RootElement, Version, "The file contains no resources");
 
             foreach (var element in root.Elements(ResourceDirectoryElement))
                 assetManager.PathsToResourceFiles.Add((string)element.Attribute(PathAttribute));

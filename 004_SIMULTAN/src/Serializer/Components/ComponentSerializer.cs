@@ -14,6 +14,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using static SIMULTAN.Serializer.XmlFiles;
 
 namespace SIMULTAN.Serializer.Components
 {
@@ -27,7 +28,6 @@ namespace SIMULTAN.Serializer.Components
         #region Names
 
         private const string RootElement = "Components";
-        private const string VersionAttribute = "Version";
         private const int Version = 1;
 
         private const string ComponentElement = "Component";
@@ -393,10 +393,7 @@ namespace SIMULTAN.Serializer.Components
         {
             if (target == null)
                 throw new ArgumentNullException(nameof(target));
-            if (root == null || root.Name != RootElement)
-                throw new FormatException("The file contains no components");
-            if ((int?)root.Attribute(VersionAttribute) > Version)
-                throw new FormatException("The file was written by a newer version");
+            XmlFiles.CheckRoot(root, RootElement, Version, "The file contains no components");
 
             var context = new ReadContext
             {

@@ -7,6 +7,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using static SIMULTAN.Serializer.XmlFiles;
 
 namespace SIMULTAN.Serializer.MultiValues
 {
@@ -19,7 +20,6 @@ namespace SIMULTAN.Serializer.MultiValues
         #region Names
 
         private const string RootElement = "ValueFields";
-        private const string VersionAttribute = "Version";
         private const int Version = 1;
 
         private const string BigTableElement = "BigTable";
@@ -102,10 +102,7 @@ namespace SIMULTAN.Serializer.MultiValues
                 throw new ArgumentNullException(nameof(target));
 
             var root = XDocument.Load(file.FullName).Root;
-            if (root == null || root.Name != RootElement)
-                throw new FormatException("The file contains no value fields");
-            if ((int?)root.Attribute(VersionAttribute) > Version)
-                throw new FormatException("The file was written by a newer version");
+            XmlFiles.CheckRoot(root, RootElement, Version, "The file contains no value fields");
 
             var fields = new List<SimMultiValue>();
             foreach (var element in root.Elements())

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using static SIMULTAN.Serializer.XmlFiles;
 
 namespace SIMULTAN.Serializer.PADXF
 {
@@ -20,7 +21,6 @@ namespace SIMULTAN.Serializer.PADXF
         #region Names
 
         private const string RootElement = "ParameterRecord";
-        private const string VersionAttribute = "Version";
         private const int Version = 1;
 
         #endregion
@@ -67,10 +67,7 @@ namespace SIMULTAN.Serializer.PADXF
                 throw new ArgumentException("The parser info has no project data", nameof(info));
 
             var root = XDocument.Load(file.FullName).Root;
-            if (root == null || root.Name != RootElement)
-                throw new FormatException("The file contains no parameter library");
-            if ((int?)root.Attribute(VersionAttribute) > Version)
-                throw new FormatException("The file was written by a newer version");
+            XmlFiles.CheckRoot(root, RootElement, Version, "The file contains no parameter library");
 
             var parameters = root.Elements().Select(x => ComponentSerializer.ReadParameter(x, info.ProjectData.Taxonomies)).ToList();
             foreach (var parameter in parameters)

@@ -10,6 +10,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using static SIMULTAN.Serializer.XmlFiles;
 
 namespace SIMULTAN.Serializer.SitePlanner
 {
@@ -22,7 +23,6 @@ namespace SIMULTAN.Serializer.SitePlanner
     {
         #region Names
 
-        private const string VersionAttribute = "Version";
         private const int Version = 1;
 
         private const string SitePlannerElement = "SitePlannerProject";
@@ -198,10 +198,7 @@ namespace SIMULTAN.Serializer.SitePlanner
                 return null;
 
             var root = XDocument.Load(file.FullName).Root;
-            if (root == null || root.Name != rootName)
-                throw new FormatException(string.Format("The file {0} contains no {1}", file.Name, rootName));
-            if ((int?)root.Attribute(VersionAttribute) > Version)
-                throw new FormatException("The file was written by a newer version");
+            XmlFiles.CheckRoot(root, rootName, Version, string.Format("The file {0} contains no {1}", file.Name, rootName));
             return root;
         }
 

@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using static SIMULTAN.Serializer.XmlFiles;
 
 namespace SIMULTAN.Serializer.Taxonomy
 {
@@ -18,7 +19,6 @@ namespace SIMULTAN.Serializer.Taxonomy
         #region Names
 
         private const string RootElement = "Taxonomies";
-        private const string VersionAttribute = "Version";
         private const int Version = 1;
 
         private const string TaxonomyElement = "Taxonomy";
@@ -88,10 +88,7 @@ namespace SIMULTAN.Serializer.Taxonomy
                 throw new ArgumentNullException(nameof(target));
 
             var root = XDocument.Load(file.FullName).Root;
-            if (root == null || root.Name != RootElement)
-                throw new FormatException("The file contains no taxonomies");
-            if ((int?)root.Attribute(VersionAttribute) > Version)
-                throw new FormatException("The file was written by a newer version");
+            XmlFiles.CheckRoot(root, RootElement, Version, "The file contains no taxonomies");
 
             var result = new List<SimTaxonomy>();
             foreach (var element in root.Elements(TaxonomyElement))

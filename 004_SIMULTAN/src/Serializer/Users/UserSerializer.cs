@@ -2,6 +2,7 @@ using SIMULTAN.Data.Users;
 using System;
 using System.IO;
 using System.Xml.Linq;
+using static SIMULTAN.Serializer.XmlFiles;
 
 namespace SIMULTAN.Serializer.Users
 {
@@ -14,7 +15,6 @@ namespace SIMULTAN.Serializer.Users
         #region Names
 
         private const string RootElement = "Users";
-        private const string VersionAttribute = "Version";
         private const int Version = 1;
 
         private const string UserElement = "User";
@@ -66,10 +66,7 @@ namespace SIMULTAN.Serializer.Users
                 throw new ArgumentNullException(nameof(usersManager));
 
             var root = XDocument.Load(file.FullName).Root;
-            if (root == null || root.Name != RootElement)
-                throw new FormatException("The file contains no users");
-            if ((int?)root.Attribute(VersionAttribute) > Version)
-                throw new FormatException("The file was written by a newer version");
+            XmlFiles.CheckRoot(root, RootElement, Version, "The file contains no users");
 
             foreach (var element in root.Elements(UserElement))
             {

@@ -8,6 +8,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using static SIMULTAN.Serializer.XmlFiles;
 
 namespace SIMULTAN.Serializer.ValueMappings
 {
@@ -21,7 +22,6 @@ namespace SIMULTAN.Serializer.ValueMappings
         #region Names
 
         private const string RootElement = "ValueMappings";
-        private const string VersionAttribute = "Version";
         private const int Version = 1;
 
         private const string ValueMappingElement = "ValueMapping";
@@ -99,10 +99,7 @@ namespace SIMULTAN.Serializer.ValueMappings
                 throw new ArgumentNullException(nameof(target));
 
             var root = XDocument.Load(file.FullName).Root;
-            if (root == null || root.Name != RootElement)
-                throw new FormatException("The file contains no value mappings");
-            if ((int?)root.Attribute(VersionAttribute) > Version)
-                throw new FormatException("The file was written by a newer version");
+            XmlFiles.CheckRoot(root, RootElement, Version, "The file contains no value mappings");
 
             var projectData = target.ProjectData;
             var mappings = new List<SimValueMapping>();
