@@ -23,23 +23,6 @@ namespace SIMULTAN.Utils
         }
 
         /// <summary>
-        /// Limits a value to the range from min to max
-        /// </summary>
-        /// <typeparam name="T">Type of the value</typeparam>
-        /// <param name="value">The value</param>
-        /// <param name="min">The lower bound</param>
-        /// <param name="max">The upper bound</param>
-        /// <returns>min when the value is smaller than min, max when it is larger than max, otherwise the value</returns>
-        public static T Clamp<T>(this T value, T min, T max) where T : IComparable<T>
-        {
-            if (value.CompareTo(min) < 0)
-                return min;
-            if (value.CompareTo(max) > 0)
-                return max;
-            return value;
-        }
-
-        /// <summary>
         /// Returns the mean of the points selected from the items (the mean of each coordinate)
         /// </summary>
         /// <typeparam name="T">Type of the items</typeparam>
