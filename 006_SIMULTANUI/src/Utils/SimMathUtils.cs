@@ -56,7 +56,7 @@ namespace SIMULTAN.UI.Utils
         /// <returns>The point</returns>
         public static SimPoint3D ToSimPoint3D(this SimVector3D vector)
         {
-            return new SimPoint3D(vector.X, vector.Y, vector.Z);
+            return (SimPoint3D)vector;
         }
         /// <summary>
         /// Converts a vector into a WPF vector
@@ -92,7 +92,7 @@ namespace SIMULTAN.UI.Utils
         /// <returns>The vector</returns>
         public static SimVector3D ToSimVector3D(this SimPoint3D point)
         {
-            return new SimVector3D(point.X, point.Y, point.Z);
+            return (SimVector3D)point;
         }
         /// <summary>
         /// Converts a SharpDX vector into a vector
