@@ -380,8 +380,8 @@ namespace ComponentBuilder.ViewNEW.Components.Calculations
 
         private void OnOpenVectorCalculationCommand()
         {
-            // The calculation is evaluated for each value of its value field inputs (the multi-value calculation window
-            // of another version, with its own calculation element tree, is not part of this build).
+            // The multi-value calculation window (another version, with its own calculation element model) is not part
+            // of this build: the command only marks the calculation as a multi-value calculation.
             // The resulting PropertyChanged re-queries the convert command's can-execute.
             this.calculation.IsMultiValueCalculation = true;
         }
