@@ -1,81 +1,94 @@
+using ComponentBuilder.ViewNEW.SimNetworkEditor.ViewModels;
 using SIMULTAN.Data.SimNetworks;
-using System;
-using System.Collections.Generic;
+using SIMULTAN.UI.Controls.PropertyEditor;
+using SIMULTAN.UI.Utils;
+using System.ComponentModel;
 using System.Windows.Media;
-using System.Xml.Linq;
-using System.Reflection;
-using ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor;
 
 namespace ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor.PropertyVM
 {
     /// <summary>
-    /// Property viewmodel for a <see cref="SimNetworkConnector"/> object
+    /// View Model of the Connector element of the SimNetwork PropertyEditor
     /// </summary>
-    public class SimNetworkConnectorPropertyVM : BaseSimNetworkElementPropertyVM
+    internal class SimNetworkConnectorPropertyVM:BaseSimNetworkPropertyVM
     {
-        private List<PropertyDescriptor> propertyDescriptors = new List<PropertyDescriptor>();
-
-        private PropertyDescriptor DescriptionDescriptor;
-        private PropertyDescriptor Color;
-        private PropertyDescriptor Source;
-        private PropertyDescriptor Target;
+        private SimNetworkConnector Connector;
+        /// <summary>
+        /// Constructs a new view model of the Connector element
+        /// </summary>
+        /// <param name="connector">The connector which is contained by this editor</param>
+        /// <param name="editorVM">The SimNetworkEditor by which this view modell is contained</param>
+        public SimNetworkConnectorPropertyVM( SimNetworkConnector connector, SimNetworkEditorWidgetVM editorVM) : base(editorVM, connector)
+        {
+            this.Connector = connector;
+        }
 
         /// <summary>
-        /// Constructor for a <see cref="SimNetworkConnectorPropertyVM"/> object
+        /// The Description of the Selected Connector (only displayed)
         /// </summary>
-        /// <param name="connector">Current <see cref="SimNetworkConnector"/> object</param>
-        /// <param name="networkEditorVM">Reference to the current <see cref="SimNetworkEditorWidgetVM"/></param>
-        public SimNetworkConnectorPropertyVM(SimNetworkConnector connector, SimNetworkEditorWidgetVM networkEditorVM) : base(connector, networkEditorVM)
+        [DisplayName("CM_PROP_DESCRIPTION"), Category("CM_INSTANCEVIEWER_PROP_CATEGORY_GENERAL"), LogicalSortKey("B", "A")]
+        public string Description
         {
-            //Description
-            this.DescriptionDescriptor = new PropertyDescriptor(SIMULTAN.Lang.CM_PROP_DESCRIPTION,
-                CommonPropertyGroups.INFORMATION,
-                new DelegatePropertyController(
-                    () => connector.Description,
-                    x => { }));
+            get => this.Connector.Description;
+        }
 
-            this.Color = new PropertyDescriptor(SIMULTAN.Lang.CM_PROP_COLOR,
-                CommonPropertyGroups.INFORMATION,
-                new DelegatePropertyController(
-                    () => connector.Color,
-                    x => { connector.Color = x; }, PropertySerializer.GetField<SimNetworkConnector, System.Windows.Media.Color>(nameof(SimNetworkConnector.Color))));
+        /// <summary>
+        /// The Color of the Selected Connector
+        /// </summary>
+        [DisplayName("GEO_PROP_COLOR"), Category("CM_INSTANCEVIEWER_PROP_CATEGORY_GENERAL"), LogicalSortKey("B", "A")]
+        public System.Windows.Media.Color Color
+        {
+            get => this.Connector.Color.ToColor();
+            set
+            {
+                // The connector and both its end ports take the colour. The ports are set
+                // directly, so other connectors attached to those ports keep their colour.
+                Connector.Color = value.ToSimColor();
+                Connector.Source.Color = value.ToSimColor();
+                Connector.Target.Color = value.ToSimColor();
+            }
+        }
 
+        /// <summary>
+        /// The port the Selected Connector starts at (only displayed)
+        /// </summary>
+        [DisplayName("CM_PROP_SOURCE"), Category("CM_INSTANCEVIEWER_PROP_CATEGORY_GENERAL"), LogicalSortKey("B", "A")]
+        [EditorTemplate("EditorTemplate_String_Multiline")]
+        public string Source
+        {
             // Shown as the parent name and port name on two lines. "-" stands for a port with no
             // parent, and an empty value means no source at all.
-            this.Source = new PropertyDescriptor(SIMULTAN.Lang.CM_PROP_SOURCE,
-                CommonPropertyGroups.INFORMATION,
-                new DelegatePropertyController((Func<string>)(() => connector.Source == null ? null : (connector.Source.ParentNetworkElement == null ? "-" : connector.Source.ParentNetworkElement.Name) + "\n" + connector.Source.Name)));
-            
-            this.Target = new PropertyDescriptor(SIMULTAN.Lang.CM_PROP_TARGET,
-                CommonPropertyGroups.INFORMATION,
-                new DelegatePropertyController((Func<string>)(() => connector.Target == null ? null : (connector.Target.ParentNetworkElement == null ? "-" : connector.Target.ParentNetworkElement.Name) + "\n" + connector.Target.Name)));
-
-            // Source and target are read-only multi-line text and cannot be edited with several
-            // connectors selected.
-            this.Source.Attributes.Add(new TextBoxPropertyAttribute(false, false) { IsMultiline = true, IsMultipleSelectionEditable = false});
-            this.Target.Attributes.Add(new TextBoxPropertyAttribute(false, false) { IsMultiline = true, IsMultipleSelectionEditable = false });
-
-            propertyDescriptors.Add(DescriptionDescriptor);
-            propertyDescriptors.Add(Color);
-            propertyDescriptors.Add(Source);
-            propertyDescriptors.Add(Target);
+            get => this.Connector.Source == null ? null : (this.Connector.Source.ParentNetworkElement == null ? "-" : this.Connector.Source.ParentNetworkElement.Name) + "\n" + this.Connector.Source.Name;
         }
 
         /// <summary>
-        /// Called when this viewmodel is deleted
+        /// The port the Selected Connector ends at (only displayed)
         /// </summary>
-        public override void OnDelete()
+        [DisplayName("CM_PROP_TARGET"), Category("CM_INSTANCEVIEWER_PROP_CATEGORY_GENERAL"), LogicalSortKey("B", "A")]
+        [EditorTemplate("EditorTemplate_String_Multiline")]
+        public string Target
         {
-            ((SimNetworkConnector)this.SimNetworkElement).ParentNetwork.ContainedConnectors.Remove((SimNetworkConnector)this.SimNetworkElement);
+            get => this.Connector.Target == null ? null : (this.Connector.Target.ParentNetworkElement == null ? "-" : this.Connector.Target.ParentNetworkElement.Name) + "\n" + this.Connector.Target.Name;
         }
 
-        #region Element related properties
-
-        public override IEnumerable<PropertyDescriptor> GetAdditionalProperties()
+        /// <summary>
+        /// The Name of the Selected Connector
+        /// </summary>
+        [DisplayName("CM_INSTANCEVIEWER_PROPS_NAME"), Category("CM_SIMNETWEDITOR_BLOCK_PROPERTY_TITLE"), LogicalSortKey("A", "A")]
+        public string Name
         {
-            return propertyDescriptors;
+            get => this.Connector.Name;
+            set => this.Connector.Name = value;
         }
-
-        #endregion
+        /// <summary>
+        /// The ID of the Selected Connector
+        /// </summary>
+        [DisplayName("CM_SIMNETWEDITOR_BLOCK_PROPERTY_ID"), Category("CM_SIMNETWEDITOR_BLOCK_PROPERTY_TITLE"), LogicalSortKey("A", "A")]
+        public string ID
+        {
+            // Only the local part of the id is shown. The empty private setter discards writes.
+            get => this.Connector.Id.LocalId.ToString();
+            private set { }
+        }
     }
 }
