@@ -16,9 +16,17 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor
         [Browsable(false)]
         public ISimNetworkElement NetworkElement { get; }
 
+        /// <summary>
+        /// The editor that created this view model.
+        /// </summary>
         [Browsable(false)]
         public SimNetworkEditorWidgetVM Editor { get; }
 
+        /// <summary>
+        /// Constructor for <see cref="BaseSimNetworkPropertyVM"/>
+        /// </summary>
+        /// <param name="editorVM">Backing <see cref="SimNetworkEditorWidgetVM"/></param>
+        /// <param name="networkElement">Backing <see cref="ISimNetworkElement"/></param>
         public BaseSimNetworkPropertyVM(SimNetworkEditorWidgetVM editorVM, ISimNetworkElement networkElement)
         {
             this.Editor = editorVM;
