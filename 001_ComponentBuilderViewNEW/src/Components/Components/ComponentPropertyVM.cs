@@ -1,3 +1,4 @@
+using ComponentBuilder.ViewNEW.Components.Mappings;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.Users;
 using SIMULTAN.UI;
@@ -45,6 +46,10 @@ namespace ComponentBuilder.ViewNEW.Components.Components
             this.ReferencedBy = new ReferencedByCollection();
             foreach (var reference in component.ReferencedBy.Where(x => x.Owner != null))
                 this.ReferencedBy.Add(new ReferencedByComponentVM(reference.Owner, componentList));
+
+            // Mappings are only added and edited when this is the one selected component
+            this.CalculatorMappings = new CalculatorMappingListVM(component, componentList.SelectedComponents.Count == 1,
+                component.CalculatorMappings.Count == 0, componentList, componentList.Project, componentList.ServiceProvider);
 
             this.component.PropertyChanged += this.Component_PropertyChanged;
         }
@@ -96,6 +101,14 @@ namespace ComponentBuilder.ViewNEW.Components.Components
         [IsExpanded(false, true)]
         public int Id => (int)this.component.Id.LocalId;
 
+        /// <summary>
+        /// The calculator mappings of the component
+        /// </summary>
+        [Category("CM_PROP_COMPONENT_CATEGORY_MAPPINGS")]
+        [DisplayName("CM_PROP_COMPONENT_CALCULATOR_MAPPINGS")]
+        [EditorTemplate("CalculatorMappings_Editor", ResourcePath = "pack://application:,,,/ComponentBuilder;Component/ViewNEW/Components/PropertyEditorTemplates.xaml")]
+        public CalculatorMappingListVM CalculatorMappings { get; }
+
         #endregion
 
         private void Component_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -140,7 +153,10 @@ namespace ComponentBuilder.ViewNEW.Components.Components
         protected override void Dispose(bool disposing)
         {
             if (!IsDisposed)
+            {
                 this.component.PropertyChanged -= this.Component_PropertyChanged;
+                this.CalculatorMappings.Dispose();
+            }
 
             base.Dispose(disposing);
         }
