@@ -1,6 +1,8 @@
 using ComponentBuilder.Settings;
 using ComponentBuilder.ViewNEW.AutoUpdate;
 using ComponentBuilder.ViewNEW.Components;
+using ComponentBuilder.ViewNEW.ExcelTools;
+using ComponentBuilder.ViewNEW.JSONExportRibbon;
 using ComponentBuilder.ViewNEW.NetworkList;
 using ComponentBuilder.ViewNEW.Options;
 using ComponentBuilder.ViewNEW.PluginManagers;
@@ -215,6 +217,16 @@ namespace ComponentBuilder.ViewNEW.MainWindowContent
         public SaveProjectVM SaveProjectVM { get; }
 
         /// <summary>
+        /// The data mapping tools of the open project (ribbon group: add, edit, execute tools)
+        /// </summary>
+        public DataMappingToolsRibbonVM DataMappingToolsRibbonVM { get; }
+
+        /// <summary>
+        /// Exports the open project or its networks to JSON and XMI (ribbon group)
+        /// </summary>
+        public JSONExportRibbonVM JSONExportRibbonVM { get; }
+
+        /// <summary>
         /// Opens the plugin manager
         /// </summary>
         public ICommand OpenPluginManagerCommand { get; }
@@ -261,6 +273,8 @@ namespace ComponentBuilder.ViewNEW.MainWindowContent
             this.OpenProjectVM = new OpenProjectVM(this, projectData, serviceProvider);
             this.CloseProjectVM = new CloseProjectVM(this, projectData);
             this.SaveProjectVM = new SaveProjectVM(this, projectData, serviceProvider);
+            this.DataMappingToolsRibbonVM = new DataMappingToolsRibbonVM(projectData.DataMappingTools, this, serviceProvider);
+            this.JSONExportRibbonVM = new JSONExportRibbonVM(this, serviceProvider);
 
             this.ComponentListVM = new ComponentListVM(projectData.Components, projectData.UsersManager, this, serviceProvider);
             this.ProjectExplorerVM = new ProjectExplorerVM(this, serviceProvider);
