@@ -3,6 +3,7 @@ using SIMULTAN.Data.Components;
 using SIMULTAN.Data.Users;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Controls.PropertyEditor;
+using SIMULTAN.UI.Controls.TypeEditors;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -47,6 +48,7 @@ namespace ComponentBuilder.ViewNEW.Components.Components
             foreach (var reference in component.ReferencedBy.Where(x => x.Owner != null))
                 this.ReferencedBy.Add(new ReferencedByComponentVM(reference.Owner, componentList));
 
+            this.AccessProfile = new AccessProfileWidgetVM(component.AccessLocal, usersManager.CurrentUser.Role, componentList.ServiceProvider);
             // Mappings are only added and edited when this is the one selected component
             this.CalculatorMappings = new CalculatorMappingListVM(component, componentList.SelectedComponents.Count == 1,
                 component.CalculatorMappings.Count == 0, componentList, componentList.Project, componentList.ServiceProvider);
@@ -100,6 +102,15 @@ namespace ComponentBuilder.ViewNEW.Components.Components
         [LogicalSortKey("A", "Z")]
         [IsExpanded(false, true)]
         public int Id => (int)this.component.Id.LocalId;
+
+        /// <summary>
+        /// The access profile of the component: the access of each user role, edited in place
+        /// </summary>
+        [Category("CM_PROP_COMPONENT_CATEGORY_ACCESS")]
+        [DisplayName("CM_PROP_COMPONENT_ACCESSPROFILE")]
+        [Writeable(true)]
+        [EditorTemplate("AccessProfile_Editor", ResourcePath = "pack://application:,,,/ComponentBuilder;Component/ViewNEW/Components/PropertyEditorTemplates.xaml")]
+        public AccessProfileWidgetVM AccessProfile { get; }
 
         /// <summary>
         /// The calculator mappings of the component
