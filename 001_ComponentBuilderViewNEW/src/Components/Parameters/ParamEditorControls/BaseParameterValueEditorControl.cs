@@ -1,5 +1,7 @@
 using ComponentBuilder.ViewNEW.Components.Parameters;
+using ComponentBuilder.ViewNEW.Components.ValuePointer;
 using SIMULTAN.Data.MultiValues;
+using SIMULTAN.UI;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -7,6 +9,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace ComponentBuilder.ViewNEW.Components.Parameters.ParamEditorControls
 {
@@ -96,7 +99,22 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters.ParamEditorControls
             get { return ValuesTyped.FirstOrDefault()?.ValueSource; }
         }
 
+        /// <summary>
+        /// Opens the dialog of the value field that chooses where the value source of the edited values points to (a
+        /// cell of a table, a point of a function, ...) and sets the chosen pointer on all edited values
+        /// </summary>
+        public ICommand EditValuePointerCommand { get; }
+
         #endregion
+
+        /// <summary>
+        /// Creates a new editor
+        /// </summary>
+        protected BaseParameterValueEditorControl()
+        {
+            this.EditValuePointerCommand = new LCommand(x => OnEditValuePointerCommand(),
+                x => ValueSource is SimMultiValueParameterSource && ValuesTyped.All(v => v.CanAssignValueField()));
+        }
 
         #region Events
 
@@ -143,6 +161,17 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters.ParamEditorControls
         }
 
         #endregion
+
+        private void OnEditValuePointerCommand()
+        {
+            var pointer = (SimMultiValueParameterSource)ValueSource;
+            var pointerVM = ValuePointerVMFactory.Create(pointer);
+            if (pointerVM != null)
+            {
+                pointerVM.Edit(pointer.ValueField, pointer, ValuesTyped.ToList());
+                pointerVM.Dispose();
+            }
+        }
 
         #region Helper
 
