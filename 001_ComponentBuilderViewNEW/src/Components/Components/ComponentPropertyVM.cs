@@ -113,6 +113,30 @@ namespace ComponentBuilder.ViewNEW.Components.Components
         public AccessProfileWidgetVM AccessProfile { get; }
 
         /// <summary>
+        /// The last write access to the component and the role that made it
+        /// </summary>
+        [Category("CM_PROP_COMPONENT_CATEGORY_ACCESS")]
+        [DisplayName("CM_PROP_LASTWRITEACCESS")]
+        [EditorTemplate("LastAccess_Editor", ResourcePath = "pack://application:,,,/ComponentBuilder;Component/ViewNEW/Components/PropertyEditorTemplates.xaml")]
+        public LastAccessVM LastWriteAccess => LastAccess(x => x.LastAccessWrite);
+
+        /// <summary>
+        /// The last supervize access to the component and the role that made it
+        /// </summary>
+        [Category("CM_PROP_COMPONENT_CATEGORY_ACCESS")]
+        [DisplayName("CM_PROP_LASTSUPERVISEACCESS")]
+        [EditorTemplate("LastAccess_Editor", ResourcePath = "pack://application:,,,/ComponentBuilder;Component/ViewNEW/Components/PropertyEditorTemplates.xaml")]
+        public LastAccessVM LastSupervizeAccess => LastAccess(x => x.LastAccessSupervize);
+
+        /// <summary>
+        /// The last release access to the component and the role that made it
+        /// </summary>
+        [Category("CM_PROP_COMPONENT_CATEGORY_ACCESS")]
+        [DisplayName("CM_PROP_LASTRELEASEACCESS")]
+        [EditorTemplate("LastAccess_Editor", ResourcePath = "pack://application:,,,/ComponentBuilder;Component/ViewNEW/Components/PropertyEditorTemplates.xaml")]
+        public LastAccessVM LastReleaseAccess => LastAccess(x => x.LastAccessRelease);
+
+        /// <summary>
         /// The calculator mappings of the component
         /// </summary>
         [Category("CM_PROP_COMPONENT_CATEGORY_MAPPINGS")]
@@ -121,6 +145,15 @@ namespace ComponentBuilder.ViewNEW.Components.Components
         public CalculatorMappingListVM CalculatorMappings { get; }
 
         #endregion
+
+        /// <summary>
+        /// The latest of the given access dates over all roles of the access profile
+        /// </summary>
+        private LastAccessVM LastAccess(Func<SimAccessProfileEntry, DateTime> date)
+        {
+            var entry = this.component.AccessLocal.OrderByDescending(date).First();
+            return new LastAccessVM(entry.Role, date(entry));
+        }
 
         private void Component_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
