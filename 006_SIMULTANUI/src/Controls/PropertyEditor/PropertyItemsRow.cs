@@ -120,6 +120,12 @@ namespace SIMULTAN.UI.Controls.PropertyEditor
             }
         }
 
+        /// <summary>
+        /// The value of the property in each object, in the order of <see cref="Items"/> (editor controls that show all
+        /// selected objects at once take these)
+        /// </summary>
+        public IEnumerable<object> Values => this.Items.Select(x => this.Descriptors[x].GetValue(x)).ToList();
+
         #endregion
 
         /// <summary>
