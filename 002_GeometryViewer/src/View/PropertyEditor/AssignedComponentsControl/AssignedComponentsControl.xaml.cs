@@ -473,7 +473,7 @@ namespace GeometryViewer.View.PropertyEditor.AssignedComponentsControl
         /// </summary>
         private bool OnAddSourceCommand_CanExecute(SimGeometrySourceProperty property)
         {
-            return this.Components.OfType<AssignedComponentVM>().Any(x => x.IsSelected &&
+            return this.Components != null && this.Components.OfType<AssignedComponentVM>().Any(x => x.IsSelected &&
             GeometrySourceHelpers.CanAddGeometrySourceParameter(x.Component, property));
         }
 
@@ -495,7 +495,7 @@ namespace GeometryViewer.View.PropertyEditor.AssignedComponentsControl
 
         private bool OnAddParameterCommand_CanExecute(string taxonomyKey)
         {
-            return this.Components.OfType<AssignedComponentVM>().Any(x => x.IsSelected && CanAddParameter(x.Component, taxonomyKey));
+            return this.Components != null && this.Components.OfType<AssignedComponentVM>().Any(x => x.IsSelected && CanAddParameter(x.Component, taxonomyKey));
         }
 
         /// <summary>
