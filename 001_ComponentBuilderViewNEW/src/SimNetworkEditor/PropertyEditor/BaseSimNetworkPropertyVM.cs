@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using SIMULTAN.Data.SimNetworks;
 using SIMULTAN.UI;
+using SIMULTAN.UI.Controls.PropertyEditor;
 
 namespace ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor
 {
@@ -21,6 +22,12 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor
         /// </summary>
         [Browsable(false)]
         public SimNetworkEditorWidgetVM Editor { get; }
+
+        /// <summary>
+        /// The description of the element (only displayed)
+        /// </summary>
+        [DisplayName("CM_PROP_DESCRIPTION"), Category("CM_INSTANCEVIEWER_PROP_CATEGORY_GENERAL"), LogicalSortKey("B", "A")]
+        public string Description => this.NetworkElement.Description;
 
         /// <summary>
         /// Constructor for <see cref="BaseSimNetworkPropertyVM"/>

@@ -35,15 +35,6 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor
         private SimNetworkBlock block;
 
         /// <summary>
-        /// The description of the selected block (only displayed)
-        /// </summary>
-        [DisplayName("CM_PROP_DESCRIPTION"), Category("CM_INSTANCEVIEWER_PROP_CATEGORY_GENERAL"), LogicalSortKey("B", "A")]
-        public string Description
-        {
-            get => block.Description;
-        }
-
-        /// <summary>
         /// The Color of the selected block
         /// </summary>
         [DisplayName("GEO_PROP_COLOR"), Category("CM_INSTANCEVIEWER_PROP_CATEGORY_GENERAL"), LogicalSortKey("B", "A")]

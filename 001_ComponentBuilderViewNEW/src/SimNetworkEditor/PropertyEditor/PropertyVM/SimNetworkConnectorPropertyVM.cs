@@ -24,15 +24,6 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor.PropertyVM
         }
 
         /// <summary>
-        /// The Description of the Selected Connector (only displayed)
-        /// </summary>
-        [DisplayName("CM_PROP_DESCRIPTION"), Category("CM_INSTANCEVIEWER_PROP_CATEGORY_GENERAL"), LogicalSortKey("B", "A")]
-        public string Description
-        {
-            get => this.Connector.Description;
-        }
-
-        /// <summary>
         /// The Color of the Selected Connector
         /// </summary>
         [DisplayName("GEO_PROP_COLOR"), Category("CM_INSTANCEVIEWER_PROP_CATEGORY_GENERAL"), LogicalSortKey("B", "A")]

@@ -68,15 +68,6 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor.PropertyVM
             private set { }
         }
 
-        /// <summary>
-        /// The description of the port (only displayed)
-        /// </summary>
-        [DisplayName("CM_PROP_DESCRIPTION"), Category("CM_INSTANCEVIEWER_PROP_CATEGORY_GENERAL"), LogicalSortKey("A", "A")]
-        public string Description
-        {
-            get => this.port.Description;
-        }
-
 
         /// <summary>
         /// The components of the port

@@ -42,17 +42,6 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor.PropertyVM
         public ICommand AddOutPortCommand { get; set; }
 
         /// <summary>
-        /// Gets the description of the <see cref="SimNetwork"/> (only displayed)
-        /// </summary>
-        [DisplayName("CM_PROP_DESCRIPTION")]
-        [LogicalSortKey("B", "A")]
-        [Category("CM_INSTANCEVIEWER_PROP_CATEGORY_GENERAL")]
-        public string Description
-        {
-            get { return this.network.Description; }
-        }
-
-        /// <summary>
         /// Gets or sets the color of the network element
         /// </summary>
         [DisplayName("GEO_PROP_COLOR")]
