@@ -180,5 +180,41 @@ namespace SIMULTAN.Tests.DataMapping
                 file.Delete();
             }
         }
+
+        [Fact]
+        public void ExcelToolWritesIntoACopyThatKeepsTheExtension()
+        {
+            var data = new ProjectData(null, null);
+            var room = AddRoom(data, "R1");
+            var (tool, rule, _) = AddTool(data);
+            tool.Rules.AddMapping(rule, room);
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
+            try
+            {
+                var file = new FileInfo(Path.Combine(folder.FullName, "Book.xlsx"));
+                using (var workbook = new ClosedXML.Excel.XLWorkbook())
+                {
+                    workbook.AddWorksheet("Sheet");
+                    workbook.SaveAs(file.FullName);
+                }
+
+                // Excel is not there to run the macro: that step fails after the data is written
+                var (errors, _) = ComponentBuilder.ViewNEW.DataMappingTools.ExcelToolExecuter.Execute(file, tool, null,
+                    new ComponentBuilder.ViewNEW.DataMappingTools.ExcelToolExecutionSettings(), null);
+                Assert.Single(errors);
+                var copy = new FileInfo(Path.Combine(folder.FullName, "Book Copy.xlsx"));
+                using (var workbook = new ClosedXML.Excel.XLWorkbook(copy.FullName))
+                    Assert.Equal("R1", workbook.Worksheet("Sheet").Cell(1, 1).GetString());
+
+                // A second run does not overwrite the first copy
+                ComponentBuilder.ViewNEW.DataMappingTools.ExcelToolExecuter.Execute(file, tool, null,
+                    new ComponentBuilder.ViewNEW.DataMappingTools.ExcelToolExecutionSettings(), null);
+                Assert.True(File.Exists(Path.Combine(folder.FullName, "Book Copy (1).xlsx")));
+            }
+            finally
+            {
+                folder.Delete(true);
+            }
+        }
     }
 }

@@ -68,14 +68,14 @@ namespace ComponentBuilder.ViewNEW.DataMappingTools
             if (resultTables.Any())
             {
                 //copy the file
-                var copyTarget = Path.Combine(excelFile.Directory.FullName, string.Format(SIMULTAN.Lang.CM_DMTOOLEXECUTE_COPYTARGETNAME_FORMAT, excelFile.Name, excelFile.Extension));
+                var copyTarget = Path.Combine(excelFile.Directory.FullName, string.Format(SIMULTAN.Lang.CM_DMTOOLEXECUTE_COPYTARGETNAME_FORMAT, Path.GetFileNameWithoutExtension(excelFile.Name)) + excelFile.Extension);
                 int count = 0;
                 // Unless overriding is allowed, a counter suffix is incremented until a free file
                 // name is found, so existing copies are never replaced.
                 while (!settings.OverrideExcelFile && File.Exists(copyTarget))
                 {
                     count++;
-                    copyTarget = Path.Combine(excelFile.Directory.FullName, string.Format(SIMULTAN.Lang.CM_DMTOOLEXECUTE_COPYTARGETNAME_COLLISION_FORMAT, excelFile.Name, excelFile.Extension, count));
+                    copyTarget = Path.Combine(excelFile.Directory.FullName, string.Format(SIMULTAN.Lang.CM_DMTOOLEXECUTE_COPYTARGETNAME_COLLISION_FORMAT, Path.GetFileNameWithoutExtension(excelFile.Name), count) + excelFile.Extension);
                 }
 
                 FileInfo resultFile = null;

@@ -227,7 +227,7 @@ namespace GeometryViewer.View
                     this.VM.CopyPasteOperation.PasteSpecialComponentCommand.Execute(null);
                     e.Handled = true;
                 }
-                else if (UserSettings.PasteSpecialAlignedGesture.Matches(this, e))
+                else if (UserSettings.PasteSpecialAlignedGesture?.Matches(this, e) == true)
                 {
                     this.VM.CopyPasteOperation.PasteAlignedCommand.Execute(null);
                     e.Handled = true;
