@@ -27,8 +27,9 @@ namespace SIMULTAN.Tests
 
             // Default names are probed with 0, 1, 2... until one is free, so each index gives another name
             foreach (var format in new[] { Lang.CM_DEFAULT_CALC_NAME, Lang.CM_MV_NEW_MVT_NAME_FORMAT, Lang.CM_MV_NEW_MVF_NAME_FORMAT,
-                Lang.CM_MV_NEW_MVBT_NAME_FORMAT, Lang.CM_COMPONENT_NEW_NAME_COLLISION })
+                Lang.CM_MV_NEW_MVBT_NAME_FORMAT, Lang.CM_COMPONENT_NEW_NAME_COLLISION, Lang.CM_NETWORK_NEW_NAME_COLLISION })
                 Assert.NotEqual(string.Format(format, 0), string.Format(format, 1));
+            Assert.NotEqual(string.Format(Lang.TX_TAXONOMY_ENTRY_DEFAULT_KEY_FORMAT, "key", 1), string.Format(Lang.TX_TAXONOMY_ENTRY_DEFAULT_KEY_FORMAT, "key", 2));
         }
     }
 }
