@@ -249,9 +249,8 @@ namespace ComponentBuilder.ViewNEW.Components
         private bool CanAddGeometrySource(SimGeometrySourceProperty property)
         {
             // Only the first selected parameter is checked, while AddGeometrySource acts on every
-            // selected double parameter. FirstOrDefault on an empty selection gives the default
-            // element, so the selection must not be empty here.
-            var parameter = this.SelectedParameters.FirstOrDefault().Parameter as SimDoubleParameter;
+            // selected double parameter. An empty selection reaches the helper as null.
+            var parameter = this.SelectedParameters.FirstOrDefault()?.Parameter as SimDoubleParameter;
             return GeometrySourceHelpers.CanAddGeometrySource(parameter, usersManager, property);
         }
 
