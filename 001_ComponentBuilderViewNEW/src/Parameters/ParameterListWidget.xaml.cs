@@ -1,6 +1,7 @@
 using SIMULTAN.Data.Components;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Controls;
+using SIMULTAN.UI.Controls.Behaviours;
 using SIMULTAN.UI.Controls.FastTreeView;
 using SIMULTAN.UI.Utils;
 using System.Collections.Generic;
@@ -14,11 +15,11 @@ namespace ComponentBuilder.ViewNEW.Parameters
     /// <summary>
     /// Interaction logic for ParameterListWidget.xaml
     /// </summary>
-    public partial class ParameterListWidget : UserControl
+    public partial class ParameterListWidget : UserControl, IDragCommandSource
     {
         /// <summary>
-        /// Bound from the XAML so the tree view can start a drag; it is set before
-        /// InitializeComponent so the binding sees it.
+        /// Executed by the tree view's rows to start a drag; it is set before
+        /// InitializeComponent.
         /// </summary>
         public ICommand StartDragCommand { get; private set; }
 

@@ -32,6 +32,10 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer
         /// </summary>
         private AdornerManager treeAdornerManager;
         private AdornerManager listAdornerManager;
+        /// <summary>
+        /// Where the left button was pressed on an item of the tree or the list, null otherwise
+        /// </summary>
+        private Point? dragStartPoint;
 
         #region Events
 
@@ -200,6 +204,7 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer
             var element = hitTest.VisualHit;
             while (!(element is ListView || element is ListViewItem) && element != null)
                 element = VisualTreeHelper.GetParent(element);
+            dragStartPoint = element is ListViewItem ? e.GetPosition(this) : (Point?)null;
 
             // Item clicked
             if (element is ListViewItem item)
@@ -249,6 +254,35 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer
                     this.ResourceSelectionChanged?.Invoke(this, EventArgs.Empty);
                 }
             }
+        }
+
+        private void PART_ProjectTree_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            var item = XamlUtils.FindParent<FastTreeViewListBoxItem>(
+                XamlUtils.FindParentOrSelfVisual(e.OriginalSource as DependencyObject));
+            dragStartPoint = item != null ? e.GetPosition(this) : (Point?)null;
+        }
+
+        /// <summary>
+        /// Moving the mouse with the left button down past the system drag distance from the press starts
+        /// dragging the selected folder of the tree or the selected resources of the list
+        /// </summary>
+        private void Drag_PreviewMouseMove(object sender, MouseEventArgs e)
+        {
+            if (dragStartPoint is Point start && e.LeftButton == MouseButtonState.Pressed)
+            {
+                var offset = e.GetPosition(this) - start;
+                if (Math.Abs(offset.X) > SystemParameters.MinimumHorizontalDragDistance ||
+                    Math.Abs(offset.Y) > SystemParameters.MinimumVerticalDragDistance)
+                {
+                    dragStartPoint = null;
+                    var command = sender == PART_ProjectTree ? TreeStartDragCommand : StartDragCommand;
+                    if (command.CanExecute(null))
+                        command.Execute(null);
+                }
+            }
+            else
+                dragStartPoint = null;
         }
 
         #endregion

@@ -2,6 +2,7 @@ using ComponentBuilder.ViewNEW.ValueFields.ValueFieldSelection;
 using SIMULTAN.Data.MultiValues;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Controls;
+using SIMULTAN.UI.Controls.Behaviours;
 using SIMULTAN.UI.Controls.FastTreeView;
 using SIMULTAN.UI.Utils;
 using SIMULTAN.Utils;
@@ -17,7 +18,7 @@ namespace ComponentBuilder.ViewNEW.ValueFields
     /// <summary>
     /// A control showing all value fields
     /// </summary>
-    public partial class ValueFieldListWidget : UserControl
+    public partial class ValueFieldListWidget : UserControl, IDragCommandSource
     {
         private ValueFieldListVM VM => DataContext as ValueFieldListVM;
 

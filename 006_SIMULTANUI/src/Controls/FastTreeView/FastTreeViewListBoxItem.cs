@@ -1,7 +1,9 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
+using SIMULTAN.UI.Controls.Behaviours;
 using SIMULTAN.UI.Controls.ContextMenuSelectors;
 using SIMULTAN.UI.Utils;
 using static SIMULTAN.UI.Controls.FastTreeView.FastTreeView;
@@ -59,6 +61,7 @@ namespace SIMULTAN.UI.Controls.FastTreeView
         }
 
         private bool deferSelection;
+        private Point? dragStartPoint;
 
         /// <summary>
         /// A single press on a selected row is swallowed and replayed on button-up, so the other
@@ -67,6 +70,7 @@ namespace SIMULTAN.UI.Controls.FastTreeView
         /// </summary>
         protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
         {
+            dragStartPoint = e.GetPosition(this);
             if (e.ClickCount == 1 && IsSelected)
             {
                 deferSelection = true;
@@ -90,6 +94,36 @@ namespace SIMULTAN.UI.Controls.FastTreeView
                 }
             }
             base.OnMouseLeftButtonUp(e);
+        }
+
+        /// <summary>
+        /// Moving the mouse with the left button down past the system drag distance from the press
+        /// starts a drag: the StartDragCommand of the nearest <see cref="IDragCommandSource"/>
+        /// ancestor is executed.
+        /// </summary>
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            if (dragStartPoint is Point start && e.LeftButton == MouseButtonState.Pressed)
+            {
+                var offset = e.GetPosition(this) - start;
+                if (Math.Abs(offset.X) > SystemParameters.MinimumHorizontalDragDistance ||
+                    Math.Abs(offset.Y) > SystemParameters.MinimumVerticalDragDistance)
+                {
+                    dragStartPoint = null;
+                    deferSelection = false;
+
+                    DependencyObject parent = VisualTreeHelper.GetParent(this);
+                    while (parent != null && !(parent is IDragCommandSource))
+                        parent = VisualTreeHelper.GetParent(parent);
+
+                    var command = (parent as IDragCommandSource)?.StartDragCommand;
+                    if (command != null && command.CanExecute(null))
+                        command.Execute(null);
+                }
+            }
+            else
+                dragStartPoint = null;
         }
 
         /// <summary>
