@@ -258,9 +258,10 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer
 
         private void PART_ProjectTree_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            var item = XamlUtils.FindParent<FastTreeViewListBoxItem>(
-                XamlUtils.FindParentOrSelfVisual(e.OriginalSource as DependencyObject));
-            dragStartPoint = item != null ? e.GetPosition(this) : (Point?)null;
+            // A press in the name editor selects text instead
+            var source = XamlUtils.FindParentOrSelfVisual(e.OriginalSource as DependencyObject);
+            bool onItem = XamlUtils.FindParent<FastTreeViewListBoxItem>(source) != null && XamlUtils.FindParent<TextBox>(source) == null;
+            dragStartPoint = onItem ? e.GetPosition(this) : (Point?)null;
         }
 
         /// <summary>
