@@ -5,6 +5,7 @@ using ComponentBuilder.ViewNEW.ExcelTools;
 using ComponentBuilder.ViewNEW.JSONExportRibbon;
 using ComponentBuilder.ViewNEW.NetworkList;
 using ComponentBuilder.ViewNEW.Options;
+using ComponentBuilder.ViewNEW.Parameters;
 using ComponentBuilder.ViewNEW.PluginManagers;
 using ComponentBuilder.ViewNEW.ProjectExplorer;
 using ComponentBuilder.ViewNEW.PropertyEditor;
@@ -170,6 +171,11 @@ namespace ComponentBuilder.ViewNEW.MainWindowContent
         public ValueFieldListVM ValueFieldListVM { get; }
 
         /// <summary>
+        /// The list of the parameter record
+        /// </summary>
+        public ParameterListVM ParameterListVM { get; }
+
+        /// <summary>
         /// The property editor
         /// </summary>
         public PropertyEditorVM PropertyEditorVM { get; }
@@ -280,6 +286,7 @@ namespace ComponentBuilder.ViewNEW.MainWindowContent
             this.ProjectExplorerVM = new ProjectExplorerVM(this, serviceProvider);
             this.NetworkListVM = new NetworkListVM(this, serviceProvider);
             this.ValueFieldListVM = new ValueFieldListVM(projectData.ValueManager, this, serviceProvider);
+            this.ParameterListVM = new ParameterListVM(this, serviceProvider);
             this.PropertyEditorVM = new PropertyEditorVM(serviceProvider);
             this.ValueMappingToolVM = new ValueMappingToolVM(serviceProvider);
             this.TaxonomyEditorVM = new TaxonomyEditorWidgetVM(projectData.Taxonomies, this, serviceProvider);
@@ -289,6 +296,7 @@ namespace ComponentBuilder.ViewNEW.MainWindowContent
             this.Anchorables.Add(this.ProjectExplorerVM);
             this.Anchorables.Add(this.NetworkListVM);
             this.Anchorables.Add(this.ValueFieldListVM);
+            this.Anchorables.Add(this.ParameterListVM);
             this.Anchorables.Add(this.PropertyEditorVM);
             this.Anchorables.Add(this.ValueMappingToolVM);
             this.Anchorables.Add(this.TaxonomyEditorVM);
