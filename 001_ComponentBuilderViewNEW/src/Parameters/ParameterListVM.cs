@@ -536,10 +536,14 @@ namespace ComponentBuilder.ViewNEW.Parameters
         }
 
         /// <summary>
-        /// Shows the windows to edit a parameters name and value
+        /// Edits the selected parameter as a new one is edited: its name in the list, its value in the property editor
+        /// that shows the selection
         /// </summary>
         private void OnEditCommand()
         {
+            var param = SelectedParameters.FirstOrDefault();
+            if (param != null)
+                param.IsEditing = true;
         }
 
         /// <summary>
