@@ -57,9 +57,11 @@ namespace ComponentBuilder.ViewNEW.ValueFields
                         editor = new EditMultiValueTableWidgetVM(field3D, this.serviceProvider);
                         break;
                 }
+                editorService.Open(this.Field, editor);
             }
+            else
+                editor.IsFocused = true;
 
-            editorService.Open(this.Field, editor);
             return editor;
         }
     }
