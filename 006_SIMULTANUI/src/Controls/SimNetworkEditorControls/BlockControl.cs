@@ -6,8 +6,9 @@ using System.Windows.Media;
 namespace SIMULTAN.UI.Controls.SimNetworkEditorControls
 {
     /// <summary>
-    /// Shows a block of the network editor: a box of the block's Width and Height with its Name, placed on the
-    /// <see cref="ZoomCanvas"/> at the block's Position (properties of the data context)
+    /// Places an element of the network editor (a block, subnetwork, port or control point): sized to the element's
+    /// Width and Height and placed on the nearest canvas (the <see cref="ZoomCanvas"/>, or the canvas of a block's ports)
+    /// at the element's Position (properties of the data context). Its content draws the element
     /// </summary>
     public class BlockControl : ContentControl
     {
@@ -19,20 +20,11 @@ namespace SIMULTAN.UI.Controls.SimNetworkEditorControls
             SetBinding(WidthProperty, new Binding("Width"));
             SetBinding(HeightProperty, new Binding("Height"));
 
-            var name = new TextBlock { Margin = new Thickness(4), TextTrimming = TextTrimming.CharacterEllipsis };
-            name.SetBinding(TextBlock.TextProperty, new Binding("Name"));
-            this.Content = new Border
-            {
-                Child = name,
-                Background = SystemColors.ControlBrush,
-                BorderBrush = SystemColors.ActiveBorderBrush,
-                BorderThickness = new Thickness(1),
-            };
             this.Loaded += BlockControl_Loaded;
         }
 
         /// <summary>
-        /// Places the item container (the child of the canvas) at the block's position
+        /// Places the item container (the child of the canvas) at the element's position
         /// </summary>
         private void BlockControl_Loaded(object sender, RoutedEventArgs e)
         {
