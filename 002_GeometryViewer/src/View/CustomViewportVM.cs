@@ -323,7 +323,26 @@ namespace GeometryViewer.View
         /// Command for flipping the normals of faces
         /// </summary>
         public ICommand FlipNormalCommand { get; private set; }
+
+        /// <summary>
+        /// Command for opening the paste-special menu of the viewport
+        /// </summary>
+        public ICommand PasteSpecialCommand { get; private set; }
         #endregion
+
+        /// <summary>
+        /// True while the paste-special menu of the viewport is open
+        /// </summary>
+        public bool IsPasteSpecialMenuOpen
+        {
+            get { return this.isPasteSpecialMenuOpen; }
+            set
+            {
+                this.isPasteSpecialMenuOpen = value;
+                NotifyPropertyChanged();
+            }
+        }
+        private bool isPasteSpecialMenuOpen;
 
         /// <summary>
         /// Factory used to create the items of the property groups
@@ -386,6 +405,7 @@ namespace GeometryViewer.View
             this.ZoomToAllCommand = new LCommand(x => this.OnZoomAll());
             this.ZoomSelectedCommand = new LCommand(x => this.OnZoomSelected());
             this.FlipNormalCommand = new LCommand(x => this.OnFlipNormal());
+            this.PasteSpecialCommand = new LCommand(x => this.IsPasteSpecialMenuOpen = true);
 
             foreach (var model in models)
             {

@@ -1,9 +1,11 @@
 using SIMULTAN;
 using SIMULTAN.Data.Geometry;
+using SIMULTAN.UI;
 using SIMULTAN.UI.Communication;
 using SIMULTAN.Utils.UndoRedo;
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Input;
 
 namespace GeometryViewer.View.Viewport
 {
@@ -16,12 +18,18 @@ namespace GeometryViewer.View.Viewport
         private CustomViewportVM parentVM;
 
         /// <summary>
+        /// Command being invoked when the user wants to delete the selection
+        /// </summary>
+        public ICommand DeleteCommand { get; }
+
+        /// <summary>
         /// Initializes a new instance of the DeleteOperation class
         /// </summary>
         /// <param name="parentVM">The viewport view model</param>
         public DeleteOperation(CustomViewportVM parentVM)
         {
             this.parentVM = parentVM;
+            this.DeleteCommand = new LCommand(x => this.Start());
         }
 
         /// <summary>

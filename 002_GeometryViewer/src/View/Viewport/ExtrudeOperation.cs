@@ -2,12 +2,14 @@ using HelixToolkit.Wpf.SharpDX;
 using SIMULTAN;
 using SIMULTAN.Data.Geometry;
 using SIMULTAN.Data.SimMath;
+using SIMULTAN.UI;
 using SIMULTAN.UI.Communication;
 using SIMULTAN.UI.Controls.MouseFollowWindow;
 using SIMULTAN.UI.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Input;
 
 namespace GeometryViewer.View.Viewport
 {
@@ -58,12 +60,18 @@ namespace GeometryViewer.View.Viewport
         public event EventHandler<ExtrudeFinishedEventArgs> ExtrudeFinished;
 
         /// <summary>
+        /// Command being invoked when the user wants to extrude the selection
+        /// </summary>
+        public ICommand ExtrudeCommand { get; }
+
+        /// <summary>
         /// Initializes a new instance of the ExtrudeOperation class
         /// </summary>
         /// <param name="parentVM">The viewport view model</param>
         public ExtrudeOperation(CustomViewportVM parentVM)
         {
             this.parentVM = parentVM;
+            this.ExtrudeCommand = new LCommand(x => this.Start(parentVM.ViewportControl));
         }
 
         /// <summary>

@@ -39,12 +39,18 @@ namespace GeometryViewer.View.Viewport
         private bool isPartial = false;
 
         /// <summary>
+        /// Command being invoked when the user wants to perform a rotate operation
+        /// </summary>
+        public ICommand RotateCommand { get; }
+
+        /// <summary>
         /// Creates a new <see cref="RotateOperation"/>
         /// </summary>
         /// <param name="parentVM">The parent viewport VM</param>
         public RotateOperation(CustomViewportVM parentVM) : base(parentVM)
         {
             this.originalProxyRotations = new Dictionary<Vertex, IList<SimQuaternion>>();
+            this.RotateCommand = new LCommand(x => this.Start(parentVM.ViewportControl));
         }
 
         /// <summary>
