@@ -87,10 +87,10 @@ namespace GeometryViewer.View.MainWindow
                     // list.
                     parentVM.ActiveLayer = selectedLayer.Layer;
                 }
-                else
+                else if (selectedLayer != null)
                 {
-                    // Throws if the selection is changed to a non-layer item while no layer is
-                    // selected yet, because selectedLayer is null then.
+                    // A model (or nothing) was picked: the current layer stays selected. Without
+                    // a current layer nothing is selected.
                     selectedLayer.IsSelected = true;
                 }
 
