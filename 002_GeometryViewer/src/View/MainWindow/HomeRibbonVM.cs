@@ -117,6 +117,8 @@ namespace GeometryViewer.View.MainWindow
             SetGeoRefCommand = new LCommand((x) => this.SetGeoRef());
             LinkNetworkCommand = new LCommand((x) => this.OnLinkSimNetwork(),
                 x => parentVM.RootModel.Permissions.ModelPermissions.HasFlag(GeometryModelOperationPermissions.WriteModelInformation));
+            LinkSimNetworkCommand = new LCommand((x) => this.OnLinkSimNetwork(),
+                x => parentVM.RootModel.Permissions.ModelPermissions.HasFlag(GeometryModelOperationPermissions.WriteModelInformation));
             CleanupModelCommand = new LCommand((x) => this.OnCleanupModel());
             DetectFacesCommand = new LCommand((x) => this.OnDetectFaces());
             CreateRelationCommand = new LCommand((x) => this.OnCreateGeometryRelation());
