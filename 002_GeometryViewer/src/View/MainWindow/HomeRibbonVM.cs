@@ -87,10 +87,10 @@ namespace GeometryViewer.View.MainWindow
                     // list.
                     parentVM.ActiveLayer = selectedLayer.Layer;
                 }
-                else
+                else if (selectedLayer != null)
                 {
-                    // Throws if the selection is changed to a non-layer item while no layer is
-                    // selected yet, because selectedLayer is null then.
+                    // A model (or nothing) was picked: the current layer stays selected. Without
+                    // a current layer nothing is selected.
                     selectedLayer.IsSelected = true;
                 }
 
@@ -116,6 +116,8 @@ namespace GeometryViewer.View.MainWindow
             HideAllCommand = new LCommand((x) => this.SetAllVisibility(false));
             SetGeoRefCommand = new LCommand((x) => this.SetGeoRef());
             LinkNetworkCommand = new LCommand((x) => this.OnLinkSimNetwork(),
+                x => parentVM.RootModel.Permissions.ModelPermissions.HasFlag(GeometryModelOperationPermissions.WriteModelInformation));
+            LinkSimNetworkCommand = new LCommand((x) => this.OnLinkSimNetwork(),
                 x => parentVM.RootModel.Permissions.ModelPermissions.HasFlag(GeometryModelOperationPermissions.WriteModelInformation));
             CleanupModelCommand = new LCommand((x) => this.OnCleanupModel());
             DetectFacesCommand = new LCommand((x) => this.OnDetectFaces());
