@@ -139,6 +139,10 @@ namespace ComponentBuilder
             };
             // The theme is merged before any window is created, so the windows pick up its styles.
             Current.Resources.MergedDictionaries.Add(myResourceDictionary);
+            Current.Resources.MergedDictionaries.Add(new CachedResourceDictionary()
+            {
+                Source = new Uri("pack://application:,,,/ComponentBuilder;Component/ViewNEW/PluginManagers/PluginManagerTemplates.xaml", UriKind.RelativeOrAbsolute)
+            });
 
             //Define services
             var serviceProvider = new ServicesProvider();
