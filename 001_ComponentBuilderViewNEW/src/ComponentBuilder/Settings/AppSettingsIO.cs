@@ -49,7 +49,8 @@ namespace ComponentBuilder.Settings
         /// <summary>
         /// Loads the settings of the user. When they ask for a reset (<see cref="AppSettings.ResetSettings"/>), the file is
         /// deleted and nothing is read from it. When they ask to clear the credentials (<see cref="AppSettings.ClearCredentials"/>),
-        /// the stored credentials are dropped
+        /// the stored credentials are dropped. A layout reset (<see cref="AppSettings.ResetLayout"/>) was done at the last close,
+        /// so it is cleared
         /// </summary>
         /// <param name="settings">The settings receiving the values</param>
         public static void Load(AppSettings settings)
@@ -66,6 +67,7 @@ namespace ComponentBuilder.Settings
             }
 
             Read(settings, root);
+            settings.ResetLayout = false;
 
             if (settings.ClearCredentials)
             {
