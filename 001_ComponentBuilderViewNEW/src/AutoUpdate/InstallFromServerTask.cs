@@ -37,6 +37,7 @@ namespace ComponentBuilder.ViewNEW.AutoUpdate
 
                 if (!pluginDirectory.Exists)
                     pluginDirectory.Create();
+                pluginDirectory.Refresh();
 
                 progress.Report((10, SIMULTAN.Lang.CM_UPDATER_DOWNLOADING, false));
                 string archivePath = Path.Combine(pluginDirectory.FullName, "download.zip");
