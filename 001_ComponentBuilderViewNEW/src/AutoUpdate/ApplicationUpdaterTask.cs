@@ -52,7 +52,7 @@ namespace ComponentBuilder.ViewNEW.AutoUpdate
                     int renameCounter = 0;
                     Updater.RenameRecursive(applicationDirectory,
                         new List<Regex>() {
-                                new Regex(pluginBase.Replace(@"\", @"\\") + @"\\.+"),
+                                new Regex(Regex.Escape(pluginBase + Path.DirectorySeparatorChar) + ".+"),
                         },
                         applicationDirectory, logWriter, renameProgress, ref renameCounter);
                 }
