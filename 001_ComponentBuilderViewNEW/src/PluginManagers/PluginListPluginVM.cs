@@ -221,12 +221,12 @@ namespace ComponentBuilder.ViewNEW.PluginManagers
                     var pluginDir = new DirectoryInfo(Path.Combine(PluginManager.DefaultPluginDirectory.FullName, dep.Key));
 
                     // A dependency that is not loaded yet is installed from the server at the
-                    // target version into its own folder under the default plugin directory.
+                    // version it is required at into its own folder under the default plugin directory.
                     if (installedMd == null)
                     {
                         // Dependency tasks are inserted at the front, so they run before this
                         // plugin's own update task, which stays last.
-                        updateTasks.Insert(0, new InstallFromServerTask(dep.Key, AppSettings.Instance.UpdateServiceBranch, targetVersion, pluginDir, updateService));
+                        updateTasks.Insert(0, new InstallFromServerTask(dep.Key, AppSettings.Instance.UpdateServiceBranch, dep.Value, pluginDir, updateService));
                     }
                     else if (installedMd.Version < dep.Value)
                     {
