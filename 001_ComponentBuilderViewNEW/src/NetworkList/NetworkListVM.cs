@@ -137,7 +137,7 @@ namespace ComponentBuilder.ViewNEW.NetworkList
             Networks = new BulkObservableCollection<NetworkListNetworkVM>();
             SimNetworks = new BulkObservableCollection<SimNetworkListNetworkVM>();
             AllNetworks = new BulkObservableCollection<BaseNetworkListNetworkVM>();
-            // Flow network items reach the list through AddItem, which fills AllNetworks; this
+            // Flow network items are first collected in Networks and added to AllNetworks below; this
             // flag is toggled again when the project opens or closes.
             Networks.SuppressNotification = true;
 
@@ -237,7 +237,7 @@ namespace ComponentBuilder.ViewNEW.NetworkList
         {
             foreach (var network in ComponentAndNetworkManager.NetworkRecord)
             {
-                AddItem(new NetworkListNetworkVM(network, MainWindowVM, this));
+                Networks.Add(new NetworkListNetworkVM(network, MainWindowVM, this));
             }
         }
 
@@ -274,6 +274,7 @@ namespace ComponentBuilder.ViewNEW.NetworkList
                         if (AllNetworks.Where(n => n is NetworkListNetworkVM flNW && flNW.Network == nw).FirstOrDefault() is NetworkListNetworkVM remove && remove != null)
                         {
                             this.AllNetworks.Remove(remove);
+                            this.Networks.Remove(remove);
                             // The item leaves the collection first and is then disposed, so the
                             // view never lists a disposed item.
                             remove.Dispose();
@@ -317,6 +318,8 @@ namespace ComponentBuilder.ViewNEW.NetworkList
         private void AddItem(BaseNetworkListNetworkVM network)
         {
             AllNetworks.Add(network);
+            if (network is NetworkListNetworkVM flowNetwork)
+                Networks.Add(flowNetwork);
         }
 
         public void OnSelectionChanged()
