@@ -2,20 +2,26 @@ using ComponentBuilder.ViewNEW.Components;
 using ComponentBuilder.ViewNEW.MainWindowContent;
 using ComponentBuilder.ViewNEW.NetworkList;
 using SIMULTAN;
+using SIMULTAN.Data.Components;
 using SIMULTAN.Data.FlowNetworks;
 using SIMULTAN.Data.SimMath;
+using SIMULTAN.UI.Filters;
+using SIMULTAN.UI.Services;
 using SIMULTAN.Utils;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
+using System.Windows.Input;
 
 namespace ComponentBuilder.ViewNEW.NetworkEditor
 {
     /// <summary>
-    /// Editor window of a <see cref="SimFlowNetwork"/>: lists its nodes, nested networks and edges, adds nodes and edges,
-    /// removes elements and opens the <see cref="NetworkPropertyEditorDialog"/> of an element.
+    /// Editor window of a <see cref="SimFlowNetwork"/>: lists and draws its nodes, nested networks and edges, adds nodes (at the
+    /// point clicked after + Node) and edges, removes elements, assigns a component to or disassociates it from the element
+    /// clicked after Assign / Disassociate (<see cref="ManagementState"/>) and opens the <see cref="NetworkPropertyEditorDialog"/> of an element.
     /// Opened by the network list (one window per network, see <see cref="MainWindowVM.OpenNetworkEditors"/>)
     /// </summary>
     public partial class FlowNetworkGraphWindow : Window
@@ -76,6 +82,12 @@ namespace ComponentBuilder.ViewNEW.NetworkEditor
         /// </summary>
         public ObservableCollection<SimFlowNetworkElement> Elements { get; } = new ObservableCollection<SimFlowNetworkElement>();
 
+        /// <summary>
+        /// What the next click on the drawing does (<see cref="ManagementState.ADD_NODE"/>, <see cref="ManagementState.ASSIGN_COMP"/>
+        /// or <see cref="ManagementState.DISASSOC_COMP"/>); it is <see cref="ManagementState.NEUTRAL"/> again after the click
+        /// </summary>
+        private ManagementState managementState = ManagementState.NEUTRAL;
+
         #endregion
 
         /// <summary>
@@ -92,6 +104,7 @@ namespace ComponentBuilder.ViewNEW.NetworkEditor
 
             InitializeComponent();
             this.PART_Elements_ListBox.ItemsSource = this.Elements;
+            this.PART_Graph_ItemsControl.ItemsSource = this.Elements;
         }
 
         private void UpdateElements()
@@ -123,11 +136,73 @@ namespace ComponentBuilder.ViewNEW.NetworkEditor
 
         private void AddNode_Click(object sender, RoutedEventArgs e)
         {
-            if (this.network == null)
+            this.managementState = ManagementState.ADD_NODE;
+        }
+
+        private void AssignComponent_Click(object sender, RoutedEventArgs e)
+        {
+            this.managementState = ManagementState.ASSIGN_COMP;
+        }
+
+        private void DisassociateComponent_Click(object sender, RoutedEventArgs e)
+        {
+            this.managementState = ManagementState.DISASSOC_COMP;
+        }
+
+        /// <summary>
+        /// Carries out the <see cref="managementState"/> at the clicked point or on the clicked element
+        /// </summary>
+        private void Graph_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            var element = (e.OriginalSource as FrameworkElement)?.DataContext as SimFlowNetworkElement;
+
+            if (this.network != null && this.managementState == ManagementState.ADD_NODE)
+            {
+                var position = e.GetPosition(this.PART_Graph_ItemsControl);
+                var name = string.Format(Lang.CM_NETWORK_NODE_NAME_FORMAT, this.network.ContainedNodes.Count + 1);
+                this.network.AddNode(name, new SimPoint(position.X, position.Y));
+            }
+            else if (element != null && this.managementState == ManagementState.ASSIGN_COMP)
+                AssignComponent(element);
+            else if (element != null && this.managementState == ManagementState.DISASSOC_COMP)
+                DisassociateComponent(element);
+
+            this.managementState = ManagementState.NEUTRAL;
+        }
+
+        /// <summary>
+        /// Lets the user pick a component of the element's instance type and places a new instance of it on the element
+        /// (replacing the one placed there before)
+        /// </summary>
+        private void AssignComponent(SimFlowNetworkElement element)
+        {
+            var instanceType = element is SimFlowNetworkEdge ? SimInstanceType.SimulationNetworkEdge : SimInstanceType.SimulationNetworkNode;
+            var filters = new List<IFilter<SimComponent>>
+            {
+                new ComponentNotAssociatedFilter(element.Content?.Component),
+                new InstanceTypeFilter(instanceType),
+            };
+
+            var component = this.ServiceProvider.GetService<IComponentSelectionService>()?.SelectComponent(filters, element.Content?.Component, this);
+            if (component != null)
+            {
+                DisassociateComponent(element);
+                component.Instances.Add(new SimComponentInstance(new SimInstancePlacementNetwork(element, instanceType)));
+            }
+        }
+
+        /// <summary>
+        /// Takes the network placement of the element's instance away; an instance left without placements is removed from its component
+        /// </summary>
+        private void DisassociateComponent(SimFlowNetworkElement element)
+        {
+            var instance = element.Content;
+            if (instance == null)
                 return;
 
-            var name = string.Format(Lang.CM_NETWORK_NODE_NAME_FORMAT, this.network.ContainedNodes.Count + 1);
-            this.network.AddNode(name, new SimPoint(0, 0));
+            instance.Placements.Remove(instance.Placements.OfType<SimInstancePlacementNetwork>().First(x => x.NetworkElement == element));
+            if (instance.Placements.Count == 0)
+                instance.Component?.Instances.Remove(instance);
         }
 
         /// <summary>
