@@ -20,7 +20,12 @@ namespace SIMULTAN.Data.Geometry
         {
             item.Factory = this;
             if (ProjectData != null && ProjectData.Owner != null)
-                ProjectData.IdGenerator.NextId(item, ProjectData.Owner);
+            {
+                if (item.Id == SimId.Empty)
+                    ProjectData.IdGenerator.NextId(item, ProjectData.Owner);
+                else
+                    ProjectData.IdGenerator.Reserve(item, new SimId(ProjectData.Owner, item.Id.LocalId));
+            }
             base.InsertItem(index, item);
         }
 
@@ -31,6 +36,17 @@ namespace SIMULTAN.Data.Geometry
             base.RemoveItem(index);
             item.Factory = null;
             ProjectData?.IdGenerator.Remove(item);
+        }
+
+        /// <inheritdoc />
+        protected override void ClearItems()
+        {
+            foreach (var item in this)
+            {
+                item.Factory = null;
+                ProjectData?.IdGenerator.Remove(item);
+            }
+            base.ClearItems();
         }
 
         /// <inheritdoc />
