@@ -1,9 +1,12 @@
 using SIMULTAN.Data.Assets;
 using SIMULTAN.Data.Components;
+using SIMULTAN.Data.Geometry;
 using SIMULTAN.Data.MultiValues;
+using SIMULTAN.Data.SimMath;
 using SIMULTAN.Data.SimNetworks;
 using SIMULTAN.Data.Taxonomy;
 using SIMULTAN.Data.Users;
+using SIMULTAN.DataMapping;
 using SIMULTAN.Projects;
 using SIMULTAN.Serializer.SimGeo;
 using SIMULTAN.Serializer.Projects;
@@ -119,8 +122,47 @@ namespace SIMULTAN.Tests.Projects
             Assert.Equal("hello", File.ReadAllText(reopenedResource.CurrentFullPath));
             var geometryFile = reopened.ManagedFiles.GeometryEntries.Single();
             var errors = new List<SimGeoIOError>();
-            Assert.Equal("Model", SimGeoIO.Load(geometryFile.Resource, data, errors).Name);
+            var model = SimGeoIO.Load(geometryFile.Resource, data, errors);
+            Assert.Equal("Model", model.Name);
+            Assert.Equal("0", model.Geometry.Layers.Single().Name);
             Assert.Empty(errors);
+            CloseAndUnload(reopened);
+        }
+
+        [Fact]
+        public void GeometryRelationsKeepTheirIdsSoTheProjectReopens()
+        {
+            var admin = NewUser("admin", "secret", SimUserRole.Administrator);
+            var file = NewProject(admin);
+            var data = new ExtendedProjectData(null, null);
+            var project = Open(file, data, admin);
+            data.DataMappingTools.Add(new SimDataMappingTool("Tool"));
+            var relation = new SimGeometryRelation(null, new SimBaseGeometryReference(project.GlobalID, 1, 1), new SimBaseGeometryReference(project.GlobalID, 1, 2));
+            data.GeometryRelations.Add(relation);
+            ZipProjectIO.Save(project);
+            CloseAndUnload(project);
+
+            var reopened = Open(file, data, admin);
+            Assert.Equal(relation.Id.LocalId, data.GeometryRelations.Single().Id.LocalId);
+            CloseAndUnload(reopened);
+        }
+
+        [Fact]
+        public void SavingWritesTheLoadedGeometryModels()
+        {
+            var admin = NewUser("admin", "secret", SimUserRole.Administrator);
+            var file = NewProject(admin);
+            var data = new ExtendedProjectData(null, null);
+            var project = Open(file, data, admin);
+            var model = SimGeoIO.Load(project.AddEmptyGeometryResource(project.ProjectUnpackFolder, "Model", "{0} ({1})", null), data, new List<SimGeoIOError>());
+            data.GeometryModels.AddGeometryModel(model);
+            new Vertex(model.Geometry.Layers[0], "v", new SimPoint3D(1, 2, 3));
+            ZipProjectIO.Save(project);
+            CloseAndUnload(project);
+
+            var reopened = Open(file, data, admin);
+            var loaded = SimGeoIO.Load(reopened.ManagedFiles.GeometryEntries.Single().Resource, data, new List<SimGeoIOError>());
+            Assert.Equal(new SimPoint3D(1, 2, 3), loaded.Geometry.Vertices.Single().Position);
             CloseAndUnload(reopened);
         }
 

@@ -3,6 +3,7 @@ using SIMULTAN.Data.Assets;
 using SIMULTAN.Data.Components;
 using SIMULTAN.Data.Geometry;
 using SIMULTAN.Data.MultiValues;
+using SIMULTAN.Data.SimMath;
 using SIMULTAN.Data.Taxonomy;
 using SIMULTAN.Projects.ManagedFiles;
 using SIMULTAN.Serializer.SimGeo;
@@ -392,7 +393,7 @@ namespace SIMULTAN.Projects
         }
 
         /// <summary>
-        /// Creates a geometry file (.simgeo) holding an empty geometry model in a folder of the project, and its resource
+        /// Creates a geometry file (.simgeo) holding an empty geometry model with a single layer "0" in a folder of the project, and its resource
         /// </summary>
         /// <param name="target">The folder (the unpack folder or the folder of a folder resource)</param>
         /// <param name="name">The name of the file without extension</param>
@@ -404,6 +405,7 @@ namespace SIMULTAN.Projects
         {
             var resource = AddEmptyResource(target, name + ".simgeo", nameCollisionFormat);
             var model = new GeometryModel(name, resource, OperationPermission.None, new GeometryModelData(dispatcherTimerFactory));
+            model.Geometry.Layers.Add(new Layer(model.Geometry, "0") { Color = new DerivedColor(SimColors.White, false) });
             if (!SimGeoIO.Save(model, resource, SimGeoIO.WriteMode.Plaintext))
                 throw new IOException("The geometry file could not be written");
             return resource;

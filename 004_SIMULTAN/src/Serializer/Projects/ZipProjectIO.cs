@@ -2,6 +2,7 @@ using SIMULTAN.Data.Users;
 using SIMULTAN.Exceptions;
 using SIMULTAN.Projects;
 using SIMULTAN.Projects.ManagedFiles;
+using SIMULTAN.Serializer.SimGeo;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -320,8 +321,10 @@ namespace SIMULTAN.Serializer.Projects
 
         private static void WriteProjectFiles(HierarchicalProject project)
         {
-            // Site plans and maps are resource files: they are written before the folder is packed
+            // Site plans, maps and the loaded geometry models are resource files: they are written before the folder is packed
             project.AllProjectDataManagers.SitePlannerManager.Save();
+            foreach (var model in project.AllProjectDataManagers.GeometryModels.Models)
+                SimGeoIO.Save(model, model.File, SimGeoIO.WriteMode.Plaintext);
 
             WriteMetaData(MetaDataFile(project.ProjectUnpackFolder), project);
             project.ManagedFiles.UsersFile.Save();
