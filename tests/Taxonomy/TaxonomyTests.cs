@@ -36,6 +36,16 @@ namespace SIMULTAN.Tests.Taxonomy
         }
 
         [Fact]
+        public void ReferencesToTheSameEntryCompareEqual()
+        {
+            var entry = new SimTaxonomyEntry("e");
+            var reference = new SimTaxonomyEntryReference(entry);
+
+            Assert.True(reference == new SimTaxonomyEntryReference(entry));
+            Assert.False(reference != new SimTaxonomyEntryReference(entry));
+        }
+
+        [Fact]
         public void DefaultTaxonomiesAreLookedUpByKey()
         {
             var taxonomies = new SimTaxonomyCollection(null);

@@ -151,6 +151,21 @@ namespace SIMULTAN.Data.Taxonomy
             return Target != null ? Target.GetHashCode() : unresolvedId.GetHashCode();
         }
 
+        /// <summary>
+        /// Returns True when both references are null or reference the same entry (see <see cref="Equals(object)"/>)
+        /// </summary>
+        public static bool operator ==(SimTaxonomyEntryReference lhs, SimTaxonomyEntryReference rhs)
+        {
+            return Equals(lhs, rhs);
+        }
+        /// <summary>
+        /// Returns True when the references reference different entries (see <see cref="Equals(object)"/>)
+        /// </summary>
+        public static bool operator !=(SimTaxonomyEntryReference lhs, SimTaxonomyEntryReference rhs)
+        {
+            return !Equals(lhs, rhs);
+        }
+
         #endregion
     }
 }
