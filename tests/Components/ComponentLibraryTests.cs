@@ -2,6 +2,7 @@ using SIMULTAN.Data.Components;
 using SIMULTAN.Data.Taxonomy;
 using SIMULTAN.Projects;
 using SIMULTAN.Serializer.Components;
+using SIMULTAN.Serializer.Projects;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -55,6 +56,25 @@ namespace SIMULTAN.Tests.Components
             read.ExecuteAllCalculationChains();
             Assert.Equal(250.0, ((SimDoubleParameter)read.Parameters.Single(x => x.NameTaxonomyEntry.Text == "cost")).Value);
             Assert.Equal(0.0, cost.Value);
+        }
+
+        [Fact]
+        public void LibraryTakesAlongTheTaxonomiesItsComponentsUse()
+        {
+            var source = new ProjectData(null, null);
+            var taxonomy = new SimTaxonomy("walls");
+            source.Taxonomies.Add(taxonomy);
+            taxonomy.Entries.Add(new SimTaxonomyEntry("outer"));
+            var component = new SimComponent { Name = "wall" };
+            component.Slots.Add(new SimTaxonomyEntryReference(taxonomy.Entries[0]));
+            source.Components.Add(component);
+            ProjectExportImport.ExportComponentLibrary(file, source, new[] { component });
+
+            var target = new ExtendedProjectData(null, null);
+            target.Taxonomies.RestoreDefaultTaxonomies();
+            var imported = ProjectExportImport.ImportComponentLibrary(new CompactProject(Guid.NewGuid(), file, file.Directory, target), file);
+
+            Assert.Same(target.Taxonomies.Single(x => x.Key == "walls").Entries.Single(), imported.Components.Single().Component.Slots.Single().Target);
         }
 
         [Fact]

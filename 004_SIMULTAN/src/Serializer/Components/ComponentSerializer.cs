@@ -145,6 +145,16 @@ namespace SIMULTAN.Serializer.Components
             return root;
         }
 
+        /// <summary>
+        /// Returns the keys of the taxonomies whose entries are used by written components
+        /// </summary>
+        /// <param name="root">The element written by <see cref="Write(IEnumerable{SimComponent})"/></param>
+        /// <returns>The taxonomy keys</returns>
+        internal static HashSet<string> UsedTaxonomyKeys(XElement root)
+        {
+            return new HashSet<string>(root.Descendants().Select(x => (string)x.Attribute(TaxonomyAttribute)).Where(x => x != null));
+        }
+
         private static XElement WriteComponent(SimComponent component)
         {
             var element = new XElement(ComponentElement,

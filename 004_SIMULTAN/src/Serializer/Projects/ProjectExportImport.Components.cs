@@ -2,17 +2,24 @@ using SIMULTAN.Data.Components;
 using SIMULTAN.Data.Taxonomy;
 using SIMULTAN.Projects;
 using SIMULTAN.Serializer.Components;
+using SIMULTAN.Serializer.Taxonomy;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Xml.Linq;
 
 namespace SIMULTAN.Serializer.Projects
 {
     public static partial class ProjectExportImport
     {
+        private const string componentsEntry = "Components.xml";
+        private const string taxonomiesEntry = "Taxonomies.xml";
+
         /// <summary>
-        /// Writes components (with their children) into a component library file
+        /// Writes components (with their children) into a component library file, a zip file holding the components
+        /// and the taxonomies they use
         /// </summary>
         /// <param name="file">The library file, an existing file is overwritten</param>
         /// <param name="projectData">The project data the components belong to</param>
@@ -31,7 +38,23 @@ namespace SIMULTAN.Serializer.Projects
                 throw new ArgumentException("All components have to be part of the project", nameof(components));
 
             var roots = componentList.Where(x => !HasAncestorIn(x, componentList)).ToList();
-            ComponentSerializer.Write(file, roots);
+            var componentsElement = ComponentSerializer.Write(roots);
+            var taxonomyKeys = ComponentSerializer.UsedTaxonomyKeys(componentsElement);
+            if (file.Exists)
+                file.Delete();
+
+            var tempFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "componentexport_" + Guid.NewGuid().ToString("N")));
+            try
+            {
+                new XDocument(componentsElement).Save(Path.Combine(tempFolder.FullName, componentsEntry));
+                TaxonomySerializer.Write(new FileInfo(Path.Combine(tempFolder.FullName, taxonomiesEntry)),
+                    projectData.Taxonomies.Where(x => taxonomyKeys.Contains(x.Key)));
+                ZipFile.CreateFromDirectory(tempFolder.FullName, file.FullName);
+            }
+            finally
+            {
+                tempFolder.Delete(true);
+            }
         }
 
         private static bool HasAncestorIn(SimComponent component, List<SimComponent> components)
@@ -46,7 +69,8 @@ namespace SIMULTAN.Serializer.Projects
 
         /// <summary>
         /// Adds the components of a component library file to a project. The components are put as children into one
-        /// new root component, they get new ids. Instances, assets and value sources are not imported
+        /// new root component, they get new ids. Instances, assets and value sources are not imported. The taxonomies
+        /// of the library which the project has no taxonomy with the same key for are added to the project
         /// </summary>
         /// <param name="project">The project</param>
         /// <param name="file">The library file</param>
@@ -57,7 +81,20 @@ namespace SIMULTAN.Serializer.Projects
                 throw new ArgumentNullException(nameof(project));
 
             var projectData = project.AllProjectDataManagers;
-            var imported = ComponentSerializer.Read(file, new SimComponentCollection(projectData), false);
+            List<SimComponent> imported;
+            var tempFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "componentimport_" + Guid.NewGuid().ToString("N")));
+            try
+            {
+                ZipFile.ExtractToDirectory(file.FullName, tempFolder.FullName);
+                foreach (var taxonomy in TaxonomySerializer.Read(new FileInfo(Path.Combine(tempFolder.FullName, taxonomiesEntry)), projectData.Taxonomies, false)
+                    .Where(x => projectData.Taxonomies.GetTaxonomyByKey(x.Key) != x))
+                    projectData.Taxonomies.Remove(taxonomy);
+                imported = ComponentSerializer.Read(new FileInfo(Path.Combine(tempFolder.FullName, componentsEntry)), new SimComponentCollection(projectData), false);
+            }
+            finally
+            {
+                tempFolder.Delete(true);
+            }
 
             var owner = projectData.UsersManager.CurrentUser?.Role ?? Data.Users.SimUserRole.Administrator;
             var root = new SimComponent(owner) { Name = file.Name };
