@@ -6,9 +6,9 @@ using System.Windows.Input;
 namespace SIMULTAN.UI.Controls.FastTreeView
 {
     /// <summary>
-    /// The text box in which a tree row's item (a <see cref="BaseTreeViewItemVM"/>) is edited: shown while
-    /// <see cref="BaseTreeViewItemVM.IsEditing"/> is true, it takes the keyboard focus when shown and ends the editing
-    /// on Enter or when it loses the keyboard focus. Its Text is bound by the template (usually to the item's Name)
+    /// The text box in which a row's item (a <see cref="BaseTreeViewItemVM"/> or another item with an IsEditing property)
+    /// is edited: shown while <see cref="BaseTreeViewItemVM.IsEditing"/> is true, it takes the keyboard focus when shown
+    /// and ends the editing, through its binding to IsEditing, on Enter or when it loses the keyboard focus. Its Text is bound by the template (usually to the item's Name)
     /// </summary>
     public class FastTreeViewItemEditBox : TextBox
     {
@@ -20,6 +20,7 @@ namespace SIMULTAN.UI.Controls.FastTreeView
             this.SetBinding(VisibilityProperty, new Binding(nameof(BaseTreeViewItemVM.IsEditing))
             {
                 Converter = new BooleanToVisibilityConverter(),
+                Mode = BindingMode.TwoWay,
                 FallbackValue = Visibility.Collapsed,
             });
             this.IsVisibleChanged += (s, e) =>
@@ -59,8 +60,7 @@ namespace SIMULTAN.UI.Controls.FastTreeView
             if (binding != null && binding.IsDirty)
                 binding.UpdateSource();
 
-            if (this.DataContext is BaseTreeViewItemVM item)
-                item.IsEditing = false;
+            this.SetCurrentValue(VisibilityProperty, Visibility.Collapsed);
         }
     }
 }
