@@ -125,6 +125,9 @@ namespace ComponentBuilder
 
             //Load the user settings
             AppSettingsIO.Load(AppSettings.Instance);
+            // An empty address keeps the elevation provider's own
+            if (!string.IsNullOrEmpty(AppSettings.Instance.ElevationServiceUrlFormat))
+                ViewNEW.Services.GeolandElevationProvider.API_URL_FORMAT = AppSettings.Instance.ElevationServiceUrlFormat;
 
             Thread.CurrentThread.CurrentCulture = LocalizationProvider.Instance.Culture;
             Thread.CurrentThread.CurrentUICulture = LocalizationProvider.Instance.UICulture;

@@ -165,6 +165,16 @@ namespace ComponentBuilder.Settings
 
         #endregion
 
+        #region Elevation
+
+        /// <summary>
+        /// The address of the elevation service, given to <see cref="ViewNEW.Services.GeolandElevationProvider.API_URL_FORMAT"/>
+        /// at start; empty keeps the provider's own address
+        /// </summary>
+        public string ElevationServiceUrlFormat { get; set; }
+
+        #endregion
+
         /// <summary>
         /// LoadDefault does not touch these two lists, so their contents survive a reset to
         /// defaults.
@@ -253,6 +263,7 @@ namespace ComponentBuilder.Settings
 
             this.UpdateServiceUri = "https://update-server.example/SimultanServiceV2//";
             this.UpdateServiceBranch = "stable";
+            this.ElevationServiceUrlFormat = string.Empty;
         }
 
 

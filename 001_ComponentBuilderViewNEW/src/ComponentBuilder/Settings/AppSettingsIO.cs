@@ -121,6 +121,9 @@ namespace ComponentBuilder.Settings
             var updateBranch = root.Element(nameof(AppSettings.UpdateServiceBranch));
             if (updateBranch != null)
                 settings.UpdateServiceBranch = updateBranch.Value;
+            var elevationUrl = root.Element(nameof(AppSettings.ElevationServiceUrlFormat));
+            if (elevationUrl != null)
+                settings.ElevationServiceUrlFormat = elevationUrl.Value;
 
             var recentProjects = root.Element(nameof(AppSettings.RecentProjects));
             if (recentProjects != null)
@@ -225,6 +228,7 @@ namespace ComponentBuilder.Settings
                 new XElement(nameof(AppSettings.OverrideExcelFiles), settings.OverrideExcelFiles),
                 new XElement(nameof(AppSettings.UpdateServiceUri), settings.UpdateServiceUri),
                 new XElement(nameof(AppSettings.UpdateServiceBranch), settings.UpdateServiceBranch),
+                new XElement(nameof(AppSettings.ElevationServiceUrlFormat), settings.ElevationServiceUrlFormat),
                 new XElement(nameof(AppSettings.RecentProjects), settings.RecentProjects.Select(x =>
                     new XElement(RecentProjectElement,
                         new XAttribute(FileAttribute, x.File.FullName),
