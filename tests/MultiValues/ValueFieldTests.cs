@@ -112,5 +112,22 @@ namespace SIMULTAN.Tests.MultiValues
             Assert.Throws<ArgumentException>(() => new SimMultiValueField3D("F", new[] { 0.0 }, "x", new[] { 0.0 }, "y", new[] { 0.0 }, "z",
                 new double[] { 0, 1 }, false));
         }
+
+        [Fact]
+        public void Field3DInsertsZLayersOfZerosAsTheAxisSliderAsks()
+        {
+            // A new field of the value field list, with one Z layer
+            var field = new SimMultiValueField3D("F", new[] { 0.0, 1.0 }, "x", new[] { 0.0, 1.0 }, "y", new[] { 0.0 }, "z",
+                new double[] { 1, 2, 3, 4 }, false);
+
+            // After the last value, then between the two
+            field.InsertAxisEntry(SimMultiValueField3D.Axis.Z, 1);
+            field.InsertAxisEntry(SimMultiValueField3D.Axis.Z, 1);
+
+            Assert.Equal(new[] { 0.0, 0.5, 1.0 }, field.ZAxis);
+            Assert.Equal(4.0, field[1, 1, 0]);
+            Assert.Equal(0.0, field[1, 1, 1]);
+            Assert.Equal(0.0, field[0, 1, 2]);
+        }
     }
 }

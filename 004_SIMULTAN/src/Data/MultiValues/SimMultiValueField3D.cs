@@ -39,15 +39,15 @@ namespace SIMULTAN.Data.MultiValues
         /// <summary>
         /// The entries of the X axis in increasing order
         /// </summary>
-        public ReadOnlyCollection<double> XAxis { get; }
+        public ReadOnlyCollection<double> XAxis { get; private set; }
         /// <summary>
         /// The entries of the Y axis in increasing order
         /// </summary>
-        public ReadOnlyCollection<double> YAxis { get; }
+        public ReadOnlyCollection<double> YAxis { get; private set; }
         /// <summary>
         /// The entries of the Z axis in increasing order
         /// </summary>
-        public ReadOnlyCollection<double> ZAxis { get; }
+        public ReadOnlyCollection<double> ZAxis { get; private set; }
 
         /// <summary>
         /// When True, <see cref="GetValue(SimPoint3D)"/> interpolates linearly between the axis entries,
@@ -166,6 +166,41 @@ namespace SIMULTAN.Data.MultiValues
             double v11 = Lerp(this[x0, y1, z1], this[x1, y1, z1], tx);
 
             return Lerp(Lerp(v00, v10, ty), Lerp(v01, v11, ty), tz);
+        }
+
+        /// <summary>
+        /// Inserts an entry into an axis, with values of 0.0. The entry lies halfway between its neighbours, one below
+        /// the first entry when inserted at the start and one above the last entry when inserted at the end
+        /// </summary>
+        /// <param name="axis">The axis</param>
+        /// <param name="index">The index the new entry gets</param>
+        public void InsertAxisEntry(Axis axis, int index)
+        {
+            var axes = new[] { XAxis.ToList(), YAxis.ToList(), ZAxis.ToList() };
+            var entries = axes[(int)axis];
+            entries.Insert(index, index == 0 ? entries[0] - 1.0 :
+                index == entries.Count ? entries[index - 1] + 1.0 : (entries[index - 1] + entries[index]) / 2.0);
+
+            var newValues = new double[axes[0].Count * axes[1].Count * axes[2].Count];
+            for (int z = 0; z < axes[2].Count; z++)
+                for (int y = 0; y < axes[1].Count; y++)
+                    for (int x = 0; x < axes[0].Count; x++)
+                    {
+                        var old = new[] { x, y, z };
+                        if (old[(int)axis] != index)
+                        {
+                            if (old[(int)axis] > index)
+                                old[(int)axis]--;
+                            newValues[x + axes[0].Count * (y + axes[1].Count * z)] = this.values[ValueIndex(old[0], old[1], old[2])];
+                        }
+                    }
+
+            this.XAxis = axes[0].AsReadOnly();
+            this.YAxis = axes[1].AsReadOnly();
+            this.ZAxis = axes[2].AsReadOnly();
+            this.values = newValues;
+            NotifyPropertyChanged(axis == Axis.X ? nameof(XAxis) : axis == Axis.Y ? nameof(YAxis) : nameof(ZAxis));
+            NotifyValueChanged();
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using SIMULTAN.Data.MultiValues;
 using SIMULTAN.UI.Utils;
 using System;
 using System.Collections;
+using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using System.Windows;
@@ -12,9 +13,10 @@ namespace SIMULTAN.UI.Controls.MultiValueControls
 {
     /// <summary>
     /// Shows and edits a <see cref="SimMultiValueField3D"/>: its name, one Z layer as a table (a row per Y axis value, a
-    /// column per X axis value) and a slider that chooses the Z layer
+    /// column per X axis value) and a <see cref="MultiValueAxisSlider"/> over the Z axis that chooses the layer and inserts
+    /// Z axis values
     /// </summary>
-    public class MultiValueField3DControl : Control
+    public class MultiValueField3DControl : Control, IAxisSliderParentControl
     {
         #region Nested types
 
@@ -56,6 +58,43 @@ namespace SIMULTAN.UI.Controls.MultiValueControls
             }
         }
 
+        /// <summary>
+        /// A Z axis value on the layer slider, placed by the slider
+        /// </summary>
+        public class AxisEntry : IAxisSliderElement, INotifyPropertyChanged
+        {
+            private double value, offset;
+
+            /// <inheritdoc />
+            public double Offset
+            {
+                get { return this.offset; }
+                set
+                {
+                    this.offset = value;
+                    this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Offset)));
+                }
+            }
+
+            /// <inheritdoc />
+            public event PropertyChangedEventHandler PropertyChanged;
+
+            /// <summary>
+            /// Creates a new <see cref="AxisEntry"/>
+            /// </summary>
+            /// <param name="value">The Z axis value</param>
+            public AxisEntry(double value)
+            {
+                this.value = value;
+            }
+
+            /// <inheritdoc />
+            public override string ToString()
+            {
+                return NumberUtils.ToDisplayString(this.value, null);
+            }
+        }
+
         #endregion
 
         #region Properties
@@ -93,7 +132,7 @@ namespace SIMULTAN.UI.Controls.MultiValueControls
 
         private DockPanel root;
         private DTTextBox nameBox;
-        private Slider layerSlider;
+        private MultiValueAxisSlider layerSlider;
         private DataGrid grid;
 
         /// <summary>
@@ -106,9 +145,11 @@ namespace SIMULTAN.UI.Controls.MultiValueControls
             this.nameBox.SetBinding(DTTextBox.IsReadOnlyProperty, new Binding(nameof(IsReadOnly)) { Source = this });
             this.nameBox.ValueChanged += (s, e) => { if (this.Value != null) this.Value.Name = e.NewValue; };
 
-            this.layerSlider = new Slider { IsSnapToTickEnabled = true, TickFrequency = 1, Minimum = 0 };
+            this.layerSlider = new MultiValueAxisSlider { Control = this };
             DockPanel.SetDock(this.layerSlider, Dock.Bottom);
-            this.layerSlider.ValueChanged += (s, e) => ShowLayer();
+            this.layerSlider.SetBinding(MultiValueAxisSlider.IsReadOnlyProperty, new Binding(nameof(IsReadOnly)) { Source = this });
+            DependencyPropertyDescriptor.FromProperty(MultiValueAxisSlider.SelectedIndexProperty, typeof(MultiValueAxisSlider))
+                .AddValueChanged(this.layerSlider, (s, e) => ShowLayer());
 
             this.grid = new DataGrid
             {
@@ -131,8 +172,8 @@ namespace SIMULTAN.UI.Controls.MultiValueControls
         {
             var field = this.Value;
             this.nameBox.Value = field?.Name;
-            this.layerSlider.Maximum = field != null ? Math.Max(0, field.ZAxis.Count - 1) : 0;
-            this.layerSlider.Visibility = field != null && field.ZAxis.Count > 1 ? Visibility.Visible : Visibility.Collapsed;
+            this.layerSlider.Values = field?.ZAxis.Select(z => new AxisEntry(z)).ToList();
+            this.layerSlider.Visibility = field != null ? Visibility.Visible : Visibility.Collapsed;
 
             this.grid.Columns.Clear();
             if (field != null)
@@ -153,9 +194,16 @@ namespace SIMULTAN.UI.Controls.MultiValueControls
         private void ShowLayer()
         {
             var field = this.Value;
-            int z = (int)this.layerSlider.Value;
+            int z = this.layerSlider.SelectedIndex;
             this.grid.ItemsSource = field != null && field.ZAxis.Count > 0 ?
                 Enumerable.Range(0, field.YAxis.Count).Select(y => new LayerRow(field, y, z)).ToList() : null;
+        }
+
+        /// <inheritdoc />
+        public void InsertAxis(SimMultiValueField3D.Axis axis, int index)
+        {
+            this.Value.InsertAxisEntry(axis, index);
+            OnValueChanged();
         }
 
         /// <summary>
