@@ -3,6 +3,7 @@ using SIMULTAN.Data.Components;
 using SIMULTAN.Data.Taxonomy;
 using SIMULTAN.Data.Users;
 using SIMULTAN.Projects;
+using SIMULTAN.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -107,7 +108,37 @@ namespace SIMULTAN.Tests.Components
             parameter.Value = 2.0;
             Assert.Equal(SimParameterState.Valid, parameter.State);
 
-            Assert.Throws<ArgumentException>(() => component.Parameters.Add(new SimStringParameter("length", "x")));
+        }
+
+        [Fact]
+        public void PastedParameterJoinsComponentHoldingItsName()
+        {
+            var (_, components, _) = CreateProject();
+            var component = new SimComponent();
+            components.Add(component);
+            var parameter = new SimDoubleParameter("length", "m", 1.0);
+            component.Parameters.Add(parameter);
+
+            // Paste, drag and link add the copy first and rename it after
+            var copy = parameter.Clone();
+            component.Parameters.Add(copy);
+            copy.NameTaxonomyEntry = new SimTaxonomyEntryOrString(copy.NameTaxonomyEntry.Text.FindCopyName(
+                name => component.Parameters.Any(x => x.NameTaxonomyEntry.GetDisplayName() == name),
+                Lang.SIM_GENERAL_COPY_NAME_FORMAT, Lang.SIM_GENERAL_COPY_NAME_COLLISITON_FORMAT));
+
+            Assert.Equal(new[] { "length", "length_1" }, component.Parameters.Select(x => x.NameTaxonomyEntry.Text));
+        }
+
+        [Fact]
+        public void SecondNewUserComponentListJoinsTheProject()
+        {
+            var (data, _, _) = CreateProject();
+
+            // The project explorer names each new list alike and renames it afterwards
+            data.UserComponentLists.Add(new SimUserComponentList(Lang.CM_USER_COMPONENT_LIST_NAME_FORMAT));
+            data.UserComponentLists.Add(new SimUserComponentList(Lang.CM_USER_COMPONENT_LIST_NAME_FORMAT));
+
+            Assert.Equal(2, data.UserComponentLists.Count);
         }
 
         [Fact]

@@ -4,7 +4,7 @@ using System.Linq;
 namespace SIMULTAN.Data.Components
 {
     /// <summary>
-    /// The parameters of a <see cref="SimComponent"/>. The names of the parameters are unique in a component.
+    /// The parameters of a <see cref="SimComponent"/>.
     /// Adding a parameter of another component moves it
     /// </summary>
     public class SimComponentParameterCollection : SimComponentOwnedCollection<SimBaseParameter>
@@ -20,8 +20,6 @@ namespace SIMULTAN.Data.Components
         {
             if (item.Component == Owner)
                 throw new ArgumentException("The parameter already belongs to the component");
-            if (this.Any(x => x.NameTaxonomyEntry.Equals(item.NameTaxonomyEntry)))
-                throw new ArgumentException(string.Format("A parameter named \"{0}\" already exists in the component", item.NameTaxonomyEntry.GetDisplayName()));
 
             // A parameter of another component is moved
             if (item.Component != null)

@@ -5,7 +5,7 @@ using System.Linq;
 namespace SIMULTAN.Data.Components
 {
     /// <summary>
-    /// The user component lists of a project. The names of the lists are unique
+    /// The user component lists of a project
     /// </summary>
     public class SimUserComponentListCollection : SimManagedCollection<SimUserComponentList>
     {
@@ -22,8 +22,6 @@ namespace SIMULTAN.Data.Components
                 throw new ArgumentNullException(nameof(item));
             if (item.Factory != null)
                 throw new ArgumentException("The list is already part of a project");
-            if (this.Any(x => x.Name == item.Name))
-                throw new ArgumentException(string.Format("A user component list named \"{0}\" already exists", item.Name));
 
             base.InsertItem(index, item);
             item.Factory = this;
