@@ -121,6 +121,28 @@ namespace SIMULTAN.Tests.Networks
         }
 
         [Fact]
+        public void SharedInstanceStaysWithTheOtherBlock()
+        {
+            var (data, network, first, second) = CreateNetwork();
+            var component = new SimComponent { Name = "pump" };
+            data.Components.Add(component);
+            first.AssignComponent(component, true);
+
+            // Add Component Instance: the block's placement joins the instance of the first block
+            var instance = first.ComponentInstance;
+            instance.Placements.Add(new SimInstancePlacementSimNetwork(second, SimInstanceType.SimulationNetworkBlock));
+            Assert.Same(instance, second.ComponentInstance);
+            Assert.All(second.Ports, x => Assert.NotNull(x.ComponentInstance));
+
+            second.RemoveComponentInstance(true);
+            Assert.Same(component, first.ComponentInstance.Component);
+            Assert.Same(instance, component.Instances.Single());
+
+            network.ContainedElements.Remove(first);
+            Assert.Empty(component.Instances);
+        }
+
+        [Fact]
         public void CloneCopiesElementsAndConnectors()
         {
             var (data, network, first, second) = CreateNetwork();

@@ -37,7 +37,6 @@ namespace SIMULTAN.Data.SimNetworks
 
                         RemoveComponentInstance(true);
                         value.Placements.Add(new SimInstancePlacementSimNetwork(this, SimInstanceType.SimulationNetworkBlock));
-                        AttachInstance(value, false);
                     }
                 }
             }
@@ -130,8 +129,14 @@ namespace SIMULTAN.Data.SimNetworks
         {
             if (newInstance != null && componentInstance != newInstance)
             {
-                componentInstance = newInstance;
-                NotifyPropertyChanged(nameof(ComponentInstance));
+                // An instance of a component (not one being loaded) joins with the port structure of the component
+                if (newInstance.Component != null)
+                    AttachInstance(newInstance, false);
+                else
+                {
+                    componentInstance = newInstance;
+                    NotifyPropertyChanged(nameof(ComponentInstance));
+                }
             }
             else if (newInstance == null && componentInstance == oldInstance)
             {
@@ -141,7 +146,7 @@ namespace SIMULTAN.Data.SimNetworks
         }
 
         /// <summary>
-        /// Removes the instance placed on this block from its component
+        /// Removes the placement of the instance on this block, and the instance from its component when no placement is left
         /// </summary>
         /// <param name="removePortInstances">When True, the instances on the ports are removed as well</param>
         public void RemoveComponentInstance(bool removePortInstances)
@@ -151,7 +156,10 @@ namespace SIMULTAN.Data.SimNetworks
 
             var instance = componentInstance;
             componentInstance = null;
-            instance.Component?.Instances.Remove(instance);
+            if (instance.Placements.Count > 1)
+                instance.Placements.Remove(instance.Placements.OfType<SimInstancePlacementSimNetwork>().First(x => x.NetworkElement == this));
+            else
+                instance.Component?.Instances.Remove(instance);
 
             if (removePortInstances)
             {
