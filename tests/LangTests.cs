@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Xml.Linq;
 using Xunit;
 
 namespace SIMULTAN.Tests
@@ -30,6 +31,23 @@ namespace SIMULTAN.Tests
                 Lang.CM_MV_NEW_MVBT_NAME_FORMAT, Lang.CM_COMPONENT_NEW_NAME_COLLISION, Lang.CM_NETWORK_NEW_NAME_COLLISION })
                 Assert.NotEqual(string.Format(format, 0), string.Format(format, 1));
             Assert.NotEqual(string.Format(Lang.TX_TAXONOMY_ENTRY_DEFAULT_KEY_FORMAT, "key", 1), string.Format(Lang.TX_TAXONOMY_ENTRY_DEFAULT_KEY_FORMAT, "key", 2));
+        }
+
+        [Fact]
+        public void TextsFitTheirUse()
+        {
+            // The license page parses a FlowDocument and fills the list named BruTileAttribution
+            var license = XDocument.Parse(Lang.license).Root;
+            XNamespace presentation = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
+            Assert.Equal(presentation + "FlowDocument", license.Name);
+            Assert.Equal("Display License", (string)license.Element(presentation + "Paragraph"));
+            Assert.Equal("BruTileAttribution", (string)license.Element(presentation + "List").Attribute("Name"));
+
+            // The import dialog puts the label before the patterns: descriptions and patterns alternate
+            Assert.Equal(4, string.Format("{0}|{1}|{2}", Lang.GEO_IMPORTER_ALL_SUPPORTED, "*.obj", "OBJ|*.obj").Split('|').Length);
+
+            // The save message shows the time
+            Assert.Equal("13:05:09", new DateTime(2020, 1, 2, 13, 5, 9).ToString(Lang.GEO_TIME_FORMAT));
         }
     }
 }
