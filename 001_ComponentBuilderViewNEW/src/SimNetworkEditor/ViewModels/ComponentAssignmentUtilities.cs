@@ -15,7 +15,7 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.ViewModels
     {
         /// <summary>
         /// Finds a port name that no port of the element has. The name is numbered by the count of ports of this type
-        /// (first format), and gets a second number when that name is taken (collision format)
+        /// (first format), and by a counter instead when that name is taken (collision format)
         /// </summary>
         /// <param name="element">The element the port is added to</param>
         /// <param name="type">The type of the new port</param>
@@ -55,7 +55,7 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.ViewModels
             int collision = 1;
             while (existingNames.Contains(name))
             {
-                name = string.Format(collisionFormat, number, collision);
+                name = string.Format(collisionFormat, collision);
                 collision++;
             }
             return name;
