@@ -176,7 +176,7 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor.PropertyVM
 
         private void OnAddOutPortCommand()
         {
-            var port = new SimNetworkPort(PortType.Input, FindAvailablePortName(Lang.CM_SIMNW_PORTNAME_FORMAT_IN, Lang.CM_SIMNW_PORTNAME_FORMAT_IN_COLLISION));
+            var port = new SimNetworkPort(PortType.Output, FindAvailablePortName(Lang.CM_SIMNW_PORTNAME_FORMAT_OUT, Lang.CM_SIMNW_PORTNAME_FORMAT_OUT_COLLISION));
             port.Color = this.network.Color;
             this.network.Ports.Add(port);
         }
