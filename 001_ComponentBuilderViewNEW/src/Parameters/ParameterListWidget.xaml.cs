@@ -41,7 +41,7 @@ namespace ComponentBuilder.ViewNEW.Parameters
                 // parameter list.
                 if (VM.SelectedParameters.Count > 0)
                 {
-                    var parameterList = VM.SelectedParameters.Select(x => x.Parameter).ToList();
+                    var parameterList = VM.SelectedParameters.Select(x => (SimBaseParameter)x.Parameter).ToList();
                     // Drop targets look the list up by the type key List<SimBaseParameter>, so
                     // both sides must use this exact type.
                     dataObject.SetData(typeof(List<SimBaseParameter>), parameterList);
