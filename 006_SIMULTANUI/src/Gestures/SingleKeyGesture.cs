@@ -22,14 +22,14 @@ namespace SIMULTAN.UI.Gestures
         }
 
         /// <summary>
-        /// Returns True when the input is a press of the key while no modifier key is held
+        /// Returns True when the input is a key event of the key while no modifier key is held
         /// </summary>
         /// <param name="targetElement">The target of the input</param>
         /// <param name="inputEventArgs">The input</param>
         /// <returns>True when the input matches the gesture</returns>
         public override bool Matches(object targetElement, InputEventArgs inputEventArgs)
         {
-            if (inputEventArgs is KeyEventArgs keyArgs && keyArgs.RoutedEvent == Keyboard.KeyDownEvent)
+            if (inputEventArgs is KeyEventArgs keyArgs)
             {
                 var key = keyArgs.Key == Key.System ? keyArgs.SystemKey : keyArgs.Key;
                 return key == this.Key && Keyboard.Modifiers == ModifierKeys.None;
