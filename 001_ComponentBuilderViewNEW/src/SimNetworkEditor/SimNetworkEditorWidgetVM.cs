@@ -1221,7 +1221,7 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor
 
                     }
 
-                    foreach (var connector in connectors)
+                    foreach (var connector in connectors.Distinct())
                     {
                         // Only connectors inside the current network are recreated; connectors
                         // leading into other networks are dropped.
