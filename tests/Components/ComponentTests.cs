@@ -85,7 +85,7 @@ namespace SIMULTAN.Tests.Components
         }
 
         [Fact]
-        public void ParameterValueChangesAndNameClash()
+        public void ParameterValueChanges()
         {
             var (data, components, _) = CreateProject();
             var component = new SimComponent();
