@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Windows;
 
 namespace SIMULTAN.UI.Communication
 {
@@ -24,14 +25,14 @@ namespace SIMULTAN.UI.Communication
         public ObservableCollection<CommunicationMessage> Messages { get; } = new ObservableCollection<CommunicationMessage>();
 
         /// <summary>
-        /// Shows a message
+        /// Shows a message. The message is added on the application's UI thread, also when a background worker shows it
         /// </summary>
         /// <param name="message">The text of the message</param>
         /// <param name="type">The kind of the message</param>
         /// <param name="actions">Choices offered with the message, or null</param>
         public void ShowMessage(string message, MessageType type, List<CommunicationAction> actions = null)
         {
-            this.Messages.Add(new CommunicationMessage(message, type, actions));
+            Application.Current.Dispatcher.Invoke(() => this.Messages.Add(new CommunicationMessage(message, type, actions)));
         }
     }
 }
