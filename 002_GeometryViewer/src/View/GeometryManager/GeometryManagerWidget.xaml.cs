@@ -2,6 +2,7 @@ using GeometryViewer.View.Filter;
 using SIMULTAN.Data.Geometry;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Controls;
+using SIMULTAN.UI.Controls.Behaviours;
 using SIMULTAN.UI.Controls.FastTreeView;
 using SIMULTAN.UI.Controls.Overlays;
 using SIMULTAN.UI.Utils;
@@ -20,11 +21,16 @@ namespace GeometryViewer.View.GeometryManager
     /// <summary>
     /// Interaction logic for GeometryManagerWidget.xaml
     /// </summary>
-    public partial class GeometryManagerWidget : UserControl
+    public partial class GeometryManagerWidget : UserControl, IDragCommandSource
     {
         private AdornerManager dropAdornerManager;
 
         public ICommand DragStartCommand { get; private set; }
+
+        /// <summary>
+        /// Executed by the layer tree's rows to start a drag: the <see cref="DragStartCommand"/>
+        /// </summary>
+        ICommand IDragCommandSource.StartDragCommand => this.DragStartCommand;
 
         public GeometryManagerWidget()
         {
