@@ -61,6 +61,9 @@ namespace SIMULTAN.UI.Controls.PropertyEditor
                 // value type.
                 var key = new DataTemplateKey(property.ValueType);
                 var editorTemplate = loadedDictionaries[defaultDictionaryUri][key] as DataTemplate;
+                // An enum without a template of its own takes the template of all enums
+                if (editorTemplate == null && property.ValueType.IsEnum)
+                    editorTemplate = loadedDictionaries[defaultDictionaryUri][new DataTemplateKey(typeof(Enum))] as DataTemplate;
                 if (editorTemplate != null)
                     return editorTemplate;
 
