@@ -122,9 +122,24 @@ namespace SIMULTAN.UI.Controls.PropertyEditor
 
         /// <summary>
         /// The value of the property in each object, in the order of <see cref="Items"/> (editor controls that show all
-        /// selected objects at once take these)
+        /// selected objects at once take these). Setting writes each value into the object at its place
         /// </summary>
-        public IEnumerable<object> Values => this.Items.Select(x => this.Descriptors[x].GetValue(x)).ToList();
+        public IEnumerable<object> Values
+        {
+            get => this.Items.Select(x => this.Descriptors[x].GetValue(x)).ToList();
+            set
+            {
+                var values = value.ToList();
+                for (int i = 0; i < this.Items.Count; i++)
+                {
+                    var descriptor = this.Descriptors[this.Items[i]];
+                    if (!descriptor.IsReadOnly)
+                        descriptor.SetValue(this.Items[i], values[i]);
+                }
+                NotifyPropertyChanged();
+                NotifyPropertyChanged(nameof(Value));
+            }
+        }
 
         #endregion
 
@@ -165,12 +180,14 @@ namespace SIMULTAN.UI.Controls.PropertyEditor
         public void ForceUpdate()
         {
             NotifyPropertyChanged(nameof(Value));
+            NotifyPropertyChanged(nameof(Values));
             NotifyPropertyChanged(nameof(IsReadOnly));
         }
 
         private void Descriptor_ValueChanged(object sender, EventArgs e)
         {
             NotifyPropertyChanged(nameof(Value));
+            NotifyPropertyChanged(nameof(Values));
         }
 
         private void Descriptor_PropertyChanged(object sender, PropertyChangedEventArgs e)
