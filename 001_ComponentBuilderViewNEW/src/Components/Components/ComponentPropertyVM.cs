@@ -1,9 +1,12 @@
 using ComponentBuilder.ViewNEW.Components.Mappings;
 using SIMULTAN.Data.Components;
+using SIMULTAN.Data.Taxonomy;
 using SIMULTAN.Data.Users;
 using SIMULTAN.UI;
+using SIMULTAN.UI.Controls.Behaviours;
 using SIMULTAN.UI.Controls.PropertyEditor;
 using SIMULTAN.UI.Controls.TypeEditors;
+using SIMULTAN.Utils;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -54,6 +57,7 @@ namespace ComponentBuilder.ViewNEW.Components.Components
                 component.CalculatorMappings.Count == 0, componentList, componentList.Project, componentList.ServiceProvider);
 
             this.component.PropertyChanged += this.Component_PropertyChanged;
+            this.component.Slots.CollectionChanged += this.Slots_CollectionChanged;
         }
 
         #region Properties
@@ -81,6 +85,27 @@ namespace ComponentBuilder.ViewNEW.Components.Components
         {
             get { return this.component.Description; }
             set { this.component.Description = value; }
+        }
+
+        /// <summary>
+        /// The slots of the component in their order; setting replaces all slots
+        /// </summary>
+        [Category("CM_PROP_COMPONENT_CATEGORY_GENERAL")]
+        [DisplayName("CM_SIMCOMPONENTS_SLOTS_PROPERTY_SLOTS")]
+        [LogicalSortKey("A", "C")]
+        [EditorTemplate("OrderedMultiTaxonomyEntry_SelectionControl", ResourcePath = "pack://application:,,,/ComponentBuilder;Component/ViewNEW/Components/PropertyEditorTemplates.xaml")]
+        public OrderedMultiTaxonomyEntrySelectionVM Slots
+        {
+            get
+            {
+                return new OrderedMultiTaxonomyEntrySelectionVM(this.component.Slots.Select(x => new OrderedTaxonomyEntryListEntryVM(x.Target, this.component)).ToList(),
+                    this.component);
+            }
+            set
+            {
+                this.component.Slots.Clear();
+                this.component.Slots.AddRange(value.Select(x => new SimTaxonomyEntryReference(x.Entry)));
+            }
         }
 
         /// <summary>
@@ -161,6 +186,11 @@ namespace ComponentBuilder.ViewNEW.Components.Components
                 NotifyPropertyChanged(translated);
         }
 
+        private void Slots_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            NotifyPropertyChanged(nameof(Slots));
+        }
+
         #region IComponentAccessProvider
 
         /// <inheritdoc />
@@ -199,6 +229,7 @@ namespace ComponentBuilder.ViewNEW.Components.Components
             if (!IsDisposed)
             {
                 this.component.PropertyChanged -= this.Component_PropertyChanged;
+                this.component.Slots.CollectionChanged -= this.Slots_CollectionChanged;
                 this.CalculatorMappings.Dispose();
             }
 
