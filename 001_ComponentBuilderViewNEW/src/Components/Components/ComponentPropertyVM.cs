@@ -116,6 +116,7 @@ namespace ComponentBuilder.ViewNEW.Components.Components
         [LogicalSortKey("B", "A")]
         [IgnorePermission(SimComponentAccessPrivilege.Read | SimComponentAccessPrivilege.Write)]
         [ReadOnly(true)]
+        [EditorTemplate("ReferencedBy_Editor", ResourcePath = "pack://application:,,,/ComponentBuilder;Component/ViewNEW/Components/PropertyEditorTemplates.xaml")]
         public ReferencedByCollection ReferencedBy { get; }
 
         /// <summary>
