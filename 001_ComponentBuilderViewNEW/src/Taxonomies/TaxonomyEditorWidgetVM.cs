@@ -199,17 +199,22 @@ namespace ComponentBuilder.ViewNEW.Taxonomies
             this.ExportTaxonomiesCommand.RaiseExecuteChanged();
 
             var selectedTaxonomies = selected.OfType<TaxonomyListTaxonomyVM>().ToList();
+            var selectedEntries = selected.OfType<TaxonomyListEntryVM>().ToList();
+            var groups = new List<PropertyItemsGroup>();
             if (!IsReadonly && selectedTaxonomies.Count > 0)
             {
-                PropertyGroups = new List<PropertyItemsGroup>
-                {
-                    new PropertyItemsGroup(Lang.TX_TITLE, "taxonomygroup",
+                groups.Add(new PropertyItemsGroup(Lang.TX_TITLE, "taxonomygroup",
                         selectedTaxonomies.Select(x => new PropertyEditorTypeDescriptor<TaxonomyPropertyVM>(new TaxonomyPropertyVM(x.Taxonomy, this, ServiceProvider),
-                            (prop, val) => new TaxonomyPropertyDescriptor(prop, val))))
-                };
+                            (prop, val) => new TaxonomyPropertyDescriptor(prop, val)))));
             }
-            else
-                PropertyGroups = null;
+            // Entries of a read-only taxonomy are shown, but cannot be changed
+            if (!IsReadonly && selectedEntries.Count > 0)
+            {
+                groups.Add(new PropertyItemsGroup(Lang.CM_PROP_PARAMETER_TAXONOMY_ENTRY, "taxonomyentrygroup",
+                        selectedEntries.Select(x => new PropertyEditorTypeDescriptor<TaxonomyEntryPropertyVM>(new TaxonomyEntryPropertyVM(x),
+                            (prop, val) => x.IsReadonly ? new ReadonlyPropertyDescriptor(prop) : prop))));
+            }
+            PropertyGroups = groups.Count > 0 ? groups : null;
         }
 
         /// <summary>
