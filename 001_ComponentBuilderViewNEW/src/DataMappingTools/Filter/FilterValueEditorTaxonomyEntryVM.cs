@@ -10,8 +10,7 @@ namespace ComponentBuilder.ViewNEW.DataMappingTools.Filter
     internal class FilterValueEditorTaxonomyEntryVM : FilterValueEditorVM
     {
         /// <summary>
-        /// This editor does not override OnValueChanged, so outside changes to the value are not
-        /// shown until the editor is rebuilt.
+        /// Gets or sets the taxonomy entry of the filter
         /// </summary>
         public SimTaxonomyEntry TaxonomyEntry
         {
@@ -32,6 +31,13 @@ namespace ComponentBuilder.ViewNEW.DataMappingTools.Filter
         /// <param name="serviceProvider"></param>
         public FilterValueEditorTaxonomyEntryVM(SimDataMappingFilterBase filter, IServicesProvider serviceProvider) : base(filter, serviceProvider)
         {
+        }
+
+        /// <inheritdoc/>
+        protected override void OnValueChanged()
+        {
+            NotifyPropertyChanged(nameof(TaxonomyEntry));
+            base.OnValueChanged();
         }
     }
 }
