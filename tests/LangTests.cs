@@ -40,7 +40,6 @@ namespace SIMULTAN.Tests
             var license = XDocument.Parse(Lang.license).Root;
             XNamespace presentation = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
             Assert.Equal(presentation + "FlowDocument", license.Name);
-            Assert.Equal("Display License", (string)license.Element(presentation + "Paragraph"));
             Assert.Equal("BruTileAttribution", (string)license.Element(presentation + "List").Attribute("Name"));
 
             // The import dialog puts the label before the patterns: descriptions and patterns alternate

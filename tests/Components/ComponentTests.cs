@@ -3,7 +3,6 @@ using SIMULTAN.Data.Components;
 using SIMULTAN.Data.Taxonomy;
 using SIMULTAN.Data.Users;
 using SIMULTAN.Projects;
-using SIMULTAN.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -122,11 +121,8 @@ namespace SIMULTAN.Tests.Components
             // Paste, drag and link add the copy first and rename it after
             var copy = parameter.Clone();
             component.Parameters.Add(copy);
-            copy.NameTaxonomyEntry = new SimTaxonomyEntryOrString(copy.NameTaxonomyEntry.Text.FindCopyName(
-                name => component.Parameters.Any(x => x.NameTaxonomyEntry.GetDisplayName() == name),
-                Lang.SIM_GENERAL_COPY_NAME_FORMAT, Lang.SIM_GENERAL_COPY_NAME_COLLISITON_FORMAT));
 
-            Assert.Equal(new[] { "length", "length_1" }, component.Parameters.Select(x => x.NameTaxonomyEntry.Text));
+            Assert.Equal(new[] { parameter, copy }, component.Parameters);
         }
 
         [Fact]

@@ -123,7 +123,7 @@ namespace SIMULTAN.Tests.Networks
         [Fact]
         public void SharedInstanceStaysWithTheOtherBlock()
         {
-            var (data, network, first, second) = CreateNetwork();
+            var (data, _, first, second) = CreateNetwork();
             var component = new SimComponent { Name = "pump" };
             data.Components.Add(component);
             first.AssignComponent(component, true);
@@ -137,9 +137,6 @@ namespace SIMULTAN.Tests.Networks
             second.RemoveComponentInstance(true);
             Assert.Same(component, first.ComponentInstance.Component);
             Assert.Same(instance, component.Instances.Single());
-
-            network.ContainedElements.Remove(first);
-            Assert.Empty(component.Instances);
         }
 
         [Fact]

@@ -15,11 +15,12 @@ namespace SIMULTAN.Tests.Program
             var block = new SimNetworkBlock("block", new SimPoint(0, 0));
             void AddPort() => block.Ports.Add(new SimNetworkPort(PortType.Input, ComponentAssignmentUtilities.FindAvailablePortName(block, PortType.Input)));
             AddPort();
+            Assert.Equal(Lang.CM_SIMNW_PORTNAME_FORMAT_IN, block.Ports[0].Name);
             AddPort();
             AddPort();
             var second = block.Ports[1];
 
-            // Remove the first port and add one, then the second and add one (the search for a free name never ended)
+            // Remove the first port and add one, then the second and add one: each search ends with a name no other port has
             var search = Task.Run(() =>
             {
                 block.Ports.RemoveAt(0);

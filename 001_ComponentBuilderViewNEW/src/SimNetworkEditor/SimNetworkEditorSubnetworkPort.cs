@@ -12,7 +12,8 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor
 {
     /// <summary>
     /// A port of the network shown in the editor. It is drawn on the border of the canvas: the port position, relative to the
-    /// network's Width and Height, is scaled to the canvas size; a port left of or above the network lies just outside the canvas
+    /// network's Width and Height, is scaled to the canvas size; a port left of the network lies in the editor's Padding, left of
+    /// the canvas, and a port above the network lies above the canvas's top border
     /// </summary>
     public class SimNetworkEditorSubnetworkPort : BaseNetworkEditorPort
     {
@@ -31,8 +32,8 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor
         public override double Height => Points.Max(x => x.Y);
 
         /// <summary>
-        /// The position on the canvas: the port position scaled from the network's size to the canvas size, -Width where it is
-        /// negative (left of or above the network)
+        /// The position relative to the canvas: each coordinate of the port position scaled from the network's size to the canvas
+        /// size, or -Width where it is negative (left of or above the network)
         /// </summary>
         public override Point Position
         {
@@ -42,7 +43,7 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor
                 if (network == null || network.Width == 0 || network.Height == 0)
                     return Port.Position.ToPoint();
 
-                // A port left of or above the network lies just outside the canvas border, in the editor's Padding
+                // A port left of the network lies in the editor's Padding, one above it above the canvas's top border
                 return new Point(Port.Position.X < 0 ? -Width : Port.Position.X * EditorVM.CanvasWidth / network.Width,
                                  Port.Position.Y < 0 ? -Width : Port.Position.Y * EditorVM.CanvasHeight / network.Height);
             }

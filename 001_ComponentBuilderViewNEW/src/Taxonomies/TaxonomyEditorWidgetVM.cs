@@ -212,7 +212,7 @@ namespace ComponentBuilder.ViewNEW.Taxonomies
             {
                 groups.Add(new PropertyItemsGroup(Lang.CM_PROP_PARAMETER_TAXONOMY_ENTRY, "taxonomyentrygroup",
                         selectedEntries.Select(x => new PropertyEditorTypeDescriptor<TaxonomyEntryPropertyVM>(new TaxonomyEntryPropertyVM(x),
-                            (prop, val) => x.IsReadonly ? new ReadonlyPropertyDescriptor(prop) : prop))));
+                            (prop, val) => x.IsReadonly ? new ReadonlyPropertyDescriptor(prop) : new BaseModifierPropertyDescriptor(prop)))));
             }
             PropertyGroups = groups.Count > 0 ? groups : null;
         }

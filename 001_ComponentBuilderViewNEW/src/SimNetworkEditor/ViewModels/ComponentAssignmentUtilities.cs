@@ -14,8 +14,8 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.ViewModels
     public static class ComponentAssignmentUtilities
     {
         /// <summary>
-        /// Finds a port name that no port of the element has. The name is numbered by the count of ports of this type
-        /// (first format), and by a counter instead when that name is taken (collision format)
+        /// Finds a port name that no port of the element has. The name is the port name text as it stands, or the
+        /// collision format with a counter when that name is taken
         /// </summary>
         /// <param name="element">The element the port is added to</param>
         /// <param name="type">The type of the new port</param>
@@ -26,7 +26,7 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.ViewModels
             string collisionFormat = type == PortType.Input ? Lang.CM_SIMNW_PORTNAME_FORMAT_IN_COLLISION : Lang.CM_SIMNW_PORTNAME_FORMAT_OUT_COLLISION;
 
             var existingNames = element.Ports.Select(x => x.Name).ToList();
-            return FindAvailableName(existingNames, format, collisionFormat, element.Ports.Count(x => x.PortType == type) + 1);
+            return FindAvailableName(existingNames, format, collisionFormat);
         }
 
         /// <summary>
@@ -40,18 +40,16 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.ViewModels
             bool isInput = portComponent.InstanceType.HasFlag(SimInstanceType.InPort);
             string format = isInput ? Lang.CM_SIMNW_PORTNAME_FORMAT_IN : Lang.CM_SIMNW_PORTNAME_FORMAT_OUT;
             string collisionFormat = isInput ? Lang.CM_SIMNW_PORTNAME_FORMAT_IN_COLLISION : Lang.CM_SIMNW_PORTNAME_FORMAT_OUT_COLLISION;
-            var portType = isInput ? SimInstanceType.InPort : SimInstanceType.OutPort;
 
             var siblings = portComponent.Parent == null ? new List<SimComponent>() :
                 portComponent.Parent.Components.Select(x => x.Component).Where(x => x != null && x != portComponent).ToList();
 
-            return FindAvailableName(siblings.Select(x => x.Name).ToList(), format, collisionFormat,
-                siblings.Count(x => x.InstanceType.HasFlag(portType)) + 1);
+            return FindAvailableName(siblings.Select(x => x.Name).ToList(), format, collisionFormat);
         }
 
-        private static string FindAvailableName(List<string> existingNames, string format, string collisionFormat, int number)
+        private static string FindAvailableName(List<string> existingNames, string initialName, string collisionFormat)
         {
-            string name = string.Format(format, number);
+            string name = initialName;
             int collision = 1;
             while (existingNames.Contains(name))
             {

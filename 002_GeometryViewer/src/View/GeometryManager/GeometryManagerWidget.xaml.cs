@@ -75,8 +75,9 @@ namespace GeometryViewer.View.GeometryManager
 
         private bool OnStartDragCommand_CanExecute()
         {
+            // Only rows of the layer tree start a layer drag; the geometry list finds this widget as well
             GeometryManagerVM vm = this.DataContext as GeometryManagerVM;
-            return vm.CanDragLayers();
+            return LayerTreeView.IsMouseOver && vm.CanDragLayers();
         }
 
         private void PART_FilterBox_Search(object sender, SearchEventArgs e)

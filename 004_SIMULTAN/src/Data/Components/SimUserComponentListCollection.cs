@@ -1,6 +1,5 @@
 using SIMULTAN.Projects;
 using System;
-using System.Linq;
 
 namespace SIMULTAN.Data.Components
 {

@@ -619,8 +619,8 @@ namespace SIMULTAN.UI.Controls.TypeEditors
         }
 
         /// <summary>
-        /// Replaces the slot of every selected item's container with the chosen entry. The slot
-        /// extension is taken from the chosen entry's own component container. Values is not
+        /// Replaces the slot of every selected item's container with the chosen entry. Each container
+        /// keeps its own slot extension. Values is not
         /// reassigned here, so UpdateEntries is called directly to refresh the display.
         /// </summary>
         internal void OnSetToMainCommand(OrderedTaxonomyEntryListEntryVM entryVM)
@@ -629,7 +629,7 @@ namespace SIMULTAN.UI.Controls.TypeEditors
             {
                 foreach (var entry in TypedValues)
                 {
-                    entry.Component.ParentContainer.Slot = new SimSlot(new SimTaxonomyEntryReference(entryVM.Entry), entryVM.Component.ParentContainer.Slot.SlotExtension);
+                    entry.Component.ParentContainer.Slot = new SimSlot(new SimTaxonomyEntryReference(entryVM.Entry), entry.Component.ParentContainer.Slot.SlotExtension);
                 }
 
                 UpdateEntries();
