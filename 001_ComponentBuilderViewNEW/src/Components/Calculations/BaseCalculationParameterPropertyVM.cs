@@ -137,7 +137,7 @@ namespace ComponentBuilder.ViewNEW.Components.Calculations
         {
             this.Calculation = calculation;
             this.ParameterName = parameterName;
-            this.TargetParameter = target;
+            this.targetParameter = target;
             this.UsersManager = usersManager;
             this.ComponentListVM = componentListVM;
 
