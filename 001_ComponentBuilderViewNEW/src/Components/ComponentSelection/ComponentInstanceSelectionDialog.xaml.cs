@@ -56,9 +56,9 @@ namespace ComponentBuilder.ViewNEW.Components.ComponentSelection
             // Instance search has no additional filter. An empty string clears filtering and
             // highlighting.
             if (string.IsNullOrEmpty(e.SearchString))
-                VM?.InstanceViewerVM.Filter(null, null);
+                VM?.InstanceViewerVM?.Filter(null, null);
             else
-                VM?.InstanceViewerVM.Filter(new InstanceRegexFilter(e.MatchRegex), e.HighlightRegex);
+                VM?.InstanceViewerVM?.Filter(new InstanceRegexFilter(e.MatchRegex), e.HighlightRegex);
         }
 
         #endregion
