@@ -880,11 +880,12 @@ namespace ComponentBuilder.ViewNEW.Components.Components
             var wasSelected = sender.IsSelected;
             ChildrenCollection.Remove(sender);
             var referenceVM = VMFromReference(reference);
-            // VMFromReference returns null when the filter excludes that kind. The null would then
-            // be added and dereferenced when the item was selected.
-            ChildrenCollection.Add(referenceVM);
+            // VMFromReference returns null when the filter excludes that kind. A null result is
+            // not added.
+            if (referenceVM != null)
+                ChildrenCollection.Add(referenceVM);
 
-            if (wasSelected)
+            if (wasSelected && referenceVM != null)
                 referenceVM.IsSelected = true;
         }
 
@@ -1618,6 +1619,9 @@ namespace ComponentBuilder.ViewNEW.Components.Components
 
                     if (ComponentEntry != null)
                         ComponentEntry.PropertyChanged -= ComponentEntry_PropertyChanged;
+
+                    if (this.currentTaxonomyEntry != null)
+                        this.ComponentListVM.TaxonomyEntryVMLookup.Remove(this.currentTaxonomyEntry, this);
                 }
                 if (ChildrenCollection != null)
                     foreach (var child in ChildrenCollection)
