@@ -394,6 +394,10 @@ namespace ComponentBuilder.ViewNEW.Components.InstanceViewer
                 SimNetwork network = null;
                 if (simNetRelation != null && simNetRelation.NetworkElement != null)
                 {
+                    if (simNetRelation.NetworkElement is SimNetworkPort port)
+                        network = port.ParentNetworkElement.ParentNetwork;
+                    else if (simNetRelation.NetworkElement is SimNetworkBlock block)
+                        network = block.ParentNetwork;
                     //Search for Group
                     var ListPairedGroup = Groups.FirstOrDefault(x => x.Type == InstanceViewerGroupVM.GroupType.SimNetwork && x.SimNetwork == network);
                     //Create new group if it does not already exist and add it to group list
@@ -515,10 +519,9 @@ namespace ComponentBuilder.ViewNEW.Components.InstanceViewer
         [SuppressMessage("Major Code Smell", "S4143:Collection elements should not be replaced unconditionally", Justification = "We can only remove a specific element from the collection, not all of them.")]
         private void RemoveItem(SimComponentInstance geomRelation)
         {
-            // Only the first group holding the instance is updated. Other groups that also list it
-            // keep their entries.
-            InstanceViewerGroupVM instanceGroup = Groups.FirstOrDefault(group => group.Fields.Any(field => field.GeometricRelation == geomRelation));
-            if (instanceGroup != null) instanceGroup.RemoveItem(geomRelation);
+            // Every group holding the instance is updated.
+            foreach (InstanceViewerGroupVM instanceGroup in Groups.Where(group => group.Fields.Any(field => field.GeometricRelation == geomRelation)).ToList())
+                instanceGroup.RemoveItem(geomRelation);
         }
 
         /// <summary>
