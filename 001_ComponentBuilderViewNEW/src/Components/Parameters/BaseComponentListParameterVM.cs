@@ -145,9 +145,8 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
             {
                 foreach (var x in ComponentListVM.SelectedParameters)
                 {
-                    // Only selected items of the same value type are detached; others are skipped.
-                    if (x is BaseComponentListParameterVM<T> tx)
-                        ((SimBaseParameter)(SimBaseParameter<T>)tx.Parameter).ValueSource = null;
+                    // Every selected item is detached from its value source, whatever its value type.
+                    ((SimBaseParameter)x.Parameter).ValueSource = null;
                 }
             }
         }
