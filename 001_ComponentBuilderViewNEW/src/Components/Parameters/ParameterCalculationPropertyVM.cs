@@ -77,9 +77,9 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
                 // Clears the earlier selection so that only the target stays selected.
                 componentListVM.DeselectAll();
 
-                // Expands every level except the last two; the last entry is selected and scrolled
+                // Expands every level except the last; the last entry is selected and scrolled
                 // into view.
-                for (int i = 0; i < vmHierarchy.Count - 2; i++) { vmHierarchy[i].IsExpanded = true; }
+                for (int i = 0; i < vmHierarchy.Count - 1; i++) { vmHierarchy[i].IsExpanded = true; }
                 vmHierarchy.Last().IsSelected = true;
                 vmHierarchy.Last().BringIntoView();
             }
