@@ -390,6 +390,7 @@ namespace ComponentBuilder.ViewNEW.DataMappingTools.Editing
             }
 
             ((LCommand)ExecuteTableCommand).RaiseExecuteChanged();
+            ((LCommand)ExecuteExcelCommand).RaiseExecuteChanged();
             // Rule changes can alter what the preview shows, so the preview window is refreshed
             // when it is open.
             RefreshPreview();
@@ -763,6 +764,11 @@ namespace ComponentBuilder.ViewNEW.DataMappingTools.Editing
                 // still runs on every call.
                 MappingRules.ForEach(x => x.Dispose());
                 UnmappingRules.ForEach(x => x.Dispose());
+
+                Tool.PropertyChanged -= Tool_PropertyChanged;
+                Tool.Rules.CollectionChanged -= Rules_CollectionChanged;
+                Tool.ReadRules.CollectionChanged -= ReadRules_CollectionChanged;
+                AppSettings.Instance.PropertyChanged -= AppSettings_PropertyChanged;
             }
 
             base.Dispose(disposing);
