@@ -119,7 +119,7 @@ namespace ComponentBuilder.ViewNEW.DataMappingTools
                 }
 
                 //re-read the data
-                Unmap(resultFile, tool, settings, dispatcher);
+                errors.AddRange(Unmap(resultFile, tool, settings, dispatcher));
             }
 
 
@@ -259,8 +259,8 @@ namespace ComponentBuilder.ViewNEW.DataMappingTools
 
                         for (int y = rule.Range.RowStart; y < rule.Range.RowStart + rule.Range.RowCount; y++)
                         {
-                            // Empty or unsupported cells are skipped rather than padded, so such a
-                            // row comes out shorter than ColumnCount.
+                            // Empty or unsupported cells are padded with null, so every row keeps
+                            // ColumnCount entries.
                             var row = new List<object>(rule.Range.RowCount);
                             for (int x = rule.Range.ColumnStart; x < rule.Range.ColumnStart + rule.Range.ColumnCount; x++)
                             {
@@ -271,6 +271,7 @@ namespace ComponentBuilder.ViewNEW.DataMappingTools
                                     case XLDataType.Number: row.Add(cell.GetDouble()); break;
                                     case XLDataType.Text: row.Add(cell.GetString()); break;
                                     default:
+                                        row.Add(null);
                                         break;
                                 }
                             }
