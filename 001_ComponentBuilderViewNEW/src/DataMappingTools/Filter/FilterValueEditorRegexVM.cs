@@ -60,7 +60,7 @@ namespace ComponentBuilder.ViewNEW.DataMappingTools.Filter
         /// </summary>
         private string FromRegex(Regex regex)
         {
-            var str = regex.ToString();
+            var str = regex?.ToString() ?? string.Empty;
             var m1 = str.Replace(".*", "\\*");
             var m2 = m1.Replace(".?", "\\?");
             var u = Regex.Unescape(m2);
