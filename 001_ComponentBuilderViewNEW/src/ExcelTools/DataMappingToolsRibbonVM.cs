@@ -467,6 +467,7 @@ namespace ComponentBuilder.ViewNEW.ExcelTools
             }
 
             ((LCommand)this.RemoveCommand).RaiseExecuteChanged();
+            ((LCommand)this.EditCommand).RaiseExecuteChanged();
             ((LCommand)this.AddCommand).RaiseExecuteChanged();
             ((LCommand)this.ExecuteToolCommand).RaiseExecuteChanged();
             ((LCommand)this.SelectMappedCommand).RaiseExecuteChanged();
