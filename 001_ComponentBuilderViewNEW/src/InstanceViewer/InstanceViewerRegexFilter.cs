@@ -34,7 +34,7 @@ namespace ComponentBuilder.ViewNEW.InstanceViewer
 
                     // When no id matched, the name of the geometry file resource is also checked.
                     var geometryAsset = geometryPlacementVM.Placement.Instance.Factory.ProjectData.AssetManager.GetResource(geometryPlacementVM.GeometryPlacement.FileId);
-                    if (Filter.IsMatch(geometryAsset.Name)) return true;
+                    if (geometryAsset != null && Filter.IsMatch(geometryAsset.Name)) return true;
                     return false;
                 default:
                     // Any row type not listed here throws, so a new row type has to be added to
