@@ -256,7 +256,7 @@ namespace ComponentBuilder.ViewNEW
                                     // - the active tab belonged to an inactive contextual ribbon
                                     // - no contextual ribbon was visible before, and a new ribbon should be opened now
                                     if ((activeRibbon == null && newGroup.FirstVisibleAndEnabledItem != null)
-                                        || (activeRibbon.Group != null && newGroup.FirstVisibleAndEnabledItem != null)
+                                        || (activeRibbon?.Group != null && newGroup.FirstVisibleAndEnabledItem != null)
                                         || (!anyContextualVisible && newGroup.FirstVisibleAndEnabledItem != null))
                                     {
                                         newGroup.FirstVisibleAndEnabledItem.IsSelected = true;
