@@ -260,8 +260,8 @@ namespace ComponentBuilder.ViewNEW.NetworkList
                 case NotifyCollectionChangedAction.Move:
                     break;
                 case NotifyCollectionChangedAction.Reset:
-                    // On Reset every item in Networks is disposed before the collection is
-                    // emptied.
+                    // On Reset every flow network item is removed from the list and disposed.
+                    Networks.ForEach(x => AllNetworks.Remove(x));
                     Networks.ForEach(x => x.Dispose());
                     Networks.Clear();
                     break;
