@@ -46,7 +46,7 @@ namespace ComponentBuilder.ViewNEW.NetworkList.NetworkSelection
             // The property is registered on this type, so d is always this control or a subclass
             // of it.
             var sender = d as NetworkSelectionControl;
-            if (sender.SelectedNetwork != null)
+            if (sender.SelectedNetwork != null && sender.ServicesProvider != null)
             {
                 // The geometry file is looked up by the network's IndexOfGeometricRepFile in the
                 // asset manager of the current project.
