@@ -176,7 +176,7 @@ namespace ComponentBuilder.ViewNEW.Parameters
 
             this.ImportCommand = new LCommand((x) => OnImportCommand(), (x) => this.HasProject);
             // Enabled with an open project and a non-empty list, or with any selection. The export
-            // itself writes only the selected parameters.
+            // itself writes the selected parameters, or the whole list when none is selected.
             this.ExportCommand = new LCommand((x) => OnExportCommand(), (x) => ((this.HasProject && this.Parameters.Count > 0) || SelectedParameters.Count > 0));
             this.AddCommand = new LCommand((x) => OnAddDoubleCommand(), (x) => true);
             this.RemoveCommand = new LCommand((x) => OnRemoveCommand(), (x) => this.HasSelectedItems);
@@ -469,9 +469,12 @@ namespace ComponentBuilder.ViewNEW.Parameters
 
                 List<SimBaseParameter> parametersToExport = new List<SimBaseParameter>();
 
-                // Only the selected parameters are collected. The list is built before the dialog
-                // result is checked.
-                SelectedParameters.ForEach(p => parametersToExport.Add(p.Parameter));
+                // The selected parameters are collected, or all listed ones when none is selected.
+                // The list is built before the dialog result is checked.
+                if (SelectedParameters.Count > 0)
+                    SelectedParameters.ForEach(p => parametersToExport.Add(p.Parameter));
+                else
+                    Parameters.ToList().ForEach(p => parametersToExport.Add(p.Parameter));
 
                 // ShowDialog returns false or null on cancel, and then nothing is written.
                 if (res.HasValue && res.Value == true)
