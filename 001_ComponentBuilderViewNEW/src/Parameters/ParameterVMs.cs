@@ -550,9 +550,9 @@ namespace ComponentBuilder.ViewNEW.Parameters
             //  -> Only filter based on internal name and description
             if (componentListItem is ParameterListDoubleParameterVM parameter)
             {
-                // Name is the displayed name. Description may be null, and it is passed to IsMatch
-                // as it is.
-                return this.Filter.IsMatch(parameter.Name) || this.Filter.IsMatch(parameter.Description);
+                // Name is the displayed name. Description may be null, and it is then not matched
+                // at all.
+                return this.Filter.IsMatch(parameter.Name) || (parameter.Description != null && this.Filter.IsMatch(parameter.Description));
             }
             // Only double-parameter VMs can be filtered. Any other item type throws.
             throw new NotSupportedException("Type not supported");
