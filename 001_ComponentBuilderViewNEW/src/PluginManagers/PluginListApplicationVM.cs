@@ -3,9 +3,11 @@ using ComponentBuilder.ViewNEW.AutoUpdate;
 using ComponentBuilder.ViewNEW.PluginManagers.VersionDialog;
 using SIMULTAN;
 using SIMULTAN.AutoUpdate.Client;
+using SIMULTAN.Exceptions;
 using SIMULTAN.Plugins;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Controls.Windows;
+using SIMULTAN.UI.Services;
 using SIMULTAN.Utils;
 using System;
 using System.Collections.Generic;
@@ -133,8 +135,11 @@ namespace ComponentBuilder.ViewNEW.PluginManagers
 
                         Updater.Update(tasks, this.ServiceProvider);
                     }
-                    catch (Exception)
+                    catch (Exception e)
                     {
+                        var file = ExceptionToFileWriter.Write(e);
+                        this.ServiceProvider.GetService<IMessageService>().ShowMessage(String.Format(Lang.CM_UPDATE_FAILED, e.Message, file.FullName),
+                                                                                       Lang.CM_UPDATE_FAILED_TITLE, MessageType.Error, this.ParentVM.Window);
                     }
                 }
             }
@@ -163,8 +168,11 @@ namespace ComponentBuilder.ViewNEW.PluginManagers
                     Updater.Update(tasks, this.ServiceProvider);
 
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
+                    var file = ExceptionToFileWriter.Write(e);
+                    this.ServiceProvider.GetService<IMessageService>().ShowMessage(String.Format(Lang.CM_UPDATE_FAILED, e.Message, file.FullName),
+                                                                                   Lang.CM_UPDATE_FAILED_TITLE, MessageType.Error, this.ParentVM.Window);
                 }
             }
         }
