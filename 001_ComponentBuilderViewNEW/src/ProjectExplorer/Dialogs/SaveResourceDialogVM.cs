@@ -184,6 +184,9 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer.Dialogs
         {
             bool result = true;
 
+            if (string.IsNullOrWhiteSpace(this.SelectedResourceName))
+                return false;
+
             // The extension is only appended to typed names, never to an existing resource that
             // was picked.
             if (this.SelectedResourceVMs.Count == 0)
