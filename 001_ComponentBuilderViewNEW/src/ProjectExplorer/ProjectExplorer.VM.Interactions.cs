@@ -216,9 +216,10 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer
                     }
                     else
                     {
-                        // The file is taken without checking it against the new folder again;
-                        // LinkResourceFile receives it as it is.
-                        file = chosen_file.file;
+                        // The file is checked again against the new folder; if it is still not
+                        // covered, nothing is linked.
+                        if (_project.CanLinkAsResource(chosen_file.file) == ResourceLocationError.None)
+                            file = chosen_file.file;
                         retry = false;
                     }
                 }
@@ -389,7 +390,8 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer
                     }
                     else
                     {
-                        file = chosen_file.file;
+                        if (_project.CanLinkAsResource(chosen_file.file) == ResourceLocationError.None)
+                            file = chosen_file.file;
                         retry = false;
                     }
                 }
@@ -530,9 +532,11 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer
                     }
                     else
                     {
-                        // The originally chosen folder becomes the target without checking it
-                        // again against the newly registered folder.
-                        target_folder = chosen_folder.directory;
+                        // The originally chosen folder becomes the target only if it is, or is
+                        // under, the newly registered folder.
+                        if (String.Equals(new_folder.directory.FullName, chosen_folder.directory.FullName, StringComparison.InvariantCultureIgnoreCase) ||
+                            FileSystemNavigation.IsSubdirectoryOf(new_folder.directory.FullName, chosen_folder.directory.FullName, true))
+                            target_folder = chosen_folder.directory;
                         retry = false;
                     }
                 }
@@ -558,17 +562,17 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer
             ResourceLocationError error = ResourceLocationError.None;
             if (chosen_folder != null && chosen_folder.Exists)
             {
+                //Don't allow a link target inside the working dir!
+                if(String.Equals(_project.ProjectUnpackFolder.FullName, chosen_folder.FullName) || FileSystemNavigation.IsSubdirectoryOf(_project.ProjectUnpackFolder.FullName, chosen_folder.FullName, true))
+                {
+                    error |= ResourceLocationError.LinkedInWorkingDirectory;
+                    return (chosen_folder, error);
+                }
+
                 foreach (var path in asset_manager.PathsToResourceFiles)
                 {
                     if (Directory.Exists(path))
                     {
-                        //Don't allow a link target inside the working dir!
-                        if(String.Equals(_project.ProjectUnpackFolder.FullName, chosen_folder.FullName) || FileSystemNavigation.IsSubdirectoryOf(_project.ProjectUnpackFolder.FullName, chosen_folder.FullName, true))
-                        {
-                            error |= ResourceLocationError.LinkedInWorkingDirectory;
-                            return (chosen_folder, error);
-                        }
-
                         // Matching a registered path ignores case, but the working-directory
                         // equality check above is case-sensitive.
                         if (String.Equals(path, chosen_folder.FullName, StringComparison.InvariantCultureIgnoreCase) ||
