@@ -245,9 +245,10 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer
         /// </summary>
         static readonly Dictionary<string, List<string>> propertyTranslation = new Dictionary<string, List<string>>()
         {
-            { "Name",                   new List<string>() {"Name" }},
+            { "Name",                   new List<string>() {"Name", "Path", "RelPath" }},
             { "UserWithWritingAccess",  new List<string>() {"Owner" }},
             { "Tags",                   new List<string>() {"Tags" }},
+            { "Visibility",             new List<string>() {"IsPublic" }},
         };
         /// <summary>
         /// Changes of properties absent from the translation table are ignored.
