@@ -247,6 +247,8 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer.ResourceVM
 
             var list = new System.Collections.Specialized.StringCollection();
             list.AddRange(resources.ToArray());
+            if (list.Count == 0)
+                return;
 
             System.Windows.Clipboard.SetFileDropList(list);
         }
