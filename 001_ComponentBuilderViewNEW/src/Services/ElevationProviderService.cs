@@ -166,6 +166,10 @@ namespace ComponentBuilder.ViewNEW.Services
                     }
                 }
             }
+            catch (AggregateException ex)
+            {
+                throw new ElevationNotFoundException("", ex);
+            }
             catch (WebException ex)
             {
                 // Web failures are wrapped with an empty message; the cause is kept as the inner
