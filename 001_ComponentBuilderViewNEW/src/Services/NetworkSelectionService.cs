@@ -74,7 +74,7 @@ namespace ComponentBuilder.ViewNEW.Services
                 {
                     // The first selected entry of type NetworkListNetworkVM is taken; entries of
                     // other types are skipped.
-                    return ((NetworkListNetworkVM)vm.NetworkListVM.SelectedNetworks.FirstOrDefault(t => t is NetworkListNetworkVM)).Network;
+                    return (vm.NetworkListVM.SelectedNetworks.FirstOrDefault(t => t is NetworkListNetworkVM) as NetworkListNetworkVM)?.Network;
                 }
             }
             return null;
