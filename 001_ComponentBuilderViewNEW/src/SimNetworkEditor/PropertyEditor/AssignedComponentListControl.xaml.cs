@@ -222,7 +222,7 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor
         private void PART_ControlRoot_Loaded(object sender, RoutedEventArgs e)
         {
             // Unloaded removes the handlers, so they are added again on every load.
-            this.ReattachEvents(null, this.TypedValues);
+            this.ReattachEvents(this.TypedValues, this.TypedValues);
             this.UpdateComponents();
         }
 
