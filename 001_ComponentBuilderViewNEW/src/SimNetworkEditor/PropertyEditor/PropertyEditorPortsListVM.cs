@@ -290,9 +290,9 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor
         private void OnSelectPortCommand()
         {
             // Searches the visualized block elements for the one showing this port. If none does,
-            // element is null and the next line throws.
+            // element is null and nothing is selected.
             var element = this.NetworkEditor.VisualizedElements.FirstOrDefault(x => x is BaseNetworkEditorBlockElement b && b.Ports.Any(t => t.Port == this.Port)) as BaseNetworkEditorBlockElement;
-            var port = element.Ports.FirstOrDefault(c => c.Port == this.Port);
+            var port = element?.Ports.FirstOrDefault(c => c.Port == this.Port);
             if (port != null)
             {
                 // Clears the current selection first so that only the port ends up selected.
