@@ -160,10 +160,12 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor
         {
             bool sameSelectedList = true;
 
-            // When Values holds no relation, the previous display and HasSameValue are kept
-            // unchanged.
-            if (((SimNetworkGeometryRelationControl)d).TypedValues.FirstOrDefault() == null)
+            // When Values holds no relation, the display is cleared and HasSameValue returns to
+            // its default.
+            if (((SimNetworkGeometryRelationControl)d).TypedValues?.FirstOrDefault() == null)
             {
+                d.ClearValue(DisplayedGeometricRelationsProperty);
+                d.ClearValue(HasSameValuePropertyKey);
                 return;
             }
 
