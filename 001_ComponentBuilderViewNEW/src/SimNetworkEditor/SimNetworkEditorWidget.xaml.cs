@@ -43,6 +43,7 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor
                 Mouse.Capture(this, CaptureMode.SubTree);
                 // Handles a release outside the captured element, so the view model still sees the
                 // mouse up.
+                this.RemoveHandler(Mouse.PreviewMouseUpOutsideCapturedElementEvent, new MouseButtonEventHandler(HandleClickOutsideOfControl));
                 this.AddHandler(Mouse.PreviewMouseUpOutsideCapturedElementEvent, new MouseButtonEventHandler(HandleClickOutsideOfControl));
             }
 
