@@ -134,7 +134,7 @@ namespace ComponentBuilder.ViewNEW.Taxonomies
         {
             // Remembers the old entry only when the culture really changes, so a refresh for the
             // same culture keeps the earlier alternative.
-            if (this.currentEntry.Culture != culture)
+            if (!Equals(this.desiredCulture, culture))
                 this.previouseEntry = this.currentEntry;
 
             this.desiredCulture = culture;
