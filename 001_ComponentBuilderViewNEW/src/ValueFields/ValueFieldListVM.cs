@@ -131,7 +131,7 @@ namespace ComponentBuilder.ViewNEW.ValueFields
             this.NewFunctionFieldCommand = new LCommand((x) => OnNewFunctionFieldCommand(), (x) => HasProject);
             this.NewBigTableCommand = new LCommand((x) => OnNewBigTableCommand(), (x) => HasProject);
             this.RemoveCommand = new LCommand((x) => OnRemoveCommand(), (x) => HasSelectedItems);
-            this.RemoveUnusedCommand = new LCommand((x) => OnRemoveUnusedCommand());
+            this.RemoveUnusedCommand = new LCommand((x) => OnRemoveUnusedCommand(), (x) => HasProject);
             this.DuplicateCommand = new LCommand((x) => OnDuplicateCommand(), (x) => HasSelectedItems);
             this.ImportExcelCommand = new LCommand((x) => ImportExcel(false), (x) => HasProject);
             this.ImportExcelWithRowNamesCommand = new LCommand((x) => ImportExcel(true), (x) => HasProject);
@@ -152,6 +152,7 @@ namespace ComponentBuilder.ViewNEW.ValueFields
             this.NewField3DCommand.RaiseExecuteChanged();
             this.NewFunctionFieldCommand.RaiseExecuteChanged();
             this.NewBigTableCommand.RaiseExecuteChanged();
+            this.RemoveUnusedCommand.RaiseExecuteChanged();
             this.ImportExcelCommand.RaiseExecuteChanged();
             this.ImportExcelWithRowNamesCommand.RaiseExecuteChanged();
             this.ImportFromCSVCommand.RaiseExecuteChanged();
