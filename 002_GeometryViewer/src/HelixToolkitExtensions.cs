@@ -53,8 +53,8 @@ namespace GeometryViewer
             var wvpMatrix = modelMatrix * context.ViewMatrix * context.ProjectionMatrix;
             var targetMatrix = context.ViewportMatrix;
 
-            // Full chain from model space to screen pixels, used for the ray points below.
-            var screenMatrix = wvpMatrix * targetMatrix;
+            // Full chain from world space to screen pixels, used for the ray points below.
+            var screenMatrix = context.ViewMatrix * context.ProjectionMatrix * targetMatrix;
 
             var rayEndWS = new Vector4(rayWS.Position + rayWS.Direction, 1.0f);
             var rayStartWS = new Vector4(rayWS.Position, 1.0f);
