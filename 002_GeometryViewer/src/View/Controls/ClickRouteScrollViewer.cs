@@ -101,11 +101,13 @@ namespace GeometryViewer.View.Controls
                                     new PointHitTestParameters(Mouse.GetPosition(parentWindow)));
             // Hits on elements that are not hit-test visible are dropped, so they are never chosen
             // as the target.
-            hitResults.RemoveWhere(x => !((x.VisualHit as FrameworkElement).IsHitTestVisible));
+            hitResults.RemoveWhere(x => !((x.VisualHit as FrameworkElement)?.IsHitTestVisible ?? true));
 
             //First hit should be ScrollViewer (if not, undefined behaviour -> return null)
             //ScrollViewer.GetParent() in OnPreviewMouseDown for example
             int subIndex = hitResults.FindIndex(x => x.VisualHit == this);
+            if (subIndex < 0 || subIndex + 1 >= hitResults.Count)
+                return null;
 
             //return next hit element
             return hitResults[subIndex + 1].VisualHit as FrameworkElement;
