@@ -115,10 +115,11 @@ namespace GeometryViewer.View
                 this.mouseWasDown = true;
 
                 // A click while the overlap popup is open only closes it and starts no tool.
-                // mouseWasDown is still set, so the matching release runs MouseUp.
+                // mouseWasDown is cleared, so the matching release is ignored by MouseUp.
                 if (this.SelectionMenuPopup.IsOpen)
                 {
                     this.SelectionMenuPopup.IsOpen = false;
+                    this.mouseWasDown = false;
                 }
                 else if (!this.PART_SnapMenu.IsOpen)
                 {
