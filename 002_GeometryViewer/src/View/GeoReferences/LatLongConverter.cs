@@ -25,7 +25,7 @@ namespace GeometryViewer.View.GeoReferences
             }
             
             // Expects one space between parts, for example 48° 12' 30.5" N.
-            Regex dmsRegex = new Regex(@"^\d{1,2}° \d{1,2}' \d{1,2}(\.\d{1,6})?"" [NESW]$");
+            Regex dmsRegex = new Regex(@"^\d{1,3}° \d{1,2}' \d{1,2}(\.\d{1,6})?"" [NESW]$");
             if (dmsRegex.IsMatch(str))
             {
                 var parts = str.Split(' ');
