@@ -74,20 +74,25 @@ namespace GeometryViewer.View.MainWindow
 
                                 // If the removed layer was active, fall back to the first layer of
                                 // its model so the active layer never points at a removed layer.
-                                if (ReferenceEquals(parentVM.ActiveLayer, child.Layer))
+                                if (parentVM.ActiveLayer != null && child.ViewModelFromLayer(parentVM.ActiveLayer) != null)
                                 {
-                                    parentVM.ActiveLayer = parentVM.ActiveLayer.Model.Layers.First();
+                                    parentVM.ActiveLayer = parentVM.ActiveLayer.Model.Layers.FirstOrDefault();
                                 }
                             }
                         }
                     break;
                 case NotifyCollectionChangedAction.Reset:
-                    // After a reset the old children are not rebuilt here; only the active layer
-                    // is moved off a layer listed in the stale children.
-                    if (Layers.Any((x) => ReferenceEquals(x.Layer, parentVM.ActiveLayer)))
+                    // After a reset the active layer is moved off a layer listed in the old
+                    // children, then the children are rebuilt from the model.
+                    if (parentVM.ActiveLayer != null && Layers.Any((x) => x.ViewModelFromLayer(parentVM.ActiveLayer) != null))
                     {
-                        parentVM.ActiveLayer = parentVM.ActiveLayer.Model.Layers.First();
+                        parentVM.ActiveLayer = parentVM.ActiveLayer.Model.Layers.FirstOrDefault();
                     }
+                    foreach (var entry in Layers)
+                        entry.Dispose();
+                    Layers.Clear();
+                    foreach (var layer in model.Geometry.Layers)
+                        Layers.Add(new DropDownLayerVM(layer, this.parentVM));
                     break;
                 case NotifyCollectionChangedAction.Move:
                     Layers.Move(e.OldStartingIndex, e.NewStartingIndex);
