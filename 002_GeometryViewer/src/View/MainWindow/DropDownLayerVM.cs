@@ -71,7 +71,7 @@ namespace GeometryViewer.View.MainWindow
                             {
                                 Layers.Remove(child);
 
-                                if (ReferenceEquals(parentVM.ActiveLayer, child.Layer))
+                                if (parentVM.ActiveLayer != null && child.ViewModelFromLayer(parentVM.ActiveLayer) != null)
                                 {
                                     // Keeps the active layer valid when the active layer is
                                     // removed; the fallback is the model's first top-level layer.
@@ -81,12 +81,16 @@ namespace GeometryViewer.View.MainWindow
                         }
                     break;
                 case NotifyCollectionChangedAction.Reset:
-                    // After a reset only the active layer is reassigned; the child nodes are left
-                    // as they were.
-                    if (Layers.Any((x) => ReferenceEquals(x.Layer, parentVM.ActiveLayer)))
+                    // After a reset the active layer is reassigned and the child nodes are rebuilt.
+                    if (parentVM.ActiveLayer != null && Layers.Any((x) => x.ViewModelFromLayer(parentVM.ActiveLayer) != null))
                     {
                         parentVM.ActiveLayer = parentVM.ActiveLayer.Model.Layers.First();
                     }
+
+                    Layers.ForEach(x => x.Dispose());
+                    Layers.Clear();
+                    foreach (Layer childLayer in this.layer.Layers)
+                        Layers.Add(new DropDownLayerVM(childLayer, this.parentVM));
 
                     break;
                 case NotifyCollectionChangedAction.Move:
