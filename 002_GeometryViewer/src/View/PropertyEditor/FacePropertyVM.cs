@@ -32,8 +32,7 @@ namespace GeometryViewer.View.PropertyEditor
 
         private void NotifyPropertyUpdate()
         {
-            // MinHeight and HeightMax are not raised here, so the editor can show stale heights
-            // after a change. Normal and MinOffsetArea are raised twice.
+            // Raises change notifications for all derived properties.
             NotifyPropertyChanged(nameof(Normal));
             NotifyPropertyChanged(nameof(Area));
             NotifyPropertyChanged(nameof(MinOffsetArea));
@@ -42,8 +41,8 @@ namespace GeometryViewer.View.PropertyEditor
             NotifyPropertyChanged(nameof(MaxSize));
             NotifyPropertyChanged(nameof(MinSize));
             NotifyPropertyChanged(nameof(IsFloor));
-            NotifyPropertyChanged(nameof(Normal));
-            NotifyPropertyChanged(nameof(MinOffsetArea));
+            NotifyPropertyChanged(nameof(MinHeight));
+            NotifyPropertyChanged(nameof(HeightMax));
         }
 
         private void Face_GeometryChanged(object sender)
