@@ -71,10 +71,14 @@ namespace GeometryViewer.View.PropertyEditor
         private static void ValuesPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             bool allSameValue = true;
-            // With no typed relations, both DisplayedNetworkRelations and HasSameValue keep their
-            // previous values.
+            // With no typed relations, DisplayedNetworkRelations is emptied and HasSameValue
+            // returns to its default.
             if ((d as SimNetworkRepresentationControl).TypedValues?.FirstOrDefault() == null)
+            {
+                (d as SimNetworkRepresentationControl).DisplayedNetworkRelations = new List<BaseSimNetworkRelationVM>();
+                (d as SimNetworkRepresentationControl).HasSameValue = true;
                 return;
+            }
 
             (d as SimNetworkRepresentationControl).Values = e.NewValue as IEnumerable;
 
