@@ -150,9 +150,9 @@ namespace GeometryViewer.View.ValueMappings
                 // moves to the first remaining one, so the removed mapping is never picked again;
                 // if the list is now empty the active mapping becomes null.
                 this.parentVM.RootModel.ValueMappings.Remove(toRemove);
-                // Assigning the model directly skips the setter, so the ValueMappingChanged
-                // handler is not moved to the new active mapping.
-                this.parentVM.RootModel.ActiveValueMapping = this.parentVM.RootModel.ValueMappings.FirstOrDefault();
+                // Assigning through the setter moves the ValueMappingChanged handler to the new
+                // active mapping.
+                this.SelectedValueMapping = this.parentVM.RootModel.ValueMappings.FirstOrDefault();
 
                 this.parentVM.ProjectData.ValueMappings.Remove(toRemove);
             }
@@ -176,9 +176,9 @@ namespace GeometryViewer.View.ValueMappings
                 this.parentVM.ProjectData.ValueMappings.Add(toAdd);
 
                 this.parentVM.RootModel.ValueMappings.Add(toAdd);
-                // The new mapping becomes active directly on the model, not through the setter, so
-                // its ValueMappingChanged is not hooked here.
-                this.parentVM.RootModel.ActiveValueMapping = toAdd;
+                // The new mapping becomes active through the setter, so its ValueMappingChanged is
+                // hooked here.
+                this.SelectedValueMapping = toAdd;
             }
         }
 
