@@ -177,6 +177,9 @@ namespace GeometryViewer.View.Viewport
 
                 models.ForEach(x => x.EndBatchOperation());
 
+                if (copiedGeometries.Count == 0)
+                    return;
+
                 // The undo item is attached to the model of the first copy, even when the
                 // clipboard held geometry from several models.
                 undoItem = new GeometryAddUndoItem(copiedGeometries.Values.ToList(), copiedGeometries.First().Value.ModelGeometry);
@@ -190,6 +193,8 @@ namespace GeometryViewer.View.Viewport
                 {
                     // The move starts from the first copied vertex, so the pasted geometry follows
                     // the cursor relative to that vertex.
+                    parentVM.MoveOperation.TransformFinished -= OnMoveFinished;
+                    parentVM.MoveOperation.TransformFinished += OnMoveFinished;
                     parentVM.MoveOperation.Start(parentVM.ViewportControl, copiedGeometries.Values, (copiedGeometries.Values.First(x => x is Vertex) as Vertex).Position, false);
                 }
             }
@@ -285,10 +290,12 @@ namespace GeometryViewer.View.Viewport
                         // The angle is taken from the dot product of the two normals, so both must
                         // be unit length. For normals (0,1,0) and (1,0,0) the dot product is 0,
                         // giving 90 degrees about (0,0,-1).
-                        var angle = Math.Acos(SimVector3D.DotProduct(sourceNormal, targetNormal));
+                        var angle = Math.Acos(Math.Max(-1.0, Math.Min(1.0, SimVector3D.DotProduct(sourceNormal, targetNormal))));
                         var rotationAxis = SimVector3D.CrossProduct(sourceNormal, targetNormal);
                         // When the normals are parallel or anti-parallel, the cross product is the
                         // zero vector, and normalizing it gives no usable axis.
+                        if (rotationAxis.Length < 1e-9)
+                            rotationAxis = new SimVector3D(1, 0, 0);
                         rotationAxis.Normalize();
                         // AxisAngleRotation3D expects degrees, so the radian angle from Acos is
                         // converted. For example, pi/2 becomes 90.
@@ -349,6 +356,9 @@ namespace GeometryViewer.View.Viewport
                 // alignment is part of the same batch as the creation.
                 models.ForEach(x => x.EndBatchOperation());
 
+                if (copiedGeometries.Count == 0)
+                    return;
+
                 undoItem = new GeometryAddUndoItem(copiedGeometries.Values.ToList(), copiedGeometries.First().Value.ModelGeometry);
                 parentVM.ParentVM.UndoManager.Register(undoItem);
 
@@ -356,6 +366,8 @@ namespace GeometryViewer.View.Viewport
 
                 if (copiedGeometries.Count > 0)
                 {
+                    parentVM.MoveOperation.TransformFinished -= OnMoveFinished;
+                    parentVM.MoveOperation.TransformFinished += OnMoveFinished;
                     parentVM.MoveOperation.Start(parentVM.ViewportControl, copiedGeometries.Values, (copiedGeometries.Values.First(x => x is Vertex) as Vertex).Position, false);
                 }
             }
