@@ -61,11 +61,11 @@ namespace GeometryViewer.View.Viewport
             // Ignored while a drawing is already active, so a second start cannot reset the lists
             // and handlers of the running one.
             if (mode != DrawPolygonMode.None && parentVM.IsOperationOngoing) { return; }
-            parentVM.IsOperationOngoing = true;
-            // Without add/remove permission on the active layer nothing is drawn, yet
-            // IsOperationOngoing stays set.
+            // Without add/remove permission on the active layer nothing is drawn and
+            // IsOperationOngoing is not set.
             if (parentVM.ParentVM.LastActiveLayer.Model.Model.Permissions.GeometryPermissions.HasFlag(GeometryOperationPermissions.AddRemoveDelete))
             {
+                parentVM.IsOperationOngoing = true;
                 //Make layer (ancestors) visible
                 Layer visitor = parentVM.ParentVM.LastActiveLayer;
                 // Every ancestor layer is made visible so the new geometry is shown in the
@@ -137,6 +137,7 @@ namespace GeometryViewer.View.Viewport
             {
                 vertices.First().RemoveFromModel();
                 mode = DrawPolygonMode.None;
+                parentVM.IsOperationOngoing = false;
                 return;
             }
 
@@ -152,7 +153,7 @@ namespace GeometryViewer.View.Viewport
                 // The removed placeholder was the only entry in addedGeometry, so the snapped
                 // vertex is never listed as added and is therefore never removed on abort or by
                 // the final undo item.
-                addedGeometry.Remove(vertices.First());
+                addedGeometry.Remove(referenceVertex);
                 parentVM.OverlayVM.SnapReferencePoint = snapped.Position.ToPoint3D();
 
                 parentVM.OverlayVM.SnapDirection.Clear();
@@ -345,6 +346,7 @@ namespace GeometryViewer.View.Viewport
             {
                 parentVM.ParentVM.UndoManager.ClearRedo();
                 mode = DrawPolygonMode.None;
+                parentVM.IsOperationOngoing = false;
             }
         }
 
