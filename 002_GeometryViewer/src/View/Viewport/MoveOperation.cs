@@ -288,12 +288,12 @@ namespace GeometryViewer.View.Viewport
             // below.
             this.tfGeometries.RemoveWhere(t => t.ModelGeometry == null);
 
-            // Throws if every transformed geometry was removed above.
-            if (res.InvokeOperationFinished)
+            // Skipped if every transformed geometry was removed above.
+            if (res.InvokeOperationFinished && this.tfGeometries.Any())
                 this.tfGeometries.First().ModelGeometry.OnOperationFinished(this.tfGeometries);
 
             //Sim network
-            if (this.isPartial && this.tfGeometries.First().ModelGeometry.Model.Exchange.SimNetworkModelConnectors.TryGetValue(
+            if (this.isPartial && this.tfGeometries.Any() && this.tfGeometries.First().ModelGeometry.Model.Exchange.SimNetworkModelConnectors.TryGetValue(
                 this.tfGeometries.First().ModelGeometry.Model, out var connector))
             {
                 connector.EndPartialTransform(this.tfGeometries);
