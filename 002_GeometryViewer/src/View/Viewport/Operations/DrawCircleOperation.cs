@@ -50,12 +50,12 @@ namespace GeometryViewer.View.Viewport.Operations
         {
             // Start is ignored while this or another operation is running.
             if (Mode != TransformInteractionModeEnum.None || parentVM.IsOperationOngoing) { return; }
-            parentVM.IsOperationOngoing = true;
 
-            // Without create permission on the active layer nothing starts, and IsOperationOngoing
-            // stays set.
+            // Without create permission on the active layer nothing starts.
             if (parentVM.ParentVM.LastActiveLayer.Model.Model.Permissions.GeometryPermissions.HasFlag(GeometryOperationPermissions.Create))
             {
+                parentVM.IsOperationOngoing = true;
+
                 // The active layer and all its parents are made visible so the new geometry can be
                 // seen.
                 for (Layer adaptiveLayer = parentVM.ParentVM.LastActiveLayer; adaptiveLayer != null; adaptiveLayer = adaptiveLayer.Parent)
@@ -90,6 +90,7 @@ namespace GeometryViewer.View.Viewport.Operations
                 Ray ray = new Ray(parentVM.Camera.Position.ToVector3(), parentVM.Camera.LookDirection.ToVector3());
                 plane.Value.Intersects(ref ray, out Vector3 intersection);
                 center = new Vertex(parentVM.ParentVM.LastActiveLayer, Lang.GEO_VERTEX_DEFAULTNAME, intersection.ToSimPoint3D());
+                movedVertex = null;
 
                 vertices = new List<Vertex>();
                 undoItems = new List<IUndoItem>();
@@ -117,6 +118,7 @@ namespace GeometryViewer.View.Viewport.Operations
                 this.center.RemoveFromModel();
                 this.movedVertex?.RemoveFromModel();
                 this.Mode = TransformInteractionModeEnum.None;
+                parentVM.IsOperationOngoing = false;
                 return;
             }
 
@@ -490,7 +492,7 @@ namespace GeometryViewer.View.Viewport.Operations
             // Geometry already removed from its model is dropped, so OnOperationFinished only sees
             // live geometry.
             tfGeometries.RemoveWhere(t => t.ModelGeometry == null);
-            if (args.InvokeOperationFinished)
+            if (args.InvokeOperationFinished && tfGeometries.Count > 0)
             {
                 tfGeometries.First().ModelGeometry.OnOperationFinished(tfGeometries);
             }
