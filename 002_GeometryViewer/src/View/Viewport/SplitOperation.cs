@@ -97,8 +97,8 @@ namespace GeometryViewer.View.Viewport
                             if (h.Distance < minDist)
                             {
                                 hit = h;
-                                // The hit tag is used as an index into the model's edge list.
-                                cand = model.Geometry.Edges[(int)h.Tag];
+                                // The hit tag is used as an index into the line model's edge array.
+                                cand = edges[(int)h.Tag];
                                 minDist = h.Distance;
                             }
                         }
