@@ -137,12 +137,14 @@ namespace SIMULTAN.UI.Controls.FastTreeView
             base.OnPropertyChanged(e);
 
             // The Loaded constructor handler is not the only writer: Width set in XAML before
-            // Loaded also reaches here, and throws if the key has no entry yet.
-            if (this.ColumnKey != null && this.HandlePropertyChanged && e.Property.Name == nameof(Width))
+            // Loaded also reaches here, and is skipped if the key has no entry yet, since Loaded
+            // seeds it from Width.
+            if (this.ColumnKey != null && this.HandlePropertyChanged && e.Property.Name == nameof(Width)
+                && columnData.TryGetValue(this.ColumnKey, out ColumnData data))
             {
                 // Setting the shared width raises WidthChanged, which also calls back into this
                 // column, where the flag keeps it from looping.
-                columnData[this.ColumnKey].Width = this.DataFromWidth(this.Width.Value);
+                data.Width = this.DataFromWidth(this.Width.Value);
             }
         }
 
