@@ -20,7 +20,7 @@ namespace SIMULTAN.UI.Controls.FastTreeView
                     new PropertyMetadata(null, new PropertyChangedCallback(ItemsSource_Changed)));
         public IEnumerable ItemsSource
         {
-            get { return (IEnumerable<object>)GetValue(ItemsSourceProperty); }
+            get { return (IEnumerable)GetValue(ItemsSourceProperty); }
             set { SetValue(ItemsSourceProperty, value); }
         }
 
