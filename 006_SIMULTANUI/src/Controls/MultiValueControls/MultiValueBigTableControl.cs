@@ -326,13 +326,13 @@ namespace SIMULTAN.UI.Controls.MultiValueControls
         private void OnAddColumnCommand()
         {
             // Appends one entry at the end of axis 1, the columns; the row command does the same
-            // on axis 0. Both need Value to be set, because the providers exist only then.
-            this.ColumnDataProvider.InsertAxis(1, this.ColumnDataProvider.Count(1), 1);
+            // on axis 0. Both do nothing while Value is unset, because the providers exist only then.
+            this.ColumnDataProvider?.InsertAxis(1, this.ColumnDataProvider.Count(1), 1);
         }
 
         private void OnAddRowCommand()
         {
-            this.RowDataProvider.InsertAxis(0, this.RowDataProvider.Count(0), 1);
+            this.RowDataProvider?.InsertAxis(0, this.RowDataProvider.Count(0), 1);
         }
         #endregion
     }
