@@ -165,6 +165,7 @@ namespace SIMULTAN.UI.Controls.MultiValueControls
             if (!IsDisposed)
             {
                 this.DetachEvents();
+                this.control.PropertyChanged -= this.Control_PropertyChanged;
                 IsDisposed = true;
             }
         }
