@@ -44,7 +44,7 @@ namespace SIMULTAN.UI.Controls.Overlays
 
             // An item that is no longer inside the list view cannot be transformed into its
             // coordinates, so nothing is drawn.
-            if (!this.listView.IsAncestorOf(item)) return;
+            if (item != null && !this.listView.IsAncestorOf(item)) return;
             if (item != null)
                 selection_listView = item.TransformToAncestor(listView).TransformBounds(new Rect(0, 0, item.ActualWidth, item.ActualHeight));
 
