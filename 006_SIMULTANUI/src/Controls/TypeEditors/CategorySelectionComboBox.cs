@@ -107,6 +107,10 @@ namespace SIMULTAN.UI.Controls.TypeEditors
 				// so losing that capture signals the dropdown should close.
 				Mouse.Capture(cb, CaptureMode.SubTree);
 			}
+			else if (Mouse.Captured == cb)
+			{
+				Mouse.Capture(null);
+			}
 		}
 
 		private bool captureOnChange = false;
