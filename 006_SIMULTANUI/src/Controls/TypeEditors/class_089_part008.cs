@@ -36,6 +36,10 @@ namespace SIMULTAN.UI.Controls.TypeEditors
 
 					// Checking ORs the category into every selected value. Unchecking clears it
 					// from every one.
+					if (parent.isUpdatingValues)
+					{
+						return;
+					}
 					if (value)
 					{
 						parent.AddCategory(this.Value);
@@ -78,6 +82,9 @@ namespace SIMULTAN.UI.Controls.TypeEditors
 	{
 		// All 17 category flags
 		private static SimCategory All => (SimCategory)((1 << 17) - 1);
+
+		// Set while UpdateValues syncs the check boxes, so that syncing does not edit the values
+		internal bool isUpdatingValues;
 
 		/// <summary>
 		/// Gets all selectable categories
@@ -157,9 +164,17 @@ namespace SIMULTAN.UI.Controls.TypeEditors
 				tmp &= cat;
 			}
 
-			foreach (var item in this.AllCategories)
+			isUpdatingValues = true;
+			try
 			{
-				item.IsChecked = tmp.HasFlag(item.Value);
+				foreach (var item in this.AllCategories)
+				{
+					item.IsChecked = tmp.HasFlag(item.Value);
+				}
+			}
+			finally
+			{
+				isUpdatingValues = false;
 			}
 		}
 
