@@ -133,6 +133,8 @@ namespace SIMULTAN.UI.Controls.ValueMappingControl
         {
             var inst = (TimelineControl)d;
             if (inst.isPlaying) inst.Pause();
+            if (inst.TimelineData != null && inst.Current > inst.TimelineData.Count - 1)
+                inst.Current = Math.Max(0, inst.TimelineData.Count - 1);
             inst.SetTimelineButtonState();
             inst.UpdateCanvas();
         }
