@@ -30,8 +30,8 @@ namespace SIMULTAN.UI.Controls.ValueMappingControl
                 // not be null.
                 if (this.SelectedValueMapping != null && this.SelectedValueMapping.ColorMap.GetType() != value.ColorMapType)
                 {
-                    // Created maps are cached per type on the control, so switching back reuses
-                    // the earlier map with its markers. The mapping's initial map is never added.
+                    // Created maps are cached per type for the selected mapping, so switching back
+                    // reuses the earlier map with its markers. The mapping's initial map is never added.
                     if (!this.colorMapCache.TryGetValue(value.ColorMapType, out var newColorMap))
                     {
                         newColorMap = value.Create();
@@ -163,6 +163,8 @@ namespace SIMULTAN.UI.Controls.ValueMappingControl
         private static void SelectedValueMapping_Changed(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var inst = (ValueMappingControl)d;
+
+            inst.colorMapCache.Clear();
 
             // Before Loaded nothing is raised or subscribed; the Loaded handler does both. The
             // mapping is subscribed only while the control is loaded.
