@@ -312,6 +312,14 @@ namespace SIMULTAN.UI.Controls.VirtualizingTable
                 // count changes into this table and no longer refers to it.
                 if (e.OldValue is IVirtualizingTableDataProvider oldProvider)
                 {
+                    foreach (var control in table.controls)
+                    {
+                        oldProvider.ReleaseElementAt(control.Row, control.Column);
+                        table.Children.Remove(control);
+                    }
+                    table.controls.Clear();
+                    table.loadedMin = (-1, -1);
+                    table.loadedMax = (-1, -1);
                     oldProvider.Control = null;
                     oldProvider.CountInvalidated -= table.DataProvider_CountInvalidated;
                 }
