@@ -38,6 +38,14 @@ namespace SIMULTAN.UI.Converter
             set => SetValue(BrushesProperty, value);
         }
         
+        /// <summary>
+        /// Initializes a new instance of the <see cref="GraphColorConverter"/> class with its own brushes collection.
+        /// </summary>
+        public GraphColorConverter()
+        {
+            SetValue(BrushesProperty, new GraphColorConverterBrushesCollection());
+        }
+
         /// <inheritdoc/>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
