@@ -292,9 +292,9 @@ namespace SitePlanner.GeoReferenceMap
             // the item handlers.
             if (resource != null)
             {
-                // When retainGeoRefs is true the markers are cleared; when it is false they are
+                // When retainGeoRefs is false the markers are cleared; when it is true they are
                 // kept on the new image.
-                if (retainGeoRefs)
+                if (!retainGeoRefs)
                 {
                     GeoMap.GeoReferences.Clear();
                     GeoReferences.Clear();
