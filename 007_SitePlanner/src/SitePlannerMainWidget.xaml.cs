@@ -34,8 +34,9 @@ namespace SitePlanner
         private void SitePlannerMainWidget_Unloaded(object sender, RoutedEventArgs e)
         {
             // The window is looked up in Loaded and may stay null if no window was found there, so
-            // this line then throws.
-            activeWindow.Activated -= Window_Activated;
+            // it is checked before unsubscribing.
+            if (activeWindow != null)
+                activeWindow.Activated -= Window_Activated;
         }
 
         private Window activeWindow = null;
