@@ -161,6 +161,8 @@ namespace SitePlanner
 
                 this.SitePlannerProject.SitePlannerFile.PropertyChanged -= SitePlannerFile_PropertyChanged;
                 this.SitePlannerProject.Buildings.CollectionChanged -= SitePlannerBuildings_CollectionChanged;
+                this.projectData.ComponentGeometryExchange.BuildingAssociationChanged -= SitePlannerCommunicator_BuildingAssociationChanged;
+                this.projectData.ComponentGeometryExchange.BuildingComponentParamaterChanged -= SitePlannerCommunicator_BuildingComponentParamaterChanged;
 
                 // Closes the project in the manager while this instance still holds a reference to
                 // it. The event unsubscriptions above happen first, so the closing raises nothing
