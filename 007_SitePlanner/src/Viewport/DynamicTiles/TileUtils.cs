@@ -211,10 +211,10 @@ namespace SitePlanner.Viewport.DynamicTiles
 				}
 				else
 				{
-					// Without a neighbour, the fallback rectangles take pixels from the centre
-					// image's opposite side.
+					// Without a neighbour, each fallback repeats the centre image's own nearest
+					// edge or corner pixels.
 					lock (images[1, 1])
-						g.DrawImage(images[1, 1].Image, new Rectangle(imgwidth + 1, imgheight + 1, 1, 1), new Rectangle(0, 0, 1, 1), GraphicsUnit.Pixel);
+						g.DrawImage(images[1, 1].Image, new Rectangle(0, 0, 1, 1), new Rectangle(0, 0, 1, 1), GraphicsUnit.Pixel);
 				}
 
 				//Top
@@ -226,7 +226,7 @@ namespace SitePlanner.Viewport.DynamicTiles
 				else
 				{
 					lock (images[1, 1])
-						g.DrawImage(images[1, 1].Image, new Rectangle(1, imgheight + 1, imgwidth, 1), new Rectangle(0, 0, imgwidth, 1), GraphicsUnit.Pixel);
+						g.DrawImage(images[1, 1].Image, new Rectangle(1, 0, imgwidth, 1), new Rectangle(0, 0, imgwidth, 1), GraphicsUnit.Pixel);
 				}
 
 				//Top Right
@@ -238,7 +238,7 @@ namespace SitePlanner.Viewport.DynamicTiles
 				else
 				{
 					lock (images[1, 1])
-						g.DrawImage(images[1, 1].Image, new Rectangle(0, imgheight + 1, 1, 1), new Rectangle(imgwidth - 1, 0, 1, 1), GraphicsUnit.Pixel);
+						g.DrawImage(images[1, 1].Image, new Rectangle(imgwidth + 1, 0, 1, 1), new Rectangle(imgwidth - 1, 0, 1, 1), GraphicsUnit.Pixel);
 				}
 
 				//left
@@ -250,7 +250,7 @@ namespace SitePlanner.Viewport.DynamicTiles
 				else
 				{
 					lock (images[1, 1])
-						g.DrawImage(images[1, 1].Image, new Rectangle(imgwidth + 1, 1, 1, imgheight), new Rectangle(0, 0, 1, imgheight), GraphicsUnit.Pixel);
+						g.DrawImage(images[1, 1].Image, new Rectangle(0, 1, 1, imgheight), new Rectangle(0, 0, 1, imgheight), GraphicsUnit.Pixel);
 				}
 
 				//center
@@ -266,7 +266,7 @@ namespace SitePlanner.Viewport.DynamicTiles
 				else
 				{
 					lock (images[1, 1])
-						g.DrawImage(images[1, 1].Image, new Rectangle(0, 1, 1, imgheight), new Rectangle(imgwidth - 1, 0, 1, imgheight), GraphicsUnit.Pixel);
+						g.DrawImage(images[1, 1].Image, new Rectangle(imgwidth + 1, 1, 1, imgheight), new Rectangle(imgwidth - 1, 0, 1, imgheight), GraphicsUnit.Pixel);
 				}
 
 				//bottom left
@@ -278,7 +278,7 @@ namespace SitePlanner.Viewport.DynamicTiles
 				else
 				{
 					lock (images[1, 1])
-						g.DrawImage(images[1, 1].Image, new Rectangle(imgwidth + 1, 0, 1, 1), new Rectangle(0, imgheight - 1, 1, 1), GraphicsUnit.Pixel);
+						g.DrawImage(images[1, 1].Image, new Rectangle(0, imgheight + 1, 1, 1), new Rectangle(0, imgheight - 1, 1, 1), GraphicsUnit.Pixel);
 				}
 
 				//bottom
@@ -290,7 +290,7 @@ namespace SitePlanner.Viewport.DynamicTiles
 				else
 				{
 					lock (images[1, 1])
-						g.DrawImage(images[1, 1].Image, new Rectangle(1, 0, imgwidth, 1), new Rectangle(0, imgheight - 1, imgwidth, 1), GraphicsUnit.Pixel);
+						g.DrawImage(images[1, 1].Image, new Rectangle(1, imgheight + 1, imgwidth, 1), new Rectangle(0, imgheight - 1, imgwidth, 1), GraphicsUnit.Pixel);
 				}
 
 				//bottom right
@@ -302,7 +302,7 @@ namespace SitePlanner.Viewport.DynamicTiles
 				else
 				{
 					lock (images[1, 1])
-						g.DrawImage(images[1, 1].Image, new Rectangle(0, 0, 1, 1), new Rectangle(imgwidth - 1, imgheight - 1, 1, 1), GraphicsUnit.Pixel);
+						g.DrawImage(images[1, 1].Image, new Rectangle(imgwidth + 1, imgheight + 1, 1, 1), new Rectangle(imgwidth - 1, imgheight - 1, 1, 1), GraphicsUnit.Pixel);
 				}
 			}
 
