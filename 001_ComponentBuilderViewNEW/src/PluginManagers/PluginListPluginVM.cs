@@ -4,6 +4,7 @@ using ComponentBuilder.ViewNEW.AutoUpdate;
 using ComponentBuilder.ViewNEW.PluginManagers.VersionDialog;
 using SIMULTAN;
 using SIMULTAN.AutoUpdate.Client;
+using SIMULTAN.Exceptions;
 using SIMULTAN.Plugins;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Services;
@@ -241,8 +242,11 @@ namespace ComponentBuilder.ViewNEW.PluginManagers
 
                 Updater.Update(updateTasks, this.ServiceProvider);
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                var file = ExceptionToFileWriter.Write(e);
+                this.ServiceProvider.GetService<IMessageService>().ShowMessage(String.Format(Lang.CM_UPDATE_FAILED, e.Message, file.FullName),
+                                                                               Lang.CM_UPDATE_FAILED_TITLE, MessageType.Error, ParentVM.Window);
             }
         }
 
