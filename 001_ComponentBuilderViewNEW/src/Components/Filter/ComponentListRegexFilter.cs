@@ -76,7 +76,7 @@ namespace ComponentBuilder.ViewNEW.Components.Filter
                     return (Debugger.IsAttached) ? this.Filter.IsMatch(caVM.Name) || this.Filter.IsMatch(caVM.Calculation.Id.ToString()) : this.Filter.IsMatch(caVM.Name);
 
                 case BaseComponentListParameterVM pVM:
-                    var inParameter = this.Filter.IsMatch(pVM.Name) || this.Filter.IsMatch(pVM.Description);
+                    var inParameter = this.Filter.IsMatch(pVM.Name) || (pVM.Description != null && this.Filter.IsMatch(pVM.Description));
                     //Include ids while debugging
                     if (Debugger.IsAttached)
                     {
