@@ -33,6 +33,13 @@ namespace SIMULTAN.Tests.Program
 
                 Assert.Equal(255.0, provider.GetElevationAtPoint(14.5, 48.5), 6);
                 Assert.Throws<ElevationNotFoundException>(() => provider.GetElevationAtPoint(16.0, 48.5));
+
+                // A service that cannot be reached is reported as no elevation found as well
+                var closed = new TcpListener(IPAddress.Loopback, 0);
+                closed.Start();
+                GeolandElevationProvider.API_URL_FORMAT = "http://127.0.0.1:" + ((IPEndPoint)closed.LocalEndpoint).Port + "/{0}{1}";
+                closed.Stop();
+                Assert.Throws<ElevationNotFoundException>(() => provider.GetElevationAtPoint(14.5, 48.5));
             }
             finally
             {
