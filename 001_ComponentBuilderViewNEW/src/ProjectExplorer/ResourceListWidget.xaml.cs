@@ -69,7 +69,7 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer
         /// </summary>
         public object Projects
         {
-            get { return (object)GetValue(ProjectsProperty); }
+            get { return GetValue(ProjectsProperty); }
             set { SetValue(ProjectsProperty, value); }
         }
         /// <summary>
@@ -84,7 +84,7 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer
         /// </summary>
         public object ProjectResources
         {
-            get { return (object)GetValue(ProjectResourcesProperty); }
+            get { return GetValue(ProjectResourcesProperty); }
             set { SetValue(ProjectResourcesProperty, value); }
         }
         /// <summary>

@@ -16,7 +16,7 @@ namespace ComponentBuilder.ViewNEW.Components.Calculations
         /// </summary>
         public object Value
         {
-            get { return (object)GetValue(ValueProperty); }
+            get { return GetValue(ValueProperty); }
             set { SetValue(ValueProperty, value); }
         }
         /// <summary>

@@ -30,7 +30,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters.ParamEditorControls
         /// </summary>
         public object Values
         {
-            get { return (object)GetValue(ValuesProperty); }
+            get { return GetValue(ValuesProperty); }
             set { SetValue(ValuesProperty, value); }
         }
         /// <summary>
