@@ -381,7 +381,7 @@ namespace ComponentBuilder.ViewNEW.InstanceViewer
         {
             // Expects the component's factory to be a SimComponentCollection, because the project
             // data is read from it.
-            var project = (this.Component.Factory as SimComponentCollection).ProjectData;
+            var project = this.Component.Factory.ProjectData;
 
             var geometryResourceIds = placements.OfType<SimInstancePlacementGeometry>().Select(x => x.FileId).Distinct();
 

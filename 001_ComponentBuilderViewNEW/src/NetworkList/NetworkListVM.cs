@@ -427,7 +427,7 @@ namespace ComponentBuilder.ViewNEW.NetworkList
 
             foreach (var item in root.ChildrenNetworks.Where(x => x is NetworkListNetworkVM))
             {
-                var vm = GetVM(target, (BaseNetworkListNetworkVM)item);
+                var vm = GetVM(target, item);
                 if (vm != null)
                     return vm;
             }

@@ -295,7 +295,7 @@ namespace ComponentBuilder.ViewNEW.NetworkList
             {
                 if (elem is SimNetwork childNetwork)
                 {
-                    AddChild(childNetwork as SimNetwork);
+                    AddChild(childNetwork);
                 }
             }
         }

@@ -327,7 +327,7 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer
             }
             else if (source == ProjectExplorerCommandSource.Tree)
             {
-                var fol = this.SelectTree(dir as ResourceDirectoryEntry, true);
+                var fol = this.SelectTree(dir, true);
                 fol.IsEditing = true;
             }
         }

@@ -52,7 +52,7 @@ namespace ComponentBuilder.ViewNEW.Services
             if (owner != null)
                 dialog.Owner = owner;
             else
-                dialog.Owner = (Window)mainWindowVM.Window;
+                dialog.Owner = mainWindowVM.Window;
 
             bool? res = dialog.ShowWindowDialog();
 
@@ -91,7 +91,7 @@ namespace ComponentBuilder.ViewNEW.Services
             if (owner != null)
                 dialog.Owner = owner;
             else
-                dialog.Owner = (Window)mainWindowVM.Window;
+                dialog.Owner = mainWindowVM.Window;
 
             // Same owner and result rules as OpenFile.
             bool? res = dialog.ShowWindowDialog();
@@ -153,7 +153,7 @@ namespace ComponentBuilder.ViewNEW.Services
             if (owner != null)
                 dialog.Owner = owner;
             else
-                dialog.Owner = (Window)mainWindowVM.Window;
+                dialog.Owner = mainWindowVM.Window;
 
             // Only an explicit true returns the chosen file; otherwise null.
             bool? res = dialog.ShowWindowDialog();

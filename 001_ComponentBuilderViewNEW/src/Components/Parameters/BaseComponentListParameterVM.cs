@@ -146,7 +146,7 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
                 foreach (var x in ComponentListVM.SelectedParameters)
                 {
                     // Every selected item is detached from its value source, whatever its value type.
-                    ((SimBaseParameter)x.Parameter).ValueSource = null;
+                    x.Parameter.ValueSource = null;
                 }
             }
         }

@@ -555,13 +555,13 @@ namespace ComponentBuilder.ViewNEW.ProjectExplorer.ResourceVM
                             // copies.
                             if (effect.HasFlag(DragDropEffects.Copy))
                             {
-                                this.Project.CopyResource(resource, directory as ResourceDirectoryEntry,
+                                this.Project.CopyResource(resource, directory,
                                     SIMULTAN.Lang.UTIL_GENERAL_COLLISION_FORMAT,
                                     this.Project.AllProjectDataManagers.UsersManager.CurrentUser);
                             }
                             else if (effect == DragDropEffects.Move)
                             {
-                                this.Project.MoveResourceEntry(resource, directory as ResourceDirectoryEntry,
+                                this.Project.MoveResourceEntry(resource, directory,
                                     SIMULTAN.Lang.UTIL_GENERAL_COLLISION_FORMAT,
                                     doFileOperation: true);
                             }

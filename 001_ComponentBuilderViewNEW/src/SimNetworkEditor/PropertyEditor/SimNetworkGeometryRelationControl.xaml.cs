@@ -121,7 +121,7 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor
             {
                 // Null when Values is unset. Otherwise, entries that are not
                 // SimGeometryRelationVM, nulls included, are dropped.
-                var valueCollection = Values as IEnumerable;
+                var valueCollection = Values;
 
                 if (valueCollection == null)
                 {
