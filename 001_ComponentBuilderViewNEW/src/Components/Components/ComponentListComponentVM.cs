@@ -1432,7 +1432,7 @@ namespace ComponentBuilder.ViewNEW.Components.Components
             }
         }
 
-        public override IEnumerable<BaseProblemVM> GetDeleteProblems(IEnumerable<BaseComponentListVM> allDeletingObjectsallDeletingVMs,
+        public override IEnumerable<BaseProblemVM> GetDeleteProblems(IEnumerable<BaseComponentListVM> allDeletingVMs,
             HashSet<object> allDeletingData)
         {
             // References owned by objects that are deleted in the same operation do not count as
