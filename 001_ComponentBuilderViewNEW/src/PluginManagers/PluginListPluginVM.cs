@@ -273,14 +273,14 @@ namespace ComponentBuilder.ViewNEW.PluginManagers
 
             // This is checked against the installed list without this plugin, so only other
             // plugins that depend on it are reported. The user can still choose to remove it.
-            var hasDependinglugins = ComponentBuilderPluginManager.GetDependingPlugins(pluginUpdateName, updatedInstalledPlugins);
+            var dependingPlugins = ComponentBuilderPluginManager.GetDependingPlugins(pluginUpdateName, updatedInstalledPlugins);
 
             // No is the default, so the plugin is only removed when the user explicitly answers
             // Yes.
             MessageBoxResult result = MessageBoxResult.No;
-            if (hasDependinglugins.Any())
+            if (dependingPlugins.Any())
             {
-                var dependingPluginsText = String.Join(Environment.NewLine, hasDependinglugins.Keys);
+                var dependingPluginsText = String.Join(Environment.NewLine, dependingPlugins.Keys);
                 result = this.ServiceProvider.GetService<IMessageService>().ShowMessage(
                     String.Format(Lang.CM_PLUGIN_ASK_REMOVESTILLNEEDED, this.Name, dependingPluginsText),
                     MessageBoxButton.YesNo, MessageBoxResult.No, Lang.CM_PLUGIN_ASK_REMOVE_TITLE, MessageType.Question, owner: ParentVM.Window);
