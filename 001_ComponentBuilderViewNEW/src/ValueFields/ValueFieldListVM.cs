@@ -593,23 +593,23 @@ namespace ComponentBuilder.ViewNEW.ValueFields
                     return;
                 }
 
-                var c2 = importDialog.DataContext as CSVExpImpSettingsDialogVM;
+                var settingsVM = importDialog.DataContext as CSVExpImpSettingsDialogVM;
 
                 SimMultiValueBigTable created = null;
                 try
                 {
                     created = CSVToValueFieldImporter.Import(
                         this.ValueFieldManager,
-                        new FileInfo(c2.FilePath),
+                        new FileInfo(settingsVM.FilePath),
                         new CSVToValueFieldImporterSettings()
                         {
-                            Name = c2.FileName,
-                            Delimiter = c2.Delimiter,
-                            HasColumnHeaders = c2.ColumnHeaders,
-                            HasColumnUnits = c2.ColumnUnits,
-                            HasRowHeaders = c2.RowHeaders,
-                            HasRowUnits = c2.RowUnits,
-                            DecimalSeparator = c2.DecimalSeparator
+                            Name = settingsVM.FileName,
+                            Delimiter = settingsVM.Delimiter,
+                            HasColumnHeaders = settingsVM.ColumnHeaders,
+                            HasColumnUnits = settingsVM.ColumnUnits,
+                            HasRowHeaders = settingsVM.RowHeaders,
+                            HasRowUnits = settingsVM.RowUnits,
+                            DecimalSeparator = settingsVM.DecimalSeparator
                         },
                         Lang.CM_MV_DEFAULT_UNIT, Lang.CM_MV_DEFAULT_UNIT,
                         Lang.CM_MBT_NEW_ROW_FORMAT, Lang.CM_MBT_NEW_ROW_UNIT,
