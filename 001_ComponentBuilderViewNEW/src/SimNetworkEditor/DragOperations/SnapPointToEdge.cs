@@ -40,13 +40,13 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.DragOperations
         {
             // Squared segment length; zero means start and end coincide and there is no direction
             // to project onto.
-            double m2 = (start - end).LengthSquared;
+            double lengthSquared = (start - end).LengthSquared;
             // colocated points
-            if (m2 == 0) return start;
+            if (lengthSquared == 0) return start;
 
             // Find projection of point p onto the line. 
             // It falls where t = [(p-v) . (w-v)] / |w-v|^2
-            double t = ((p - start) * (end - start)) / m2;
+            double t = ((p - start) * (end - start)) / lengthSquared;
             // t is clamped to the segment: for start (0,0), end (10,0) and p (15,3), t is 1.5, so
             // end is returned instead of (15,0).
             if (t < 0) return start;
