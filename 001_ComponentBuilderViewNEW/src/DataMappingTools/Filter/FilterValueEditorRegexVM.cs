@@ -63,8 +63,7 @@ namespace ComponentBuilder.ViewNEW.DataMappingTools.Filter
             var str = regex?.ToString() ?? string.Empty;
             var m1 = str.Replace(".*", "\\*");
             var m2 = m1.Replace(".?", "\\?");
-            var u = Regex.Unescape(m2);
-            return u;
+            return Regex.Unescape(m2);
         }
 
         protected override void OnValueChanged()
