@@ -178,12 +178,12 @@ namespace GeometryViewer.View.MainWindow
                 List<Edge> faceEdges = new List<Edge>();
                 foreach (var edge in face.Boundary.Edges)
                 {
-                    foreach (var tmp in edgeMappings[edge.Edge])
+                    foreach (var mappedEdge in edgeMappings[edge.Edge])
                     {
-                        if (edgeTracker.TryGetValue(tmp, out List<Edge> tmp2))
-                            faceEdges.AddRange(tmp2);
+                        if (edgeTracker.TryGetValue(mappedEdge, out List<Edge> trackedEdges))
+                            faceEdges.AddRange(trackedEdges);
                         else
-                            faceEdges.Add(tmp);
+                            faceEdges.Add(mappedEdge);
                     }
                 }
 
@@ -270,13 +270,13 @@ namespace GeometryViewer.View.MainWindow
                             {
                                 Edge halfline = new Edge(targetLayer, edge.Name + " - " + other.Name + " Halfline", new Vertex[] { new Vertex(targetLayer, "", closestPts[1].pt), new Vertex(targetLayer, "", closestPts[2].pt) });
 
-                                if (innerWallToReference.TryGetValue(edge, out List<Edge> tmp))
-                                    tmp.Add(halfline);
+                                if (innerWallToReference.TryGetValue(edge, out List<Edge> edgeWalls))
+                                    edgeWalls.Add(halfline);
                                 else
                                     innerWallToReference.Add(edge, new List<Edge>() { halfline });
 
-                                if (innerWallToReference.TryGetValue(other, out List<Edge> tmp2))
-                                    tmp2.Add(halfline);
+                                if (innerWallToReference.TryGetValue(other, out List<Edge> otherWalls))
+                                    otherWalls.Add(halfline);
                                 else
                                     innerWallToReference.Add(other, new List<Edge>() { halfline });
 
