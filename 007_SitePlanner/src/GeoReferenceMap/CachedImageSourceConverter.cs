@@ -16,7 +16,7 @@ namespace SitePlanner.GeoReferenceMap
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             //Convert local image file into BitmapImage source
-            BitmapImage bi3 = new BitmapImage();
+            BitmapImage bitmap = new BitmapImage();
             // Null gives UnsetValue so the binding falls back instead of failing.
             if (value == null)
             {
@@ -26,20 +26,20 @@ namespace SitePlanner.GeoReferenceMap
             FileInfo image = (FileInfo)value;
             try
             {
-                bi3.BeginInit();
+                bitmap.BeginInit();
                 // OnLoad reads the file during EndInit and releases it. IgnoreImageCache rereads a
                 // changed file at the same path instead of reusing a cached image.
-                bi3.CacheOption = BitmapCacheOption.OnLoad;
-                bi3.CreateOptions = BitmapCreateOptions.IgnoreImageCache;
-                bi3.UriSource = new Uri(image.FullName, UriKind.Absolute);
-                bi3.EndInit();
+                bitmap.CacheOption = BitmapCacheOption.OnLoad;
+                bitmap.CreateOptions = BitmapCreateOptions.IgnoreImageCache;
+                bitmap.UriSource = new Uri(image.FullName, UriKind.Absolute);
+                bitmap.EndInit();
             }
             catch
             {
                 // A missing or unreadable file yields UnsetValue.
                 return DependencyProperty.UnsetValue;
             }
-            return bi3;
+            return bitmap;
         }
 
         /// <inheritdoc/>

@@ -265,9 +265,9 @@ namespace GeometryViewer.View.Viewport
                 this.parentVM.OverlayVM.SnapReferencePoint = v.Position.ToPoint3D();
                 foreach(var edge in v.Edges)
                 {
-                    Vector3D temp = edge.Direction().ToVector3D();
-                    this.parentVM.OverlayVM.SnapDirection.Add(temp);
-                    this.parentVM.OverlayVM.SnapDirection.Add(-temp);
+                    Vector3D direction = edge.Direction().ToVector3D();
+                    this.parentVM.OverlayVM.SnapDirection.Add(direction);
+                    this.parentVM.OverlayVM.SnapDirection.Add(-direction);
                 }
             }
         }

@@ -457,11 +457,11 @@ namespace GeometryViewer.View.Viewport
         public static SimPoint3D ScaleInCoordSystem(SimPoint3D p, SimVector3D scale, SimPoint3D center,
            SimVector3D localX, SimVector3D localY, SimVector3D localZ)
         {
-            var tmp = (p - center);
+            var offset = (p - center);
 
-            return center + (localX * SimVector3D.DotProduct(tmp, localX) * scale.X +
-                          localY * SimVector3D.DotProduct(tmp, localY) * scale.Y +
-                          localZ * SimVector3D.DotProduct(tmp, localZ) * scale.Z);
+            return center + (localX * SimVector3D.DotProduct(offset, localX) * scale.X +
+                          localY * SimVector3D.DotProduct(offset, localY) * scale.Y +
+                          localZ * SimVector3D.DotProduct(offset, localZ) * scale.Z);
         }
         /// <summary>
         /// Proxy sizes are scaled along their own axes with the raw factors, not along localX,
