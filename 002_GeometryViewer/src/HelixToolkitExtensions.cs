@@ -230,11 +230,11 @@ namespace GeometryViewer
                 return false;
 
             var i = 0;
-            foreach (var test in geometry.Lines)
+            foreach (var line in geometry.Lines)
             {
                 // Line ends are moved to world space because the ray is in world space.
-                var p0 = Vector3.TransformCoordinate(test.P0, modelMatrix);
-                var p1 = Vector3.TransformCoordinate(test.P1, modelMatrix);
+                var p0 = Vector3.TransformCoordinate(line.P0, modelMatrix);
+                var p1 = Vector3.TransformCoordinate(line.P1, modelMatrix);
                 // Finds the closest points between the ray and the segment; the scalars give where
                 // on each they lie.
                 var d = GetRayToLineDistance(rayWS, p0, p1, out Vector3 rayHitPoint, out Vector3 lineHitPoint,
@@ -246,8 +246,8 @@ namespace GeometryViewer
                 Vector3.TransformCoordinate(ref rayHitPoint, ref v, out Vector3 b);
                 Vector3.TransformCoordinate(ref lineHitPoint, ref v, out Vector3 d2);
                 // Only X and Y are kept; depth is ignored for the screen distance.
-                var point3d = new Vector2(d2.X - b.X, d2.Y - b.Y);
-                if (point3d.Length() <= hitTestThickness)
+                var screenOffset = new Vector2(d2.X - b.X, d2.Y - b.Y);
+                if (screenOffset.Length() <= hitTestThickness)
                 {
                     LineHitTestResult item = new LineHitTestResult
                     {
