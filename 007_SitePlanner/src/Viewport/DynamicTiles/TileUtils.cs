@@ -345,10 +345,9 @@ namespace SitePlanner.Viewport.DynamicTiles
 			geometry.TextureCoordinates.Add(new Vector2(1 - pixelPerUnit, pixelPerUnit));
 			geometry.TextureCoordinates.Add(new Vector2(pixelPerUnit, pixelPerUnit));
 
-			float pixpu = heightPixelPerUnit;
 			// Width of one sub-cell in height-map UV after removing the padding on both sides.
 			// With a padding of 1/258 and size 4, pixw = (256/258)/4.
-			float pixw = (1 - heightPixelPerUnit - pixpu) / size;
+			float pixw = (1 - heightPixelPerUnit - heightPixelPerUnit) / size;
 
 			// xoffset and yoffset pick the sub-cell in [0, size); yoffset+1 goes on the bottom
 			// vertices to match the flipped V.
