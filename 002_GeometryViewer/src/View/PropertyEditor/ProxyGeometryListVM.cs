@@ -32,8 +32,8 @@ namespace GeometryViewer.View.PropertyEditor
                 ProxyGeometries.Add(new ProxyGeometryPropertyVM(pg, undoRedoManager));
             }
 
-            ((BaseGeometry)vertex).ModelGeometry.Model.Replaced += Model_Replaced;
-            ((BaseGeometry)vertex).ModelGeometry.ProxyGeometries.CollectionChanged += ProxyGeometries_CollectionChanged;
+            vertex.ModelGeometry.Model.Replaced += Model_Replaced;
+            vertex.ModelGeometry.ProxyGeometries.CollectionChanged += ProxyGeometries_CollectionChanged;
         }
 
         /// <summary>
