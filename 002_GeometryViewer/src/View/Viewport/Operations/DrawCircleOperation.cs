@@ -394,7 +394,7 @@ namespace GeometryViewer.View.Viewport.Operations
             Point activeWindowPosition = viewport.PointToScreen(p);
 
             var source = PresentationSource.FromVisual(viewport);
-            var activeWindowPosition2 = new Point(activeWindowPosition.X * source.CompositionTarget.TransformFromDevice.M11,
+            var activeWindowPositionDip = new Point(activeWindowPosition.X * source.CompositionTarget.TransformFromDevice.M11,
                                                 activeWindowPosition.Y * source.CompositionTarget.TransformFromDevice.M22);
 
             if (Mode == TransformInteractionModeEnum.Transform)
@@ -425,7 +425,7 @@ namespace GeometryViewer.View.Viewport.Operations
             // The input window follows the mouse only while the radius is being dragged.
             if (Mode == TransformInteractionModeEnum.Transform)
             {
-                this.drawCircleInputWindow.Move(activeWindowPosition2);
+                this.drawCircleInputWindow.Move(activeWindowPositionDip);
             }
         }
 
