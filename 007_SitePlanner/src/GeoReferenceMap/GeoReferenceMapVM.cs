@@ -422,27 +422,27 @@ namespace SitePlanner.GeoReferenceMap
         {
             if (e.Action == NotifyCollectionChangedAction.Add)
             {
-                foreach (ImageGeoReference ref1 in e.NewItems)
+                foreach (ImageGeoReference geoReference in e.NewItems)
                 {
-                    ref1.PropertyChanged += GeoReference_PropertyChanged;
+                    geoReference.PropertyChanged += GeoReference_PropertyChanged;
                 }
             }
             else if (e.Action == NotifyCollectionChangedAction.Remove)
             {
-                foreach (ImageGeoReference ref1 in e.OldItems)
+                foreach (ImageGeoReference geoReference in e.OldItems)
                 {
-                    ref1.PropertyChanged -= GeoReference_PropertyChanged;
+                    geoReference.PropertyChanged -= GeoReference_PropertyChanged;
                 }
             }
             else if (e.Action == NotifyCollectionChangedAction.Replace)
             {
-                foreach (ImageGeoReference ref1 in e.OldItems)
+                foreach (ImageGeoReference geoReference in e.OldItems)
                 {
-                    ref1.PropertyChanged -= GeoReference_PropertyChanged;
+                    geoReference.PropertyChanged -= GeoReference_PropertyChanged;
                 }
-                foreach (ImageGeoReference ref1 in e.NewItems)
+                foreach (ImageGeoReference geoReference in e.NewItems)
                 {
-                    ref1.PropertyChanged += GeoReference_PropertyChanged;
+                    geoReference.PropertyChanged += GeoReference_PropertyChanged;
                 }
             }
 
