@@ -143,8 +143,8 @@ namespace GeometryViewer
             {
                 // With an octree the search is handed to it; whether every intersection or only
                 // the nearest is added depends on the octree.
-                var context2 = new HelixToolkit.SharpDX.Core.HitTestContext(context, ref rayWS);
-                result = geometry.Octree.HitTest(context2, originalSource, geometry, modelMatrix, ref hits);
+                var hitTestContext = new HelixToolkit.SharpDX.Core.HitTestContext(context, ref rayWS);
+                result = geometry.Octree.HitTest(hitTestContext, originalSource, geometry, modelMatrix, ref hits);
             }
             else
             {
