@@ -186,8 +186,7 @@ namespace SIMULTAN.Data.SimMath
         {
             get
             {
-                var m = ToArray();
-                return Determinant4(m);
+                return Determinant4(ToArray());
             }
         }
 
