@@ -92,13 +92,13 @@ namespace SIMULTAN.UI.Controls.Overlays
                         // The line starts at the item's indentation, 20 pixels per level. For
                         // example, indent 3 starts 60 pixels in from the area's left edge.
                         drawingContext.DrawLine(new Pen(Application.Current.FindResource("DT_Brush_Selection") as Brush, (double)Application.Current.FindResource("DT_Drop_Border_Thickness")),
-                                               new Point(selection_listView.X + pos_selection.X + item.Indent * 20.0, selection_listView.Y),
+                                               new Point(selection_listView.X + pos_selection.X + item.Indent * FastTreeView.FastTreeView.IndentWidth, selection_listView.Y),
                                                new Point(selection_listView.X + pos_selection.X + selection_listView.Width, selection_listView.Y));
                     }
                     else if (highlightMode == FastTreeViewItemAdornerHighlightMode.Bottom)
                     {
                         drawingContext.DrawLine(new Pen(Application.Current.FindResource("DT_Brush_Selection") as Brush, (double)Application.Current.FindResource("DT_Drop_Border_Thickness")),
-                                       new Point(selection_listView.X + pos_selection.X + item.Indent * 20.0, selection_listView.Y + selection_listView.Height),
+                                       new Point(selection_listView.X + pos_selection.X + item.Indent * FastTreeView.FastTreeView.IndentWidth, selection_listView.Y + selection_listView.Height),
                                        new Point(selection_listView.X + pos_selection.X + selection_listView.Width, selection_listView.Y + selection_listView.Height));
                     }
                     else
