@@ -343,8 +343,8 @@ namespace SIMULTAN.UI.Controls.TypeEditors
 
                 if (data.GetDataPresent(typeof(List<SimTaxonomyEntry>)))
                 {
-                    var plotAreas = data.GetData(typeof(List<SimTaxonomyEntry>)) as List<SimTaxonomyEntry>;
-                    if (plotAreas != null && plotAreas.Count > 0)
+                    var draggedEntries = data.GetData(typeof(List<SimTaxonomyEntry>)) as List<SimTaxonomyEntry>;
+                    if (draggedEntries != null && draggedEntries.Count > 0)
                     {
                         return (DragDropEffects.Move, targetTaxEntryVM.IsValidDropOver);
                     }
@@ -469,12 +469,12 @@ namespace SIMULTAN.UI.Controls.TypeEditors
 
                 if (!different)
                 {
-                    var plotAreasVM = typed.First().ToList();
+                    var firstEntries = typed.First().ToList();
                     // The entry view models call back into this control for remove, reorder and
                     // drop, so each needs ParentControl set.
-                    plotAreasVM.ForEach(x => ((OrderedTaxonomyEntryListEntryVM)x).ParentControl = this);
+                    firstEntries.ForEach(x => ((OrderedTaxonomyEntryListEntryVM)x).ParentControl = this);
 
-                    Entries = plotAreasVM.OfType<OrderedTaxonomyEntryListEntryVM>().ToList();
+                    Entries = firstEntries.OfType<OrderedTaxonomyEntryListEntryVM>().ToList();
                 }
                 else
                 {
