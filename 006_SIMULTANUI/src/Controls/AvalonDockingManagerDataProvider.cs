@@ -62,7 +62,7 @@ namespace SIMULTAN.UI.Controls
                 //Remove all existing documents
                 foreach (var layoutDocument in dockmanager.Layout.Descendents().OfType<LayoutDocument>().ToList())
                 {
-                    ((ILayoutContainer)layoutDocument.Parent).RemoveChild(layoutDocument);
+                    layoutDocument.Parent.RemoveChild(layoutDocument);
                     // Documents created elsewhere without a data container are still removed, just
                     // not disposed.
                     if (layoutDocument.Content is LayoutItemDataContainer itemContainer)
@@ -108,7 +108,7 @@ namespace SIMULTAN.UI.Controls
                     // the source.
                     foreach (var layoutDocument in manager.Layout.Descendents().OfType<LayoutDocument>().ToList())
                     {
-                        ((ILayoutContainer)layoutDocument.Parent).RemoveChild(layoutDocument);
+                        layoutDocument.Parent.RemoveChild(layoutDocument);
                         if (layoutDocument.Content is LayoutItemDataContainer itemContainer)
                         {
                             itemContainer.Dispose();
@@ -158,7 +158,7 @@ namespace SIMULTAN.UI.Controls
             // mid-iteration.
             foreach (LayoutDocument toDelete in dockmanager.Layout.Descendents().OfType<LayoutDocument>().Where(x => ((x.Content as LayoutItemDataContainer)?.Data) is object d && dataList.Contains(d)).ToList())
             {
-                ((ILayoutContainer)toDelete.Parent).RemoveChild(toDelete);
+                toDelete.Parent.RemoveChild(toDelete);
                 if (toDelete.Content is LayoutItemDataContainer itemContainer)
                 {
                     itemContainer.Dispose();
@@ -209,7 +209,7 @@ namespace SIMULTAN.UI.Controls
                 //Remove all existing anchorables
                 foreach (var anchorable in dockmanager.Layout.Descendents().OfType<LayoutAnchorable>().ToList())
                 {
-                    ((ILayoutContainer)anchorable.Parent).RemoveChild(anchorable);
+                    anchorable.Parent.RemoveChild(anchorable);
                     if (anchorable.Content is LayoutItemDataContainer itemContainer)
                     {
                         itemContainer.Dispose();
@@ -250,7 +250,7 @@ namespace SIMULTAN.UI.Controls
                     // from the source.
                     foreach (var anchorable in manager.Layout.Descendents().OfType<LayoutAnchorable>().ToList())
                     {
-                        ((ILayoutContainer)anchorable.Parent).RemoveChild(anchorable);
+                        anchorable.Parent.RemoveChild(anchorable);
                         if (anchorable.Content is LayoutItemDataContainer itemContainer)
                         {
                             itemContainer.Dispose();
@@ -315,7 +315,7 @@ namespace SIMULTAN.UI.Controls
 
             foreach (LayoutAnchorable toDelete in dockmanager.Layout.Descendents().OfType<LayoutAnchorable>().Where(x => ((x.Content as LayoutItemDataContainer)?.Data) is object d && dataList.Contains(d)).ToList())
             {
-                ((ILayoutContainer)toDelete.Parent).RemoveChild(toDelete);
+                toDelete.Parent.RemoveChild(toDelete);
                 if (toDelete.Content is LayoutItemDataContainer itemContainer)
                 {
                     itemContainer.Dispose();
