@@ -20,7 +20,7 @@ namespace SIMULTAN.UI.Controls.FastTreeView
 
         public object AsyncContent
         {
-            get { return (object)GetValue(AsyncContentProperty); }
+            get { return GetValue(AsyncContentProperty); }
             set { SetValue(AsyncContentProperty, value); }
         }
         public static readonly DependencyProperty AsyncContentProperty =
