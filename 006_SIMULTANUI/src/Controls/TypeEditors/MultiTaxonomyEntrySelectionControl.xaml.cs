@@ -198,9 +198,8 @@ namespace SIMULTAN.UI.Controls.TypeEditors
                 if (!nonMatchingValues)
                 {
                     var first = typed.First().ToList();
-                    // The cast assumes every entry is a TaxonomyEntryListEntryVM, and links each
-                    // entry back to this control.
-                    first.ForEach(x => ((TaxonomyEntryListEntryVM)x).ParentControl = this);
+                    // Links each entry back to this control.
+                    first.ForEach(x => x.ParentControl = this);
                     this.Entries = first.OfType<TaxonomyEntryListEntryVM>().ToList();
                 }
                 else

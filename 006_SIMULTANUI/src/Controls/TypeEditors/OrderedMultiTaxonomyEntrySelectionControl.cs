@@ -472,7 +472,7 @@ namespace SIMULTAN.UI.Controls.TypeEditors
                     var firstEntries = typed.First().ToList();
                     // The entry view models call back into this control for remove, reorder and
                     // drop, so each needs ParentControl set.
-                    firstEntries.ForEach(x => ((OrderedTaxonomyEntryListEntryVM)x).ParentControl = this);
+                    firstEntries.ForEach(x => x.ParentControl = this);
 
                     Entries = firstEntries.OfType<OrderedTaxonomyEntryListEntryVM>().ToList();
                 }
