@@ -62,7 +62,7 @@ namespace SIMULTAN.UI.Controls.Overlays
                 drawingContext.PushClip(new RectangleGeometry(new Rect(pos_selection.X, pos_selection.Y, clippingElement.ActualWidth, clippingElement.ActualHeight)));
 
                 // With no item, the whole tree view is framed.
-                Rect selection_listView = new Rect(0, 0, this.treeView.ActualWidth, this.treeView.ActualHeight);
+                Rect selection_treeView = new Rect(0, 0, this.treeView.ActualWidth, this.treeView.ActualHeight);
                 if (item != null)
                 {
                     switch (highlightMode)
@@ -71,40 +71,40 @@ namespace SIMULTAN.UI.Controls.Overlays
                         // mode, so the line sits at the row edge rather than the subtree edge.
                         case FastTreeViewItemAdornerHighlightMode.Top:
                         case FastTreeViewItemAdornerHighlightMode.Bottom:
-                            selection_listView = treeView.ItemArea(item);
+                            selection_treeView = treeView.ItemArea(item);
                             break;
                         default:
                             switch (mode)
                             {
                                 case FastTreeViewItemAdornerMode.Item:
-                                    selection_listView = treeView.ItemArea(item); break;
+                                    selection_treeView = treeView.ItemArea(item); break;
                                 case FastTreeViewItemAdornerMode.Subtree:
-                                    selection_listView = this.treeView.SubtreeArea(item); break;
+                                    selection_treeView = this.treeView.SubtreeArea(item); break;
                             }
                             break;
                     }
                 }
 
-                if (!selection_listView.IsEmpty)
+                if (!selection_treeView.IsEmpty)
                 {
                     if (highlightMode == FastTreeViewItemAdornerHighlightMode.Top)
                     {
                         // The line starts at the item's indentation, 20 pixels per level. For
                         // example, indent 3 starts 60 pixels in from the area's left edge.
                         drawingContext.DrawLine(new Pen(Application.Current.FindResource("DT_Brush_Selection") as Brush, (double)Application.Current.FindResource("DT_Drop_Border_Thickness")),
-                                               new Point(selection_listView.X + pos_selection.X + item.Indent * FastTreeView.FastTreeView.IndentWidth, selection_listView.Y),
-                                               new Point(selection_listView.X + pos_selection.X + selection_listView.Width, selection_listView.Y));
+                                               new Point(selection_treeView.X + pos_selection.X + item.Indent * FastTreeView.FastTreeView.IndentWidth, selection_treeView.Y),
+                                               new Point(selection_treeView.X + pos_selection.X + selection_treeView.Width, selection_treeView.Y));
                     }
                     else if (highlightMode == FastTreeViewItemAdornerHighlightMode.Bottom)
                     {
                         drawingContext.DrawLine(new Pen(Application.Current.FindResource("DT_Brush_Selection") as Brush, (double)Application.Current.FindResource("DT_Drop_Border_Thickness")),
-                                       new Point(selection_listView.X + pos_selection.X + item.Indent * FastTreeView.FastTreeView.IndentWidth, selection_listView.Y + selection_listView.Height),
-                                       new Point(selection_listView.X + pos_selection.X + selection_listView.Width, selection_listView.Y + selection_listView.Height));
+                                       new Point(selection_treeView.X + pos_selection.X + item.Indent * FastTreeView.FastTreeView.IndentWidth, selection_treeView.Y + selection_treeView.Height),
+                                       new Point(selection_treeView.X + pos_selection.X + selection_treeView.Width, selection_treeView.Y + selection_treeView.Height));
                     }
                     else
                     {
                         drawingContext.DrawRectangle(Brushes.Transparent, new Pen(Application.Current.FindResource("DT_Brush_Selection") as Brush, (double)Application.Current.FindResource("DT_Drop_Border_Thickness")),
-                           new Rect(selection_listView.X + pos_selection.X, selection_listView.Y, selection_listView.Width, selection_listView.Height));
+                           new Rect(selection_treeView.X + pos_selection.X, selection_treeView.Y, selection_treeView.Width, selection_treeView.Height));
                     }
                 }
                 // Balances the PushClip above.
