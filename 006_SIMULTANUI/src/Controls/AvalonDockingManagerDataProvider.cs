@@ -301,9 +301,9 @@ namespace SIMULTAN.UI.Controls
                 {
                     // Pane names are looked up anew for each item; if several panes share a name,
                     // the first in tree order wins.
-                    LayoutAnchorablePane anchorPane2 = dockmanager.Layout.Descendents().OfType<LayoutAnchorablePane>().
+                    LayoutAnchorablePane preferredPane = dockmanager.Layout.Descendents().OfType<LayoutAnchorablePane>().
                         Where(pane => pane.Name == bdvm.PreferredPane).FirstOrDefault();
-                    if (anchorPane2 != null) pane = anchorPane2;
+                    if (preferredPane != null) pane = preferredPane;
                 }
                 pane.Children.Add(GenerateAnchorable(item, dockmanager.LayoutItemTemplateSelector));
             }
