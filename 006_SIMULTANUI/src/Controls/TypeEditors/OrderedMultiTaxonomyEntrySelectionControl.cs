@@ -459,9 +459,9 @@ namespace SIMULTAN.UI.Controls.TypeEditors
 
                     foreach (var item in typed)
                     {
-                        foreach (var item2 in item)
+                        foreach (var entryVM in item)
                         {
-                            if (!test.Contains(item2.Entry)) { different = true; break; }
+                            if (!test.Contains(entryVM.Entry)) { different = true; break; }
                         }
                         if (different) { break; }
                     }
