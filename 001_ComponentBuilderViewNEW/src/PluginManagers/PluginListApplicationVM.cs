@@ -3,11 +3,9 @@ using ComponentBuilder.ViewNEW.AutoUpdate;
 using ComponentBuilder.ViewNEW.PluginManagers.VersionDialog;
 using SIMULTAN;
 using SIMULTAN.AutoUpdate.Client;
-using SIMULTAN.Exceptions;
 using SIMULTAN.Plugins;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Controls.Windows;
-using SIMULTAN.UI.Services;
 using SIMULTAN.Utils;
 using System;
 using System.Collections.Generic;
@@ -137,9 +135,7 @@ namespace ComponentBuilder.ViewNEW.PluginManagers
                     }
                     catch (Exception e)
                     {
-                        var file = ExceptionToFileWriter.Write(e);
-                        this.ServiceProvider.GetService<IMessageService>().ShowMessage(String.Format(Lang.CM_UPDATE_FAILED, e.Message, file.FullName),
-                                                                                       Lang.CM_UPDATE_FAILED_TITLE, MessageType.Error, this.ParentVM.Window);
+                        this.ParentVM.ShowUpdateFailed(e);
                     }
                 }
             }
@@ -170,9 +166,7 @@ namespace ComponentBuilder.ViewNEW.PluginManagers
                 }
                 catch (Exception e)
                 {
-                    var file = ExceptionToFileWriter.Write(e);
-                    this.ServiceProvider.GetService<IMessageService>().ShowMessage(String.Format(Lang.CM_UPDATE_FAILED, e.Message, file.FullName),
-                                                                                   Lang.CM_UPDATE_FAILED_TITLE, MessageType.Error, this.ParentVM.Window);
+                    this.ParentVM.ShowUpdateFailed(e);
                 }
             }
         }

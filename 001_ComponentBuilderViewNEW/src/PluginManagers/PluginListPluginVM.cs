@@ -4,7 +4,6 @@ using ComponentBuilder.ViewNEW.AutoUpdate;
 using ComponentBuilder.ViewNEW.PluginManagers.VersionDialog;
 using SIMULTAN;
 using SIMULTAN.AutoUpdate.Client;
-using SIMULTAN.Exceptions;
 using SIMULTAN.Plugins;
 using SIMULTAN.UI;
 using SIMULTAN.UI.Services;
@@ -244,9 +243,7 @@ namespace ComponentBuilder.ViewNEW.PluginManagers
             }
             catch (Exception e)
             {
-                var file = ExceptionToFileWriter.Write(e);
-                this.ServiceProvider.GetService<IMessageService>().ShowMessage(String.Format(Lang.CM_UPDATE_FAILED, e.Message, file.FullName),
-                                                                               Lang.CM_UPDATE_FAILED_TITLE, MessageType.Error, ParentVM.Window);
+                this.ParentVM.ShowUpdateFailed(e);
             }
         }
 

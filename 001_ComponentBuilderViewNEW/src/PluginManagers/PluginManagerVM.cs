@@ -152,14 +152,23 @@ namespace ComponentBuilder.ViewNEW.PluginManagers
             }
             catch (Exception ex)
             {
-                // The exception is written to a file, and that file's path is shown in the
-                // message.
-                var file = ExceptionToFileWriter.Write(ex);
-                this.ServiceProvider.GetService<IMessageService>().ShowMessage(String.Format(Lang.CM_UPDATE_FAILED, ex.Message, file.FullName),
-                                                                               Lang.CM_UPDATE_FAILED_TITLE,
-                                                                               MessageType.Error,
-                                                                               this.Window);
+                ShowUpdateFailed(ex);
             }
+        }
+
+        /// <summary>
+        /// Tells the user that an update failed
+        /// </summary>
+        /// <param name="ex">The exception the update failed with</param>
+        internal void ShowUpdateFailed(Exception ex)
+        {
+            // The exception is written to a file, and that file's path is shown in the
+            // message.
+            var file = ExceptionToFileWriter.Write(ex);
+            this.ServiceProvider.GetService<IMessageService>().ShowMessage(String.Format(Lang.CM_UPDATE_FAILED, ex.Message, file.FullName),
+                                                                           Lang.CM_UPDATE_FAILED_TITLE,
+                                                                           MessageType.Error,
+                                                                           this.Window);
         }
         
         protected override void Dispose(bool disposing)
