@@ -394,10 +394,8 @@ namespace ComponentBuilder.ViewNEW.Components.InstanceViewer
                 SimNetwork network = null;
                 if (simNetRelation != null && simNetRelation.NetworkElement != null)
                 {
-                    if (simNetRelation.NetworkElement is SimNetworkPort port)
-                        network = port.ParentNetworkElement.ParentNetwork;
-                    else if (simNetRelation.NetworkElement is SimNetworkBlock block)
-                        network = block.ParentNetwork;
+                    // A port's ParentNetwork is the network of its block
+                    network = simNetRelation.NetworkElement.ParentNetwork;
                     //Search for Group
                     var ListPairedGroup = Groups.FirstOrDefault(x => x.Type == InstanceViewerGroupVM.GroupType.SimNetwork && x.SimNetwork == network);
                     //Create new group if it does not already exist and add it to group list
