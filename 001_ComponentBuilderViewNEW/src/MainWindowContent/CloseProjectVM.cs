@@ -70,16 +70,16 @@ namespace ComponentBuilder.ViewNEW.MainWindowContent
                     // are cleared below and the rest of the method still needs them.
                     var projectFile = this.mainWindowVM.CurrentProjectFile;
                     var project = this.mainWindowVM.CurrentProject;
+
+                    var closed = mainWindowVM.ServiceProvider.GetService<IGeometryViewerService>()?.CloseAll(new CancelEventArgs(false));
+                    // A missing geometry viewer service counts the same as a cancelled close, and
+                    // both return false while the project is still open.
+                    if (!closed.HasValue || closed == false) return false;
+
                     mainWindowVM.CurrentProject.DisableProjectUnpackFolderWatcher();
 
                     this.mainWindowVM.CurrentProjectFile = null;
                     this.mainWindowVM.CurrentProject = null;
-
-                    var closed = mainWindowVM.ServiceProvider.GetService<IGeometryViewerService>()?.CloseAll(new CancelEventArgs(false));
-                    // A missing geometry viewer service counts the same as a cancelled close, and
-                    // both return false. By this point the view model has already dropped its
-                    // project references.
-                    if (!closed.HasValue || closed == false) return false;
 
                     // Settings are copied from the project before it is closed and unloaded, while
                     // its data is still available.
