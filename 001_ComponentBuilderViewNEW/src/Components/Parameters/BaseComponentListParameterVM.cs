@@ -167,26 +167,25 @@ namespace ComponentBuilder.ViewNEW.Components.Parameters
                 // Without a selection service the command silently does nothing.
                 var selection = ServiceProvider.GetService<SIMULTAN.UI.Services.IValueFieldSelectionService>();
                 if (selection == null) return;
-                // Only a big table result is used; a function or 3D field selection is dropped by
-                // the cast and leaves parameters unchanged.
-                var valueTable = selection.SelectValueField(
+                // Each selected parameter gets a new pointer into the chosen table, function or 3D
+                // field.
+                var valueField = selection.SelectValueField(
                     new SIMULTAN.UI.Services.GenericWPFService.ValueFieldFilters.ValueFieldTypeFilter(
                         new List<SIMULTAN.Data.MultiValues.SimMultiValueType>() { SIMULTAN.Data.MultiValues.SimMultiValueType.BigTable,
-                    SIMULTAN.Data.MultiValues.SimMultiValueType.Function, SIMULTAN.Data.MultiValues.SimMultiValueType.Field3D }), null)
-                    as SIMULTAN.Data.MultiValues.SimMultiValueBigTable;
+                    SIMULTAN.Data.MultiValues.SimMultiValueType.Function, SIMULTAN.Data.MultiValues.SimMultiValueType.Field3D }), null);
 
-                if (valueTable != null)
+                if (valueField != null)
                 {
                     foreach (var x in ComponentListVM.SelectedParameters)
                     {
                         if (x.Parameter is SimDoubleParameter dp)
-                            dp.ValueSource = new SIMULTAN.Data.MultiValues.SimMultiValueBigTableParameterSource(valueTable, 0, 0);
+                            dp.ValueSource = valueField.CreateNewPointer();
                         if (x.Parameter is SimIntegerParameter ip)
-                            ip.ValueSource = new SIMULTAN.Data.MultiValues.SimMultiValueBigTableParameterSource(valueTable, 0, 0);
+                            ip.ValueSource = valueField.CreateNewPointer();
                         if (x.Parameter is SimStringParameter sp)
-                            sp.ValueSource = new SIMULTAN.Data.MultiValues.SimMultiValueBigTableParameterSource(valueTable, 0, 0);
+                            sp.ValueSource = valueField.CreateNewPointer();
                         if (x.Parameter is SimBoolParameter bp)
-                            bp.ValueSource = new SIMULTAN.Data.MultiValues.SimMultiValueBigTableParameterSource(valueTable, 0, 0);
+                            bp.ValueSource = valueField.CreateNewPointer();
                     }
                 }
             }
