@@ -96,8 +96,8 @@ namespace ComponentBuilder.ViewNEW.NetworkList
         }
 
         /// <summary>
-        /// Only Add builds child entries; Remove, Replace and Move leave ChildrenNetworks
-        /// unchanged, and Reset clears it without disposing the entries.
+        /// Add builds child entries and Remove disposes them; Replace and Move leave
+        /// ChildrenNetworks unchanged, and Reset clears it without disposing the entries.
         /// </summary>
         private void ContainedFlowNetworks_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
@@ -121,7 +121,12 @@ namespace ComponentBuilder.ViewNEW.NetworkList
                         foreach (var itemRemoved in e.OldItems)
                         {
                             var oldItem = (KeyValuePair<long, SimFlowNetwork>)itemRemoved;
-
+                            var childNetworkListElement = ChildrenNetworks.FirstOrDefault(x => x is NetworkListNetworkVM child && child.Network == oldItem.Value);
+                            if (childNetworkListElement != null)
+                            {
+                                ChildrenNetworks.Remove(childNetworkListElement);
+                                childNetworkListElement.Dispose();
+                            }
                         }
                         break;
                     }
