@@ -198,7 +198,7 @@ namespace ComponentBuilder.ViewNEW.PluginManagers
 
                 var updateTasks = new List<IUpdaterTask>
                 {
-                    this.GetUpdateTask(targetVersion, ref targetVersion, updateService),
+                    this.GetUpdateTask(Assembly.GetEntryAssembly().GetName().Version, ref targetVersion, updateService),
                 };
 
                 Dictionary<String, Version> dependencies = new Dictionary<string, Version>();
