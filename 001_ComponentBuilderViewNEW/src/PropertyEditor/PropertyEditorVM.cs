@@ -15,7 +15,7 @@ namespace ComponentBuilder.ViewNEW.PropertyEditor
     {
         /// <summary>
         /// Decides whether the current items are disposed when they are replaced; set by SetItems
-        /// before the assignment so it applies to the outgoing items.
+        /// after the assignment so it applies to the items it sets.
         /// </summary>
         private bool disposeItems = true;
 
@@ -78,10 +78,9 @@ namespace ComponentBuilder.ViewNEW.PropertyEditor
         /// <param name="dispose">True, to dispose <paramref name="items"/> on <see cref="ClearItems"/>, otherwise false.</param>
         public void SetItems(IReadOnlyCollection<PropertyItemsGroup> items, bool dispose = true)
         {
-            // Must be set before Items: the setter reads this flag, so passing false here also
-            // keeps the old items from being disposed.
-            this.disposeItems = dispose;
+            // Set after Items: the setter disposes the old items by the flag they were set with.
             this.Items = items;
+            this.disposeItems = dispose;
         }
 
     }
