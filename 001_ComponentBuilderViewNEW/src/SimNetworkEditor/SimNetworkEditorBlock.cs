@@ -547,10 +547,9 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor
 
         internal override void HandleMouseDown(object sender, MouseButtonEventArgs e, Point mousePosition)
         {
-            // This returns only when the block is hidden and the left button is not pressed, so a
-            // left press still reaches the grid lookup on a hidden block.
+            // Only a left press on a visible block selects or drags it.
             if (!IsVisible
-                && e.LeftButton != MouseButtonState.Pressed) return;
+                || e.LeftButton != MouseButtonState.Pressed) return;
 
             Grid rectangleGrid = null;
             // Only presses that land inside the block's rectangle grid start a drag; presses on
