@@ -812,9 +812,8 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor
                 this.CanvasWidth -= minX;
 
                 // Move all elements, exlcude ports
-                this.RepositionNetworkElements(-minX, -minY, this.VisualizedElements.Except(elements));
+                this.RepositionNetworkElements(-minX, 0, this.VisualizedElements.Except(elements));
             }
-            // If both minX and minY are negative, this second block applies the same shift again.
             if(minY < 0)
             {
                 // shift elements down and extend clipping rectangle so that ports are displayed outside of the clipping zone
@@ -822,7 +821,7 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor
                 this.CanvasHeight -= minY;
 
                 // Move all elements, exlcude ports
-                this.RepositionNetworkElements(-minX, -minY, this.VisualizedElements.Except(elements));
+                this.RepositionNetworkElements(0, -minY, this.VisualizedElements.Except(elements));
             }
 
             // Padding may change when the ports move.
