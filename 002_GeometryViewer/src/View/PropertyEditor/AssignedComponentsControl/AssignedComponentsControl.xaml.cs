@@ -95,7 +95,7 @@ namespace GeometryViewer.View.PropertyEditor.AssignedComponentsControl
         }
         #endregion
         #region Binding: IsEmpty
-        public bool IsEmpty => this.Components == null || this.Components.Any();
+        public bool IsEmpty => this.Components == null || !this.Components.Any();
         #endregion
 
         #region Binding: CanAssign
