@@ -60,8 +60,9 @@ namespace GeometryViewer.View.PropertyEditor.AssignedComponentsControl
             var control = (AssignedComponentsControl)d;
             var oldVM = control.MainWindowVM;
 
-            // Only the first entry's MainWindowVM is used for the whole selection.
-            control.MainWindowVM = control.TypedValues?.First()?.MainWindowVM;
+            // Only the first entry's MainWindowVM is used for the whole selection; without one
+            // it is null and the list is emptied.
+            control.MainWindowVM = control.TypedValues?.FirstOrDefault()?.MainWindowVM;
             control.ReattachEvents(oldVM, control.MainWindowVM);
             control.UpdateComponents();
         }
