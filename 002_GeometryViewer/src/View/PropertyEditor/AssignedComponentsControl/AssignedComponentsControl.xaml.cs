@@ -305,8 +305,8 @@ namespace GeometryViewer.View.PropertyEditor.AssignedComponentsControl
                         }
 
                         // Differences are flagged when the number of remaining common components
-                        // does not equal this geometry's placement count.
-                        if (commonComponents.Count != placements.Count) hasDifferences = true;
+                        // does not equal the number of components placed on this geometry.
+                        if (commonComponents.Count != placements.Select(p => p.Instance.Component).Distinct().Count()) hasDifferences = true;
                     }
 
                     // The intersection can only shrink and both flags can only turn true, so once
