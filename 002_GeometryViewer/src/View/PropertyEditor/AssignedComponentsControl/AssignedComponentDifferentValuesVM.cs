@@ -36,7 +36,7 @@ namespace GeometryViewer.View.PropertyEditor.AssignedComponentsControl
         }
 
         /// <summary>
-        /// Removes, from each geometry, every component that is not assigned to all selected geometries
+        /// Removes, from each geometry, every component of a supported instance type that is not assigned to all selected geometries
         /// </summary>
         public override void OnDisAssocComponent()
         {
@@ -44,7 +44,8 @@ namespace GeometryViewer.View.PropertyEditor.AssignedComponentsControl
 
             foreach (var geo in this.Geometry)
             {
-                var different = geo.ModelGeometry.Model.Exchange.GetComponents(geo).Where(x => !CommonComponents.Contains(x)).Distinct().ToList();
+                var different = geo.ModelGeometry.Model.Exchange.GetComponents(geo).Where(x => !CommonComponents.Contains(x)
+                    && (x.InstanceType & AssignedComponentsControl.SupportedInstanceTypes) != 0).Distinct().ToList();
                 if (different.Count > 0)
                     toUnassign[geo] = different;
             }

@@ -432,13 +432,14 @@ namespace GeometryViewer.View.PropertyEditor.AssignedComponentsControl
                         }
                     }
 
-                    // The "different values" entry removes, from each geometry, every component
-                    // that is not in the common set.
+                    // The "different values" entry removes, from each geometry, every component of a
+                    // supported instance type that is not in the common set.
                     if (entry is AssignedComponentDifferentValuesVM diffValue)
                     {
                         foreach (var geometry in this.TypedValues)
                         {
-                            var placements = geometry.Geometry.ModelGeometry.Model.Exchange.GetComponents(geometry.Geometry);
+                            var placements = geometry.Geometry.ModelGeometry.Model.Exchange.GetComponents(geometry.Geometry).
+                                Where(x => (x.InstanceType & SupportedInstanceTypes) != 0);
 
                             foreach (var comp in placements)
                             {
