@@ -72,7 +72,7 @@ namespace GeometryViewer.View.PropertyEditor
                 var collection = new List<PropertyDescriptor>();
                 foreach (var baseProp in baseProps)
                 {
-                    collection.Add(new BaseModifierPropertyDescriptor((PropertyDescriptor)baseProp));
+                    collection.Add(new BaseGeometryPropertyDescriptor((PropertyDescriptor)baseProp, (BaseGeometryPropertyVM)propertyVM));
                 }
 
                 // The network link is added only when the geometry's model has a network
