@@ -1187,11 +1187,11 @@ namespace GeometryViewer.View.MainWindow
             {
                 CommunicationProvider.Instance.ShowMessage(Lang.GEO_CLEANUP_FAILED, MessageType.Error);
                 CommunicationProvider.Instance.ShowMessage(ex.Message, MessageType.Error);
+                return;
             }
 
-            // Reached both after a full pass and after a caught exception. In the second case the
-            // group holds only the items of the models finished before the failure, and the
-            // completed handler still registers it.
+            // Reached only after a full pass; a caught exception leaves the run cancelled, as a
+            // cancellation request does, so no partial group is registered.
             e.Cancel = false;
             e.Result = undoItem;
 
