@@ -81,6 +81,8 @@ namespace ComponentBuilder.ViewNEW.SimNetworkEditor.PropertyEditor
                     propInit.AddRange(
                         this.instance.InstanceParameterValuesPersistent.Select(x => new InstanceParameterPropertyDescriptor(Lang.CM_INSTANCEVIEWER_PROP_CATEGORY_PROPERTIES, this.instance, x.Key)).ToList()
                         );
+                    // Each rebuild subscribes again, so the earlier subscription is removed first.
+                    this.instance.Component.Parameters.CollectionChanged -= this.Parameters_CollectionChanged;
                     this.instance.Component.Parameters.CollectionChanged += this.Parameters_CollectionChanged;
                 }
 
